@@ -1,0 +1,51 @@
+// Stand-in for Unity's Camera, colliders and the other scene components the game touches. Camera.main
+// is the scene's camera object, made on first use; nothing is rendered.
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 1f;
+        public bool orthographic = true;
+        public float fieldOfView = 60f;
+        public float depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = Color.black;
+        public Rect rect = new Rect(0, 0, 1, 1);
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject root in EngineLoop.Roots())
+                    foreach (GameObject g in root.Tree(false))
+                        if (g.tag == "MainCamera" && g.Find(typeof(Camera)) != null) return (Camera)g.Find(typeof(Camera));
+                GameObject cam = new GameObject("Main Camera");
+                cam.tag = "MainCamera";
+                return cam.AddComponent<Camera>();
+            }
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
+        public Vector3 WorldToViewportPoint(Vector3 p) { return p; }
+    }
+
+    public class Collider : Component { public bool enabled = true; }
+    public class BoxCollider : Collider { public Vector3 center; public Vector3 size = Vector3.one; }
+    public class Renderer : Component { public bool enabled = true; public Material material = new Material(); public Material sharedMaterial; }
+    public class MeshRenderer : Renderer { }
+    public class AudioListener : Behaviour { public static float volume = 1f; }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        bool playing;
+        public bool isPlaying { get { return playing; } }
+        public void Play() { playing = clip != null; }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+}
