@@ -26,13 +26,10 @@ public class AndroidPlugin : MonoBehaviour
         jo.Call("InitSdk", u3dObj, cpid, gameid, isDebug);
     }
 
-    /// <summary>
-    /// This calls the same Java method as Login.
-    /// </summary>
     public static void LoginOut(string u3dObj)
     {
         GetJO();
-        jo.Call("ucSdkLogin", u3dObj);
+        jo.Call("ucSdkLogout", u3dObj);
     }
 
     public static void Login(string u3dObj)

@@ -257,7 +257,7 @@ public class BaseMonoBehaviour : MonoBehaviour
         }
     }
     // 网络请求WCF方法 传入method请求名称和参数 自动在WEBUtils获得WCF基础地址
-    public void SendWCFRequest(int _cmd1,int _cmd2, int _id, string _key,string[] _params)
+    public void SendWCFRequest(int _cmd1,int _cmd2, int _id, string _key,params string[] _params)
     {
 
         StartCoroutine(_sendWCFRequest(_cmd1, _cmd2,_id,_key, _params));
@@ -792,7 +792,7 @@ public class BaseMonoBehaviour : MonoBehaviour
     }
 
 
-    public void setYinliang(int num, bool isJia)
+    public void setYinliang(int num, bool isJia = true)
     {
         // The new value is stored as a string, and the shared label is refreshed when one is
         // assigned.
@@ -805,7 +805,7 @@ public class BaseMonoBehaviour : MonoBehaviour
     }
 
 
-    public void setGold(int num, bool isJia)
+    public void setGold(int num, bool isJia = true)
     {
         ApplicationData.MenPaiInfo.groupYuanbao = DataUtils.getSumOrJian(getGold() + string.Empty, num + string.Empty, isJia);
         if (yuanbao_lbl != null)
@@ -813,7 +813,7 @@ public class BaseMonoBehaviour : MonoBehaviour
             yuanbao_lbl.text = ApplicationData.MenPaiInfo.groupYuanbao;
         }
     }
-    protected void setTili(int num, bool isJia)
+    protected void setTili(int num, bool isJia = true)
     {
         ApplicationData.MenPaiInfo.groupTili = DataUtils.getSumOrJian(getTili() + "", num + "", isJia);
     }

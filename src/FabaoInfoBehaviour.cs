@@ -38,7 +38,7 @@ public class FabaoInfoBehaviour : BaseMonoBehaviour
 		toviewname = name;
 	}
 
-	public static void SetSelEqu(EquInfo info, bool bol, List<EquInfo> list)
+	public static void SetSelEqu(EquInfo info, bool bol, List<EquInfo> list = null)
 	{
 		m_SelEqu = info;
 		m_IsShowBtn = bol;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PureMVC.Patterns;
 using System.Collections.Generic;
 
 public class GoodsFanPai : BaseMonoBehaviour

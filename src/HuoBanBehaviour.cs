@@ -512,12 +512,12 @@ public class HuoBanBehaviour : BaseMonoBehaviour {
             case WujiangInfo:
                 notupdizi_list = DiziInfoSAXHandler.getResult(result);
                 DiziHelper.InsertValuesToDiziDics(notupdizi_list);
-                SetGetDiziStatus();
+                SetGetDiziStatus(true);
                 initListViewValue();
                 break;
             case WuHunInfo:
                 WuHun_Result = HunPoInfo.get_Base_DiziDics(result);
-                SetGetHunPoStatus();                
+                SetGetHunPoStatus(true);                
                 initListViewValue(1);
                 break;
             case WuHunPinhe:

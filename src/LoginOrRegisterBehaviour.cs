@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using AndroidSendCenter.AndroidSendCenter;
 using UnityEngine;
 /// <summary>
 /// 登录注册

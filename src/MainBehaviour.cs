@@ -1,4 +1,3 @@
-using AndroidSendCenter.AndroidSendCenter;
 using UnityEngine;
 
 public class MainBehaviour : BaseMonoBehaviour

@@ -632,7 +632,7 @@ public class PlundeBehaviour : FightControlorBehaviour
     void SpInfo_Button(GameObject ob)
     {
         UnityEngine.MonoBehaviour.print(ob.transform.Find("Num").GetComponent<UILabel>().text);
-        SpInfo_Obj = BaseMonoBehaviour.showDialog("Zyx_luoduo_dlg", "Prefabs/", true);
+        SpInfo_Obj = showDialog("Zyx_luoduo_dlg", "Prefabs/", true);
         // A zero count shows the grab button instead of the owned count, because the fragment can
         // only be won in battle.
         if (ob.transform.Find("Num").GetComponent<UILabel>().text.Equals("0"))
@@ -975,7 +975,7 @@ public class PlundeBehaviour : FightControlorBehaviour
     {
         string[] data = pkinfo.GetInfo.Split(';');
 
-        GameObject go = BaseMonoBehaviour.showDialog("CXL_Battle","Prefabs/",true);
+        GameObject go = showDialog("CXL_Battle","Prefabs/",true);
         BattleBehaviour bb = go.GetComponentInChildren<BattleBehaviour>();
         bb.Init(BattleType.Qd_Dialog);
         BattleQdDialog bqd_dl= bb.GetData() as BattleQdDialog;

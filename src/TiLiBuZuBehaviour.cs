@@ -29,7 +29,7 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
     {
         mTrans = transform.Find("auto");
     }
-    public void init(BuZuType type ,PublicFuntion.CallGetString call, string data = "")
+    public void init(BuZuType type ,PublicFuntion.CallGetString call = null, string data = "")
     {
         mType = type;
         mCall = call;
