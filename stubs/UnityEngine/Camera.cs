@@ -39,7 +39,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, playOnAwake = true;
-        public float volume = 1f;
+        public float volume = 1f, pitch = 1f, time;
         bool playing;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = clip != null; }

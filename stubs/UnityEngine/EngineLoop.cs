@@ -341,11 +341,24 @@ namespace UnityEngine
             Debug.Log("Loaded scene " + level);
         }
 
+        /// <summary>Adds a script from the scripts table: `Name` or `Name[field=child/path,...]`, the
+        /// fields being the references that the prefab's inspector would have set.</summary>
         internal static void Attach(GameObject go, string script)
         {
-            Type t = FindType(script);
-            if (t == null) { Debug.LogError("The scripts table names a missing script: " + script); return; }
-            if (go.Find(t) == null) go.AddComponent(t);
+            int b = script.IndexOf('[');
+            string name = b < 0 ? script : script.Substring(0, b);
+            Type t = FindType(name);
+            if (t == null) { Debug.LogError("The scripts table names a missing script: " + name); return; }
+            Component c = go.Find(t) ?? go.AddComponent(t);
+            if (b < 0) return;
+            foreach (string pair in script.Substring(b + 1).TrimEnd(']').Split(','))
+            {
+                string[] kv = pair.Split('=');
+                FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null) { Debug.LogError("The scripts table names a missing field: " + name + "." + kv[0]); continue; }
+                Transform child = go.transform.Find(kv[1]);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : f.FieldType == typeof(Transform) ? (object)child : child.gameObject.GetComponent(f.FieldType));
+            }
         }
     }
 }

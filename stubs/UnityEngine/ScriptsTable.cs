@@ -2,6 +2,7 @@
 // scene's or a prefab's objects, since the scene and prefab files themselves are not here.
 //   scene NAME[#ROOT/CHILD/PATH]: Script Script ...   (without a path the root is named after the scene)
 //   prefab RESOURCE/PATH[#CHILD/PATH]: Script ...
+// A script may name the references its inspector would set: Script[field=child/path,field2=other].
 using System;
 using System.Collections.Generic;
 using System.IO;
