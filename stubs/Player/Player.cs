@@ -1,6 +1,7 @@
 // Stand-in for the Unity player, the host's part: loads scene Main, then reads commands from
 // standard input, one a line, runs frames between them and prints what the game logs. With
-// --replies FILE it also starts the game-server stand-in on this machine (--port, default 8642).
+// --replies FILE it also starts the game-server stand-in on this machine, at port 8642, where the
+// game's addresses (Constant) point.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,11 +17,8 @@ public static class Player
     {
         Console.OutputEncoding = Encoding.UTF8;
         ReplyServer server = null;
-        int port = 8642;
         for (int i = 0; i < args.Length - 1; i++)
-            if (args[i] == "--port") port = int.Parse(args[i + 1]);
-        for (int i = 0; i < args.Length - 1; i++)
-            if (args[i] == "--replies") { server = ReplyServer.FromFile(args[i + 1]); server.Start(port); }
+            if (args[i] == "--replies") { server = ReplyServer.FromFile(args[i + 1]); server.Start(8642); }
 
         Application.LoadLevel("Main");
         EngineLoop.Run(FramesPerCommand * EngineLoop.FrameTime);

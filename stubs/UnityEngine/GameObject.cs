@@ -92,9 +92,11 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Engine and NGUI parts only: the game's own scripts come from the scripts table or
+        /// AddComponent, so its `GetComponent&lt;T&gt;() == null` checks see what Unity would.</summary>
         static bool CanPlaceholder(Type t)
         {
-            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
+            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t.Assembly == typeof(GameObject).Assembly
                 && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
         }
 
@@ -168,6 +170,7 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string t) { return tag == t; }
+        public Camera camera { get { return GetComponent<Camera>(); } }
 
         /// <summary>The active object with this name, or at this path from a root; null if none.</summary>
         public static GameObject Find(string name)

@@ -33,7 +33,7 @@ namespace UnityEngine
                     Kind = line.Substring(0, space),
                     Name = hash < 0 ? key : key.Substring(0, hash),
                     Path = hash < 0 ? "" : key.Substring(hash + 1),
-                    Scripts = line.Substring(colon + 1).Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                    Scripts = line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
                 };
                 entries.Add(e);
             }

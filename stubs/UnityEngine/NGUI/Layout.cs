@@ -45,6 +45,8 @@ public class UIGrid : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
+    public enum Direction { Down, Up }
+    public Direction direction = Direction.Down;
     public int columns;
     public Vector2 padding;
     public bool hideInactive = true;
@@ -56,7 +58,7 @@ public class UITable : MonoBehaviour
         foreach (Transform t in transform)
         {
             if (hideInactive && !t.gameObject.activeSelf) continue;
-            t.localPosition = new Vector3(0, y, 0);
+            t.localPosition = new Vector3(0, direction == Direction.Down ? y : -y, 0);
             UIWidget w = (UIWidget)t.gameObject.Find(typeof(UIWidget));
             y -= (w != null ? w.height : 0) + padding.y;
         }
@@ -89,7 +91,10 @@ public class UIScrollView : MonoBehaviour
         UIPanel p = panel;
         p.clipOffset = p.clipOffset - new Vector2(relative.x, relative.y);
     }
+    public void UpdateScrollbars() { }
     public void UpdateScrollbars(bool recalculateBounds) { }
+    /// <summary>A press on the view: while pressed it doesn't spring back.</summary>
+    public void Press(bool pressed) { if (pressed) DisableSpring(); }
     public void UpdatePosition() { }
     public void InvalidateBounds() { }
     public void DisableSpring() { SpringPanel sp = (SpringPanel)gameObject.Find(typeof(SpringPanel)); if (sp != null) sp.enabled = false; }

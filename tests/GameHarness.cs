@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using GameServerStandIn;
+using UnityEngine;
+
+/// <summary>
+/// One run of the game for a test: a clean scene, the game-server stand-in answering from the
+/// test's replies, and the game's addresses pointed at it.
+/// </summary>
+public sealed class GameHarness : IDisposable
+{
+    public readonly ReplyServer Server;
+
+    public GameHarness(string replies)
+    {
+        EngineLoop.Echo = false;
+        EngineLoop.Reset();
+        PlayerPrefs.DeleteAll();
+        AndroidJavaObject.Calls.Clear();
+        AndroidJavaObject.PayResult = "0";
+        SetStatic(typeof(MainBehaviour), "isHaveInit", false);
+        Server = new ReplyServer(replies.Replace(" => ", "\t"));
+        Server.Start(0);
+        Constant.get_url = Server.Url;
+        Constant.wcf_url = Server.Url;
+    }
+
+    public static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
+    }
+
+    public void Load(string scene)
+    {
+        Application.LoadLevel(scene);
+        EngineLoop.Step();
+    }
+
+    public void Run(float seconds) { EngineLoop.Run(seconds); }
+
+    /// <summary>The object at a path of names from a root object, or null.</summary>
+    public GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        foreach (GameObject root in EngineLoop.Roots())
+        {
+            if (root.name != names[0]) continue;
+            Transform t = root.transform;
+            for (int i = 1; i < names.Length && t != null; i++)
+            {
+                Transform next = null;
+                foreach (Transform c in t) if (c.name == names[i]) next = c;
+                t = next;
+            }
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>A tap, as NGUI's UICamera sends it.</summary>
+    public void Click(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) throw new Exception("no object at " + path);
+        go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>The text of the toast on screen, or null.</summary>
+    public string Toast()
+    {
+        GameObject toast = Find("Main Camera/DQ_showMsgToast(Clone)");
+        return toast == null ? null : toast.GetComponent<UILabel>().text;
+    }
+
+    public List<string> Requests { get { lock (Server.Requests) return new List<string>(Server.Requests); } }
+
+    public void Dispose() { Server.Stop(); }
+}
