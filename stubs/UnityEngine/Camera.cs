@@ -12,13 +12,20 @@ namespace UnityEngine
         public Color backgroundColor = Color.black;
         public Rect rect = new Rect(0, 0, 1, 1);
 
+        /// <summary>The scene's camera (tagged MainCamera, else the first), made on first use.</summary>
         public static Camera main
         {
             get
             {
+                Camera first = null;
                 foreach (GameObject root in EngineLoop.Roots())
                     foreach (GameObject g in root.Tree(false))
-                        if (g.tag == "MainCamera" && g.Find(typeof(Camera)) != null) return (Camera)g.Find(typeof(Camera));
+                    {
+                        Camera c = (Camera)g.Find(typeof(Camera));
+                        if (c != null && g.tag == "MainCamera") return c;
+                        if (first == null) first = c;
+                    }
+                if (first != null) return first;
                 GameObject cam = new GameObject("Main Camera");
                 cam.tag = "MainCamera";
                 return cam.AddComponent<Camera>();
