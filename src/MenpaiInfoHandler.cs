@@ -238,7 +238,7 @@ public class MenPaiInfoHandler {
                     info.shenmocishu = 0; //记录第几次深墨洞
                 }
                 // The extended block is read only when more than 25 fields are present. It still
-                // indexes up to 58 even though 43 and 59 are checked separately.
+                // indexes up to 58 even though 43 and 60 are checked separately.
                 if (infos.Count > 25)
                 {
                     //mac地址
@@ -305,7 +305,7 @@ public class MenPaiInfoHandler {
                     info.zongPaiMingCheng = infos[56];
                     info.zongPaiID = infos[57];
                     info.userOnlyID = infos[58];
-                    if (infos.Count > 59)
+                    if (infos.Count > 60)
                     {
                         info.vipboxLevel = infos[59];
                         info.shouchongGoods = infos[60];
