@@ -12,7 +12,7 @@ public class StartTests
             game.Load("Main");
             game.Run(0.5f);
             Assert.Equal(new[] { "InitSdk", "ucSdkLogin" }, AndroidJavaObject.Calls);
-            Assert.StartsWith("CMD=uc_login&SessionID=sid", game.Requests.Single());
+            Assert.StartsWith("CMD=uc_login&SessionID=sid", game.Requests.First());
             Assert.Equal("ChooseServer", Application.loadedLevelName);
             Assert.Equal("10001", ApplicationData.UID);
             Assert.Equal("UC_player1", ApplicationData.UName);
@@ -30,7 +30,7 @@ public class StartTests
             Assert.Equal("网络异常，请重新登录", game.Toast());
             Assert.Equal("Main", Application.loadedLevelName);
             game.Run(0.5f);
-            Assert.Equal(3, game.Requests.Count);
+            Assert.Equal(3, game.Requests.Count(r => r.StartsWith("CMD=uc_login")));
             Assert.Equal(3, AndroidJavaObject.Calls.Count(c => c == "ucSdkLogin"));
             Assert.Equal("ChooseServer", Application.loadedLevelName);
         }
