@@ -196,15 +196,13 @@ public class BaseInfoBehaviour : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Counts down once per second from the given seconds; 0 ends at once. Nothing in this class
-    /// sets djs_flag false, so only StopAllCoroutines or destroying the object ends the loop, and
-    /// the count can go negative.
+    /// Counts down once per second from the given seconds to 0; 0 ends at once.
     /// </summary>
     IEnumerator startDaoJishi(int miaocha)
     {
         if (miaocha == 0) 
             yield break;
-        while (djs_flag)
+        while (djs_flag && miaocha >= 0)
         {
             RefreshDJSView(miaocha);
             miaocha--;

@@ -66,11 +66,13 @@ public sealed class GameHarness : IDisposable
         go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
     }
 
-    /// <summary>The text of the toast on screen, or null.</summary>
+    /// <summary>The text of the newest toast on screen, or null.</summary>
     public string Toast()
     {
-        GameObject toast = Find("Main Camera/DQ_showMsgToast(Clone)");
-        return toast == null ? null : toast.GetComponent<UILabel>().text;
+        string text = null;
+        foreach (Transform t in Camera.main.transform)
+            if (t.name == "DQ_showMsgToast(Clone)") text = t.GetComponent<UILabel>().text;
+        return text;
     }
 
     public List<string> Requests { get { lock (Server.Requests) return new List<string>(Server.Requests); } }
