@@ -367,13 +367,11 @@ public class ZENRIDEXZongPaiJoinBehaviour : BaseMonoBehaviour {
                 GameObject item = NGUITools.AddChild(_chaxun_Grid.gameObject, _zongPai_Item);
                 item.SetActive(true);
                 // Rows are named with zero-padded indexes, which keeps name order equal to data
-                // order; addZongPaiItem indexes _allZongPaiInfo_list by i, so the index must be a
-                // position in that list.
+                // order.
                 item.name = Utils.getFourStrByZero(i);
-                // The index passed here is i within the filtered list, but addZongPaiItem reads
-                // _allZongPaiInfo_list[i]; row content is therefore taken by position in the full
-                // list.
-                addZongPaiItem(item, i);
+                // addZongPaiItem reads _allZongPaiInfo_list, so it gets the found guild's place
+                // in that list.
+                addZongPaiItem(item, _allZongPaiInfo_list.IndexOf(list[i]));
             }
             NGUITools.FindInParents<UIScrollView>(_chaxun_Grid.gameObject).ResetPosition();
             _chaxun_Grid.Reposition();
