@@ -355,8 +355,8 @@ public class ZongPaiZhanliPinBehaviour : BaseMonoBehaviour
         _awf.MyGetComponentByName<UISprite>("title").spriteName = "vip_kuang_rank_" + info.rank;
         _awf.MyGetComponentByName<UILabel>("dengji_lbl").text = info.level;
         _awf.MyGetComponentByName<UISprite>("title_icon").spriteName = info.zhujiaoId;
-        // The rank shown is the zero-based list index, so the first applicant shows 0.
-        _awf.MyGetComponentByName<UILabel>("lbl_paiming").text = index.ToString();
+        // The rank shown is the list index plus one, so the first applicant shows 1.
+        _awf.MyGetComponentByName<UILabel>("lbl_paiming").text = (index + 1).ToString();
         GetEventListener(item.transform.Find("btnFenpei").gameObject).onClick = ButtonOnClick;
     }
 

@@ -221,8 +221,6 @@ public class ZongpaiShopBehaviour : BaseMonoBehaviour
                         GetEventListener(dlg.transform.Find("AutoScale/YES").gameObject).onClick = (gg) =>
                         {
                             closeDialog(dlg);
-                            // The faction shop sends command 12 for both refresh and buy. m_type
-                            // alone tells busiFinish which reply this is.
                             SendWCFRequest(Store_Fulsh, 18, 12);
                         };
                                     
@@ -270,7 +268,7 @@ public class ZongpaiShopBehaviour : BaseMonoBehaviour
                 SendWCFRequest(Store_Buy, 18, 5, _param);
             }else if (isZongpaiShop)
             {
-                SendWCFRequest(Store_Buy, 18, 12, _param);
+                SendWCFRequest(Store_Buy, 18, 11, _param);
             }
             closeDlgDialog(null);
         };
