@@ -705,12 +705,12 @@ public class JingJiChangBehaviour : FightControlorBehaviour
         else if (info is EquInfo)
         {
             EquInfo eInfo = info as EquInfo;
-            SetImage(sp, Good_IconAtlas, eInfo.EquID, false);
+            SetImage(sp, Equ_IconAtlas, eInfo.EquID, false);
         }
         else if (info is SkillInfo)
         {
             SkillInfo sInfo = info as SkillInfo;
-            SetImage(sp, Good_IconAtlas, sInfo.SkillID, false);
+            SetImage(sp, Skill_IconAtlas, sInfo.SkillID, false);
         }
     }
 
