@@ -151,6 +151,7 @@ public class PlundeBehaviour : FightControlorBehaviour
         mTemplate = Resources.Load<GameObject>("Prefabs/Zyx_luoduo_item");
         // One template per visible entry; mMaxShowCount equals CzNum, so an empty list creates no
         // items.
+        while (mGird.transform.childCount > 0) NGUITools.Destroy(mGird.transform.GetChild(0).gameObject);
         for (int index = 0; index < mMaxShowCount; index++) NGUITools.AddChild(mGird.gameObject, mTemplate);
         if (mGird.gameObject.GetComponent<LoopScrollView>() == null) { Loop_view1 = mGird.gameObject.AddComponent<LoopScrollView>(); }
         Loop_view1.Init(gameObject, "OnChangeItem", UIWidget.Pivot.Center);
@@ -290,6 +291,7 @@ public class PlundeBehaviour : FightControlorBehaviour
     {
 
         mTemplate2 = Resources.Load<GameObject>("Prefabs/Zyx_luoduo_item2");
+        while (mGird2.transform.childCount > 0) NGUITools.Destroy(mGird2.transform.GetChild(0).gameObject);
         for (int index = 0; index < mMaxShowCount; index++) NGUITools.AddChild(mGird2.gameObject, mTemplate2);
         if (mGird2.gameObject.GetComponent<LoopScrollView>() == null) { Loop_view2 = mGird2.gameObject.AddComponent<LoopScrollView>(); }
         Loop_view2.Init(gameObject, "OnChangeItem2", UIWidget.Pivot.Top);
@@ -556,7 +558,7 @@ public class PlundeBehaviour : FightControlorBehaviour
                 // in-memory index.
                 if (isEnabel)
                 {
-                    select_index = Save_index2;
+                    tab2select_index = Save_index2;
                     isEnabel = false;
                 }
                 CzType = false;
