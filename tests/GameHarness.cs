@@ -20,6 +20,8 @@ public sealed class GameHarness : IDisposable
         AndroidJavaObject.Calls.Clear();
         AndroidJavaObject.PayResult = "0";
         SetStatic(typeof(MainBehaviour), "isHaveInit", false);
+        SetStatic(typeof(ShouYeBehaviour), "isStartRun", false);
+        SetStatic(typeof(BaseMonoBehaviour), "isFight", false);
         Server = new ReplyServer(replies.Replace(" => ", "\t"));
         Server.Start(0);
         Constant.get_url = Server.Url;
