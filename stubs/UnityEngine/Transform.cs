@@ -49,6 +49,12 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 euler) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public void SetParent(Transform p) { SetParent(p, true); }
