@@ -66,9 +66,8 @@ public class GunaKaChildManage : MonoBehaviour
             GameObject obj = NGUITools.AddChild(itemParent.gameObject, Item);
             obj.name = Utils.getFourStrByZero(i);
             mArrayItems[i] = obj;
-            // j never increments, so a page ends only when index reaches the next page's start or
-            // the list end.
-            for (int j = 0, index = i * ItemOnChildNum; j < ItemOnChildNum && index < childList.Count; ++index)
+            // A page takes the next ItemOnChildNum children, fewer at the list end.
+            for (int j = 0, index = i * ItemOnChildNum; j < ItemOnChildNum && index < childList.Count; ++index, ++j)
             {
                 PublicFuntion.AddChild(obj, childList[index]);
             }

@@ -342,9 +342,11 @@ namespace UnityEngine
         }
 
         /// <summary>Adds a script from the scripts table: `Name` or `Name[field=child/path,...]`, the
-        /// fields being the references that the prefab's inspector would have set.</summary>
+        /// fields being the references that the prefab's inspector would have set (a number or text
+        /// field takes the value itself). The word `(inactive)` leaves the object inactive.</summary>
         internal static void Attach(GameObject go, string script)
         {
+            if (script == "(inactive)") { go.SetActive(false); return; }
             int b = script.IndexOf('[');
             string name = b < 0 ? script : script.Substring(0, b);
             Type t = FindType(name);
@@ -356,6 +358,11 @@ namespace UnityEngine
                 string[] kv = pair.Split('=');
                 FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null) { Debug.LogError("The scripts table names a missing field: " + name + "." + kv[0]); continue; }
+                if (f.FieldType.IsPrimitive || f.FieldType == typeof(string))
+                {
+                    f.SetValue(c, Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
                 Transform child = go.transform.Find(kv[1]);
                 f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : f.FieldType == typeof(Transform) ? (object)child : child.gameObject.GetComponent(f.FieldType));
             }

@@ -1,0 +1,230 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The home scene with a signed-in player, for the campaign and dungeon tests.</summary>
+static class Campaign
+{
+    public const string Cam = "UI Root/Camera/";
+    public const string Gk = Cam + "Public_UI/CXL_GuanKa/";
+
+    /// <summary>(6,1) with chapters 5001 and 5002 open and 5013's team dungeon too.</summary>
+    public static readonly string BigData = "6,1 => 1 => ok => " + string.Join(" => ",
+        Enumerable.Range(5001, 30).Select(i => i + ";" + (i < 5003 || i == 5013 ? 1 : 0) + ";0;" + (i == 5013 ? 1 : 0)));
+    /// <summary>(6,2) of chapter 5001: 6001 and 6002 cleared on normal, 6003 the next.</summary>
+    public const string SmallData = "6,2 => 1 => ok => 6001;1;3;0;0;0;1;0 => 6002;1;0;0;0;0;1;0 => 6003;0;0;0;0;0;0;0 => 6004;0;0;0;0;0;0;0 => 6005;0;0;0;0;0;0;0";
+
+    public static GameHarness Home(string replies, int level = 20)
+    {
+        GameHarness game = new GameHarness(replies);
+        GameHarness.SetStatic(typeof(BaseMonoBehaviour), "isFight", false);
+        GameHarness.SetStatic(typeof(GuanKaBehaviour), "IsGetGuanKaInfo", false);
+        foreach (string f in new[] { "bigBarrierData", "smallBarrierData", "smallBarrierDics", "guanKaRecord" })
+            ((IDictionary)typeof(GuanKaBehaviour).GetField(f, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        MenpaiInfo p = new MenpaiInfo("7");
+        p.groupName = "侠客"; p.groupDegree = level.ToString(); p.groupVip = "0"; p.isNeedYindao = -1; p.zongPaiID = "0";
+        p.groupTili = "60"; p.maxgroupTili = "100"; p.groupYinliang = "1000"; p.groupNowWeiwang = "10"; p.groupAllWeiwang = "1000";
+        p.severNowTime = "2026-12-13 12:00:00"; p.realtimeSinceStartup = Time.realtimeSinceStartup;
+        p.putongGuankaJindu = 6003;
+        ApplicationData.MenPaiInfo = p;
+        DBData.Goods_Data_Dics.Clear();
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/DQ_SoundMain"));
+        game.Load("shouye");
+        game.Run(0.2f);
+        return game;
+    }
+
+    /// <summary>Taps a main tab, as the player does.</summary>
+    public static void Tab(GameHarness game, int i, float wait = 2f)
+    {
+        game.Click(Cam + "Tab/Grid/Tab_" + i);
+        game.Run(wait);
+    }
+
+    /// <summary>The campaign with chapter 5001's stages open.</summary>
+    public static GameHarness Chapter(string replies, int level = 20)
+    {
+        GameHarness game = Home(BigData + "\n" + SmallData + "\n" + replies, level);
+        Tab(game, 2);
+        game.Click(Gk + "Map/Panel/0000/5001");
+        game.Run(0.5f);
+        return game;
+    }
+
+    /// <summary>The newest dialog that showDialog opened: the top of the dialog root where there is
+    /// one, else the prefab's clone under the camera.</summary>
+    public static GameObject Dialog(GameHarness game, string prefab)
+    {
+        GameObject root = game.Find(Cam + "Public_UI/dialog");
+        if (root != null && root.transform.childCount > 0)
+            return game.Find(Cam + "Public_UI/dialog/" + root.transform.childCount);
+        return game.Find(Cam + prefab + "(Clone)");
+    }
+
+    /// <summary>An existing object under go, or null.</summary>
+    public static GameObject Under(GameObject go, string path)
+    {
+        Transform t = go.transform;
+        foreach (string n in path.Split('/'))
+        {
+            Transform next = null;
+            foreach (Transform c in t) if (c.name == n) next = c;
+            if (next == null) return null;
+            t = next;
+        }
+        return t.gameObject;
+    }
+
+    /// <summary>No exception was thrown in these scripts (the home screen's are another matter).</summary>
+    public static void NoErrorIn(params string[] scripts)
+    {
+        foreach (string s in scripts) Assert.DoesNotContain(EngineLoop.Errors, e => e.Contains("at " + s + "."));
+    }
+
+    /// <summary>The toast on the home scene's camera, or null.</summary>
+    public static string Toast(GameHarness game)
+    {
+        GameObject toast = game.Find(Cam + "DQ_showMsgToast(Clone)");
+        return toast == null ? null : toast.GetComponent<UILabel>().text;
+    }
+
+    public static string Text(GameObject go, string path) { return Under(go, path).GetComponent<UILabel>().text; }
+
+    public static void Tap(GameHarness game, GameObject go, string path, float wait = 0.5f)
+    {
+        Under(go, path).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        game.Run(wait);
+    }
+
+    /// <summary>Taps a stage on the chapter's map, then the dialog's fight button and the
+    /// formation's challenge button.</summary>
+    public static void Fight(GameHarness game, string stage, float wait = 4f)
+    {
+        game.Click(Gk + "Small/Center/anchor/gk/" + stage);
+        game.Run(0.2f);
+        Tap(game, Dialog(game, "DQ_GuanKaFightDialog"), "Auto/pk_btn");
+        GameObject buzhen = Object.FindObjectOfType<ZENRIDEXBuZhenBehaviour>().gameObject;
+        Tap(game, buzhen, "bg/bg_title/bg_texture/bg_Shang/tiaozhan", wait);
+    }
+}
+
+public class GuanKaTests
+{
+    [Fact]
+    public void CampaignTabShowsTheChaptersFivePerPageAndAChaptersStagesAndStageDialog()
+    {
+        using (GameHarness game = Campaign.Chapter(""))
+        {
+            Assert.Contains("DoCommand 6,1 id=7 key= []", game.Requests);
+            GameObject page = game.Find(Campaign.Gk + "Map/Panel/0001");
+            Assert.Equal(new[] { "5006", "5007", "5008", "5009", "5010" }, page.transform.Cast<Transform>().Select(t => t.name));
+            Assert.Equal("苍龙岭", Campaign.Text(page, "5006/name1"));
+            Assert.Equal("FZ_61", game.Find(Campaign.Gk + "Map/Panel/0000/5001").GetComponent<UISprite>().spriteName);
+            Assert.Contains("DoCommand 6,2 id=7 key= [5001]", game.Requests);
+            GameObject gk = game.Find(Campaign.Gk + "Small/Center/anchor/gk");
+            Assert.Equal("山道遇袭", Campaign.Text(gk, "6001/name"));
+            Assert.True(Campaign.Under(gk, "6003/pkImage").activeSelf);
+            Assert.False(Campaign.Under(gk, "6004").GetComponent<BoxCollider>().enabled);
+
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6001");
+            game.Run(0.2f);
+            GameObject dlg = Campaign.Dialog(game, "DQ_GuanKaFightDialog");
+            Assert.Equal("山道遇袭", Campaign.Text(dlg, "Auto/name"));
+            Assert.Equal("消耗体力: 6", Campaign.Text(dlg, "Auto/saodang_left/tili"));
+            Assert.Equal("挑战次数: 3/无限", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
+            Assert.Equal("小经验丹", Campaign.Text(dlg, "Auto/bg_diaoluo/Panel/Grid/0000/name_lbl"));
+            Campaign.NoErrorIn("GuanKaBehaviour");
+        }
+    }
+
+    [Fact]
+    public void EliteTabOpensOnlyAfterStage6028AndAfterTheNormalStagesAreCleared()
+    {
+        using (GameHarness game = Campaign.Chapter(""))
+        {
+            game.Click(Campaign.Gk + "Small/Top/1");
+            Assert.Equal("精英关卡通过 第三章 寨后密道 关卡后 开启！", Campaign.Toast(game));
+            ApplicationData.MenPaiInfo.putongGuankaJindu = 6029;
+            game.Click(Campaign.Gk + "Small/Top/1");
+            Assert.Equal("上一个难度没有通关!", Campaign.Toast(game));
+        }
+        string allCleared = Campaign.SmallData.Replace(";0;0;0;0;0;0;0", ";1;0;0;0;0;2;1");
+        using (GameHarness game = Campaign.Home(Campaign.BigData + "\n" + allCleared))
+        {
+            ApplicationData.MenPaiInfo.putongGuankaJindu = 6029;
+            Campaign.Tab(game, 2);
+            game.Click(Campaign.Gk + "Map/Panel/0000/5001");
+            game.Run(0.5f);
+            game.Click(Campaign.Gk + "Small/Top/1");
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6004");
+            game.Run(0.2f);
+            GameObject dlg = Campaign.Dialog(game, "DQ_GuanKaFightDialog");
+            Assert.Equal("消耗体力: 12", Campaign.Text(dlg, "Auto/saodang_left/tili"));
+            Assert.Equal("挑战次数: 1/3", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
+        }
+    }
+
+    const string Pk = "6,7 => 1 => ok => vig => buff => arr => r1|r2|r3 => ";
+
+    [Fact]
+    public void WonStageFightShowsTheRewardsAndMovesToTheNextStage()
+    {
+        using (GameHarness game = Campaign.Chapter(Pk + "1;0;520;55;4019*2;0 => null => t => tac"))
+        {
+            Campaign.Fight(game, "6003");
+            Assert.Contains("DoCommand 6,7 id=7 key= [6003,1,,,,,,]", game.Requests);
+            GameObject win = Object.FindObjectOfType<BattleGkWin>().gameObject;
+            Assert.Equal("夜探山寨", Campaign.Text(win, "guanKaName"));
+            Assert.Equal("+520", Campaign.Text(win, "player/yinBiText"));
+            Assert.Equal("2", Campaign.Text(win, "goods/Grid/0000/num_bg/num_lbl"));
+            Assert.Equal("54", ApplicationData.MenPaiInfo.groupTili);
+            Assert.Equal("1540", ApplicationData.MenPaiInfo.groupYinliang);
+            Campaign.Tap(game, Object.FindObjectOfType<BattleBehaviour>().gameObject, "button");
+            Assert.Equal("6004", game.Find(Campaign.Gk + "Small/Center/anchor/gk/6004/pkImage").transform.parent.name);
+            Assert.Equal(6004, ApplicationData.MenPaiInfo.putongGuankaJindu);
+            Campaign.NoErrorIn("GuanKaBehaviour");
+        }
+    }
+
+    [Fact]
+    public void LostFightCostsTwoMoreStaminaAndItsTipsLeadToTheEquipment()
+    {
+        using (GameHarness game = Campaign.Chapter(Pk + "0;0;100;10;null;0 => null => t => tac"))
+        {
+            Campaign.Fight(game, "6003");
+            Assert.Equal("52", ApplicationData.MenPaiInfo.groupTili);
+            Campaign.Tap(game, Object.FindObjectOfType<BattleGkLost>().gameObject, "tieShi/icon_zhuangbeiqh");
+            Assert.True(game.Find(Campaign.Cam + "Public_UI/FH_zhuangbei").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void LevelUpShowsItsDialogAndThenTheFeatureItOpens()
+    {
+        using (GameHarness game = Campaign.Chapter(Pk + "1;0;520;55;null;0 => 12;100;2000 => t => tac", 11))
+        {
+            Campaign.Fight(game, "6003");
+            GameObject up = Object.FindObjectOfType<TweenLevelUpAnim>().gameObject;
+            Assert.Equal("恭喜您等级升到  LV.12", Campaign.Text(up, "lv_lbl"));
+            Assert.Equal("3540", ApplicationData.MenPaiInfo.groupYinliang);
+            Campaign.Tap(game, Object.FindObjectOfType<BattleBehaviour>().gameObject, "button");
+            Assert.Equal("竞技场开启", Campaign.Text(Object.FindObjectOfType<NewSceneBehaviour>().gameObject, "title"));
+        }
+    }
+
+    [Fact]
+    public void TooLittleStaminaOffersMoreInsteadOfTheFormation()
+    {
+        using (GameHarness game = Campaign.Chapter(""))
+        {
+            ApplicationData.MenPaiInfo.groupTili = "5";
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6003");
+            game.Run(0.2f);
+            Campaign.Tap(game, Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/pk_btn");
+            Assert.NotNull(Object.FindObjectOfType<TiLiBuZuBehaviour>());
+            Assert.Null(Object.FindObjectOfType<ZENRIDEXBuZhenBehaviour>());
+        }
+    }
+}
