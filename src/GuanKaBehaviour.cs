@@ -1876,6 +1876,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			this.mGuanKaInfo.setCiShu(this.mNowPkInfo.LyPkCount, "3");
 		}
 		this.setTili(result.Count * (((int)this.mGkDifficulty + 1) * 6), false);
+		this.setYinliang(num2, true);
 		GoodsHelper.UpDateGoodsByChangeNum(PublicFuntion.SDQ_ID, result.Count, false);
 		this.setsdNum();
 		Utils.addMenpaiExp(num, true);

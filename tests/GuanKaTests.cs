@@ -227,4 +227,77 @@ public class GuanKaTests
             Assert.Null(Object.FindObjectOfType<ZENRIDEXBuZhenBehaviour>());
         }
     }
+
+    /// <summary>Taps a stage's sweep button (saoDan_1 or saoDan_10) in its dialog.</summary>
+    static void Sweep(GameHarness game, string stage, string button)
+    {
+        game.Click(Campaign.Gk + "Small/Center/anchor/gk/" + stage);
+        game.Run(0.2f);
+        Campaign.Tap(game, Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/bg_saodang/" + button);
+    }
+
+    [Fact]
+    public void SweepShowsEachRunAndAddsItsSilverExpAndCosts()
+    {
+        using (GameHarness game = Campaign.Chapter("6,5 => 1 => ok => null => x => 1;6001;500;50;4019,4019 => 2;6001;500;50;null"))
+        {
+            ApplicationData.MenPaiInfo.groupVip = "4";
+            DBData.Goods_Data_Dics["4015"] = 20;
+            Sweep(game, "6001", "saoDan_10");
+            Assert.Contains("DoCommand 6,5 id=7 key= [6001,1,10,0]", game.Requests);
+            GameObject over = Campaign.Dialog(game, "CXL_SaoDangOver");
+            Assert.Equal("+500", Campaign.Text(over, "Panel/Auto/Panel/Table/0000/top/money"));
+            Assert.Equal("2", Campaign.Text(over, "Panel/Auto/Panel/Table/0000/Grid/0001/num_bg/num_lbl"));
+            Assert.Equal("2000", ApplicationData.MenPaiInfo.groupYinliang);
+            Assert.Equal("110", ApplicationData.MenPaiInfo.groupNowWeiwang);
+            Assert.Equal("48", ApplicationData.MenPaiInfo.groupTili);
+            Assert.Equal(18, GoodsHelper.GetGoodNumByID("4015"));
+            Campaign.NoErrorIn("GuanKaBehaviour");
+        }
+    }
+
+    [Fact]
+    public void SweepNeedsLevelOrVipAClearedStageAndTicketsOrGold()
+    {
+        using (GameHarness game = Campaign.Chapter(""))
+        {
+            Sweep(game, "6001", "saoDan_1");
+            Assert.Equal("扫荡1次功能30级开放,vip1及以上用户直接开放", Campaign.Toast(game));
+            Sweep(game, "6001", "saoDan_10");
+            Assert.Equal("扫荡10次功能vip4开放", Campaign.Toast(game));
+            ApplicationData.MenPaiInfo.groupVip = "1";
+            Sweep(game, "6003", "saoDan_1");
+            Assert.Equal("该关卡没有通过,不能进行扫荡", Campaign.Toast(game));
+            Sweep(game, "6001", "saoDan_1");
+            GameObject buy = Object.FindObjectOfType<TiLiBuZuBehaviour>().gameObject;
+            Assert.Equal("扫荡券不够!是否花费1灵石.进行扫荡!", Campaign.Text(buy, "auto/text"));
+            Campaign.Tap(game, buy, "auto/b-use-bt");
+            Assert.Contains("DoCommand 6,5 id=7 key= [6001,1,1,1]", game.Requests);
+        }
+    }
+
+    [Fact]
+    public void UsedUpEliteAttemptsAreResetFromVip2()
+    {
+        string elite = Campaign.SmallData.Replace(";0;0;0;0;0;0;0", ";1;0;0;0;0;2;3");
+        using (GameHarness game = Campaign.Home(Campaign.BigData + "\n" + elite + "\n6,8 => 1 => ok => 20 => 0 => 5\n6,6 => 1 => ok"))
+        {
+            ApplicationData.MenPaiInfo.putongGuankaJindu = 6029;
+            Campaign.Tab(game, 2);
+            game.Click(Campaign.Gk + "Map/Panel/0000/5001");
+            game.Run(0.5f);
+            game.Click(Campaign.Gk + "Small/Top/1");
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6004");
+            game.Run(0.2f);
+            GameObject dlg = Campaign.Dialog(game, "DQ_GuanKaFightDialog");
+            Campaign.Tap(game, dlg, "Auto/pk_btn");
+            GameObject reset = Object.FindObjectOfType<TiLiBuZuBehaviour>().gameObject;
+            Campaign.Tap(game, reset, "auto/b-use-bt");
+            Assert.Equal("至少VIP2才能重置次数!", Campaign.Toast(game));
+            ApplicationData.MenPaiInfo.groupVip = "2";
+            Campaign.Tap(game, reset, "auto/b-use-bt");
+            Assert.Contains("DoCommand 6,6 id=7 key= [6004]", game.Requests);
+            Assert.Equal("挑战次数: 0/3", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
+        }
+    }
 }
