@@ -2508,7 +2508,6 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		string hurtValue = getInfo[5];
 		string get_tdInfo = getInfo[6];
 		Utils.addMenpaiExp(addExp, false);
-		this.setYinliang(addMoney, true);
 		this.isWin = !getInfo[0].Equals("0");
 		bool _isWin = !this.isWin;
 		if (_isWin)

@@ -300,4 +300,40 @@ public class GuanKaTests
             Assert.Equal("挑战次数: 0/3", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
         }
     }
+
+    [Fact]
+    public void TeamDungeonShowsItsBossesFightsThemAndAddsTheSilverOnce()
+    {
+        string replies = Campaign.BigData + "\n6,2 => 1 => ok => 6061;1;0;0;0;0;1;0 => 6062;0;0;0;0;0;0;0"
+            + "\n22,20 => 1 => ok => 0 => 2026-12-13 13:00:00 => x_3000_5000 => x_6000_6000"
+            + "\n22,21 => 1 => ok => vig => buff => arr => r1|r2 => 1;0;300;30;4114*1;800;4036*5000 => null => t => tac";
+        using (GameHarness game = Campaign.Home(replies, 40))
+        {
+            ApplicationData.MenPaiInfo.zongPaiID = "3001";
+            Campaign.Tab(game, 2);
+            game.Click(Campaign.Gk + "Map/Panel/0002/5013");
+            game.Run(0.5f);
+            game.Click(Campaign.Gk + "Small/Top/2");
+            game.Run(0.2f);
+            Assert.Contains("DoCommand 22,20 id=7 key= [5013]", game.Requests);
+            GameObject bottom = game.Find(Campaign.Gk + "Tdfb_bottom/bg/Tdfb_bottom_bg");
+            Assert.Equal("今日剩余次数: [ffff00]2/2", Campaign.Text(bottom, "shengyucishu_num"));
+            Assert.StartsWith("额外奖励剩余: [ffff00]00:59:", Campaign.Text(bottom, "ewaijiangli_num"));
+            Campaign.Fight(game, "6061", 0.5f);
+            Assert.Contains("DoCommand 22,21 id=7 key= [6061,,,,,,,]", game.Requests);
+            Assert.Equal("剩余血量: 3000/5000", Campaign.Text(Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/saodang_left/ciChu"));
+            game.Run(3f);
+            GameObject td = Campaign.Under(Object.FindObjectOfType<BattleBehaviour>().gameObject, "CXL_Battle_tdFuBen");
+            Assert.Equal("贡献伤害: 800", Campaign.Text(td, "gongxianshanghai"));
+            Assert.Equal("56.0%", Campaign.Text(td, "processBar_lbl"));
+            Assert.Equal("2500", ApplicationData.MenPaiInfo.groupYinliang);
+            Assert.Equal("4036", Campaign.Under(Campaign.Dialog(game, "DQ_ZongPaiGetGoodDialog"), "Item/icon").GetComponent<UISprite>().spriteName);
+            Campaign.Tap(game, Object.FindObjectOfType<BattleBehaviour>().gameObject, "button");
+            Assert.Equal(2, game.Requests.Count(r => r.StartsWith("DoCommand 22,20 ")));
+
+            Campaign.Tap(game, bottom, "btns/btn_shanghai");
+            Assert.Contains("DoCommand 22,22 id=7 key= [5013]", game.Requests);
+            Campaign.NoErrorIn("GuanKaBehaviour");
+        }
+    }
 }
