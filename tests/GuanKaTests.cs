@@ -63,6 +63,9 @@ static class Campaign
         return game.Find(Cam + prefab + "(Clone)");
     }
 
+    /// <summary>The newest active object carrying T (dialogs left open stack up before it).</summary>
+    public static GameObject Newest<T>() where T : Component { return Object.FindObjectsOfType<T>().Last().gameObject; }
+
     /// <summary>An existing object under go, or null.</summary>
     public static GameObject Under(GameObject go, string path)
     {
@@ -105,7 +108,7 @@ static class Campaign
         game.Click(Gk + "Small/Center/anchor/gk/" + stage);
         game.Run(0.2f);
         Tap(game, Dialog(game, "DQ_GuanKaFightDialog"), "Auto/pk_btn");
-        GameObject buzhen = Object.FindObjectOfType<ZENRIDEXBuZhenBehaviour>().gameObject;
+        GameObject buzhen = Campaign.Newest<ZENRIDEXBuZhenBehaviour>();
         Tap(game, buzhen, "bg/bg_title/bg_texture/bg_Shang/tiaozhan", wait);
     }
 }
@@ -175,13 +178,13 @@ public class GuanKaTests
         {
             Campaign.Fight(game, "6003");
             Assert.Contains("DoCommand 6,7 id=7 key= [6003,1,,,,,,]", game.Requests);
-            GameObject win = Object.FindObjectOfType<BattleGkWin>().gameObject;
+            GameObject win = Campaign.Newest<BattleGkWin>();
             Assert.Equal("夜探山寨", Campaign.Text(win, "guanKaName"));
             Assert.Equal("+520", Campaign.Text(win, "player/yinBiText"));
             Assert.Equal("2", Campaign.Text(win, "goods/Grid/0000/num_bg/num_lbl"));
             Assert.Equal("54", ApplicationData.MenPaiInfo.groupTili);
             Assert.Equal("1540", ApplicationData.MenPaiInfo.groupYinliang);
-            Campaign.Tap(game, Object.FindObjectOfType<BattleBehaviour>().gameObject, "button");
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
             Assert.Equal("6004", game.Find(Campaign.Gk + "Small/Center/anchor/gk/6004/pkImage").transform.parent.name);
             Assert.Equal(6004, ApplicationData.MenPaiInfo.putongGuankaJindu);
             Campaign.NoErrorIn("GuanKaBehaviour");
@@ -195,7 +198,7 @@ public class GuanKaTests
         {
             Campaign.Fight(game, "6003");
             Assert.Equal("52", ApplicationData.MenPaiInfo.groupTili);
-            Campaign.Tap(game, Object.FindObjectOfType<BattleGkLost>().gameObject, "tieShi/icon_zhuangbeiqh");
+            Campaign.Tap(game, Campaign.Newest<BattleGkLost>(), "tieShi/icon_zhuangbeiqh");
             Assert.True(game.Find(Campaign.Cam + "Public_UI/FH_zhuangbei").activeSelf);
         }
     }
@@ -206,11 +209,11 @@ public class GuanKaTests
         using (GameHarness game = Campaign.Chapter(Pk + "1;0;520;55;null;0 => 12;100;2000 => t => tac", 11))
         {
             Campaign.Fight(game, "6003");
-            GameObject up = Object.FindObjectOfType<TweenLevelUpAnim>().gameObject;
+            GameObject up = Campaign.Newest<TweenLevelUpAnim>();
             Assert.Equal("恭喜您等级升到  LV.12", Campaign.Text(up, "lv_lbl"));
             Assert.Equal("3540", ApplicationData.MenPaiInfo.groupYinliang);
-            Campaign.Tap(game, Object.FindObjectOfType<BattleBehaviour>().gameObject, "button");
-            Assert.Equal("竞技场开启", Campaign.Text(Object.FindObjectOfType<NewSceneBehaviour>().gameObject, "title"));
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
+            Assert.Equal("竞技场开启", Campaign.Text(Campaign.Newest<NewSceneBehaviour>(), "title"));
         }
     }
 
@@ -269,7 +272,7 @@ public class GuanKaTests
             Sweep(game, "6003", "saoDan_1");
             Assert.Equal("该关卡没有通过,不能进行扫荡", Campaign.Toast(game));
             Sweep(game, "6001", "saoDan_1");
-            GameObject buy = Object.FindObjectOfType<TiLiBuZuBehaviour>().gameObject;
+            GameObject buy = Campaign.Newest<TiLiBuZuBehaviour>();
             Assert.Equal("扫荡券不够!是否花费1灵石.进行扫荡!", Campaign.Text(buy, "auto/text"));
             Campaign.Tap(game, buy, "auto/b-use-bt");
             Assert.Contains("DoCommand 6,5 id=7 key= [6001,1,1,1]", game.Requests);
@@ -291,7 +294,7 @@ public class GuanKaTests
             game.Run(0.2f);
             GameObject dlg = Campaign.Dialog(game, "DQ_GuanKaFightDialog");
             Campaign.Tap(game, dlg, "Auto/pk_btn");
-            GameObject reset = Object.FindObjectOfType<TiLiBuZuBehaviour>().gameObject;
+            GameObject reset = Campaign.Newest<TiLiBuZuBehaviour>();
             Campaign.Tap(game, reset, "auto/b-use-bt");
             Assert.Equal("至少VIP2才能重置次数!", Campaign.Toast(game));
             ApplicationData.MenPaiInfo.groupVip = "2";
@@ -323,12 +326,12 @@ public class GuanKaTests
             Assert.Contains("DoCommand 22,21 id=7 key= [6061,,,,,,,]", game.Requests);
             Assert.Equal("剩余血量: 3000/5000", Campaign.Text(Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/saodang_left/ciChu"));
             game.Run(3f);
-            GameObject td = Campaign.Under(Object.FindObjectOfType<BattleBehaviour>().gameObject, "CXL_Battle_tdFuBen");
+            GameObject td = Campaign.Under(Campaign.Newest<BattleBehaviour>(), "CXL_Battle_tdFuBen");
             Assert.Equal("贡献伤害: 800", Campaign.Text(td, "gongxianshanghai"));
             Assert.Equal("56.0%", Campaign.Text(td, "processBar_lbl"));
             Assert.Equal("2500", ApplicationData.MenPaiInfo.groupYinliang);
             Assert.Equal("4036", Campaign.Under(Campaign.Dialog(game, "DQ_ZongPaiGetGoodDialog"), "Item/icon").GetComponent<UISprite>().spriteName);
-            Campaign.Tap(game, Object.FindObjectOfType<BattleBehaviour>().gameObject, "button");
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
             Assert.Equal(2, game.Requests.Count(r => r.StartsWith("DoCommand 22,20 ")));
 
             Campaign.Tap(game, bottom, "btns/btn_shanghai");
