@@ -298,7 +298,8 @@ public class GuanKaTests
             Campaign.Tap(game, reset, "auto/b-use-bt");
             Assert.Equal("至少VIP2才能重置次数!", Campaign.Toast(game));
             ApplicationData.MenPaiInfo.groupVip = "2";
-            Campaign.Tap(game, reset, "auto/b-use-bt");
+            Campaign.Tap(game, dlg, "Auto/pk_btn");
+            Campaign.Tap(game, Campaign.Newest<TiLiBuZuBehaviour>(), "auto/b-use-bt");
             Assert.Contains("DoCommand 6,6 id=7 key= [6004]", game.Requests);
             Assert.Equal("挑战次数: 0/3", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
         }
@@ -322,10 +323,11 @@ public class GuanKaTests
             GameObject bottom = game.Find(Campaign.Gk + "Tdfb_bottom/bg/Tdfb_bottom_bg");
             Assert.Equal("今日剩余次数: [ffff00]2/2", Campaign.Text(bottom, "shengyucishu_num"));
             Assert.StartsWith("额外奖励剩余: [ffff00]00:59:", Campaign.Text(bottom, "ewaijiangli_num"));
-            Campaign.Fight(game, "6061", 0.5f);
-            Assert.Contains("DoCommand 22,21 id=7 key= [6061,,,,,,,]", game.Requests);
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6061");
+            game.Run(0.2f);
             Assert.Equal("剩余血量: 3000/5000", Campaign.Text(Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/saodang_left/ciChu"));
-            game.Run(3f);
+            Campaign.Fight(game, "6061", 3.5f);
+            Assert.Contains("DoCommand 22,21 id=7 key= [6061,,,,,,,]", game.Requests);
             GameObject td = Campaign.Under(Campaign.Newest<BattleBehaviour>(), "CXL_Battle_tdFuBen");
             Assert.Equal("贡献伤害: 800", Campaign.Text(td, "gongxianshanghai"));
             Assert.Equal("56.0%", Campaign.Text(td, "processBar_lbl"));
