@@ -39,7 +39,7 @@ static class Campaign
     /// <summary>Taps a main tab, as the player does.</summary>
     public static void Tab(GameHarness game, int i, float wait = 2f)
     {
-        game.Click(Cam + "Tab/Grid/Tab_" + i);
+        game.Click(Cam + "Tab_UI/Grid/Tab_" + i);
         game.Run(wait);
     }
 

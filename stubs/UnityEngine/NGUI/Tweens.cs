@@ -77,7 +77,6 @@ public abstract class UITweener : MonoBehaviour
 
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
-        // NGUI adds the tween when the object has none (the placeholder rule makes only NGUI's own).
         T comp = go.GetComponent<T>();
         if (comp == null) comp = go.AddComponent<T>();
         comp.style = Style.Once;
