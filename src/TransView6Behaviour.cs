@@ -1205,9 +1205,7 @@ public class TransView6Behaviour : FightControlorBehaviour
             KuangInfo kInfo = ownedKuangList[curDispKuang];
             //清除属于自己的守矿Team
             int tm = Utils.str2Int(kInfo.hillInfoList[_hill_clicked_index].dfdTeam);
-            // This loop runs over Dizi_Base_Dics, whereas the other team writes in this file use
-            // Dizi_Data_Dics.
-            ICollection<Dizi> diziCollection = DBData.Dizi_Base_Dics.Values;
+            ICollection<Dizi> diziCollection = DBData.Dizi_Data_Dics.Values;
             foreach (Dizi dz in diziCollection)
             {
                 dz.GenOrderNum = "0";
@@ -1219,9 +1217,8 @@ public class TransView6Behaviour : FightControlorBehaviour
             ownedKuangList.RemoveAt(curDispKuang);
             SetKuangForNextUse(stashObj);
             kuangCacheObjNotUse.Add(stashObj);
-            // Always removes the first in-use object, not stashObj. The loop below renames and
-            // repositions the remaining mines.
-            kuangCacheObjInUse.RemoveAt(0);
+            // The loop below renames and repositions the remaining mines.
+            kuangCacheObjInUse.Remove(stashObj);
             if (ownedKuangList.Count == 0)
             {
                 //向攻打界面推出

@@ -98,4 +98,90 @@ public class FuBenTests
             Assert.Equal("未达到开放等级", Campaign.Toast(game));
         }
     }
+
+    const string Mine = "Transcript5/";
+    const string Find = "23,2 => 1 => ok => x => 1500 => NPC,5,h1,0,800011|100|100,0;NPC,5,h2,1,800031|100|100,0 => null";
+
+    /// <summary>The mine screen, with hero G1 (the lead) the only hero.</summary>
+    static GameHarness Mines(string replies)
+    {
+        GameHarness game = Menu(replies);
+        ApplicationData.UName = "player1";
+        Dizi g1 = DBData.Dizi_Base_Dics["1994"].getCopyDizi();
+        g1.ID = "G1";
+        DBData.Dizi_Data_Dics.Clear();
+        DBData.Dizi_Data_Dics["G1"] = g1;
+        Tap(game, "FuBen_Main_UI/Scroll View/Grid/4");
+        return game;
+    }
+
+    /// <summary>Places the hero in the open formation and taps one of its buttons.</summary>
+    static void Formation(GameHarness game, string button)
+    {
+        GameObject buzhen = Campaign.Newest<ZENRIDEXBuZhenBehaviour>();
+        Campaign.Tap(game, buzhen, "Scroll View/S_Grid/0000/dibg", 1f);
+        Campaign.Tap(game, buzhen, "bg/bg_title/bg_texture/bg_Shang/" + button, 3f);
+    }
+
+    [Fact]
+    public void MineIsFoundAttackedGarrisonedAndWithdrawnFrom()
+    {
+        string replies = "3,28 => 1 => ok => ,,,,,;,,,,,;,,,,,;,,,,,\n23,1 => 1 => ok => b => 1000 => null\n" + Find
+            + "\n23,3 => 1 => ok => vig => buff => arr => r1|r2 => 1;0;200;20;null => null => t => tac => a => 12 => x => null"
+            + "\n23,4 => 1 => ok => 0 => 50 => 125 => null\n23,5 => 1 => ok => 12.7 => null";
+        using (GameHarness game = Mines(replies))
+        {
+            Assert.Contains("DoCommand 3,28 id=7 key= [12,15]", game.Requests);
+            Assert.Equal("1000", Campaign.Text(game.Find(Ui + Mine + "iHaveNothing"), "AutoScale/lbCost"));
+            Tap(game, Mine + "iHaveNothing/AutoScale/btnFind");
+            Assert.Contains("DoCommand 23,2 id=7 key= []", game.Requests);
+            Assert.Equal("0", ApplicationData.MenPaiInfo.groupYinliang);
+            Tap(game, Mine + "iHave/0/AutoScale/hill_0");
+            Assert.Equal("守矿人：NPC", Campaign.Text(Campaign.Dialog(game, "LKL_showDefends"), "AutoScale/Label"));
+            Campaign.Tap(game, Campaign.Dialog(game, "LKL_showDefends"), "AutoScale/btn_zhandou");
+            Formation(game, "tiaozhan");
+            Assert.Contains("DoCommand 23,3 id=7 key= [h1,G1,,,,,]", game.Requests);
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
+            GameObject hill = game.Find(Ui + Mine + "iHave/0/AutoScale/hill_0");
+            Assert.Equal("paizhu", Campaign.Under(hill, "spState").GetComponent<UISprite>().spriteName);
+
+            Tap(game, Mine + "iHave/0/AutoScale/hill_0");
+            Formation(game, "OK");
+            Assert.Contains("DoCommand 23,4 id=7 key= [h1,G1,,,,,]", game.Requests);
+            Assert.Equal("约2小时5分后开采完", Campaign.Text(game.Find(Ui + Mine + "iHave/0/AutoScale/kaicai"), "lbShengyu"));
+            Tap(game, Mine + "iHave/0/AutoScale/hill_0");
+            Campaign.Tap(game, Campaign.Newest<ZENRIDEXBuZhenBehaviour>(), "bg/bg_title/bg_texture/bg_Shang/chetui");
+            Campaign.Tap(game, Campaign.Dialog(game, "LKL_kuangChetui"), "AutoScale/OK");
+            Assert.Contains("DoCommand 23,5 id=7 key= [h1]", game.Requests);
+            GameObject yes = Campaign.Dialog(game, "LKL_Yes");
+            Assert.Equal("撤退成功，矿场收益共计12仙桃已发至传书，请注意查收！", Campaign.Text(yes, "AutoScale/info"));
+            Campaign.Tap(game, yes, "AutoScale/YES");
+            Assert.True(game.Find(Ui + Mine + "iHaveNothing").activeSelf);
+            Campaign.NoErrorIn("TransView6Behaviour");
+        }
+    }
+
+    [Fact]
+    public void WithdrawingFromTheSecondMineClearsItsGuardTeamAndFreesItsOwnObject()
+    {
+        string owned = "player1,k1,1,1,h1,1,null,10,50,60,x,12;player1,k2,1,1,h2,1,null,20,50,90,x,13";
+        string replies = "3,28 => 1 => ok => ,,,,,;G1,,,,,;,,,,,;,,,,,\n23,1 => 1 => ok => a => " + owned + " => null => 1000 => null\n"
+            + Find + "\n23,5 => 1 => ok => 3 => null";
+        using (GameHarness game = Mines(replies))
+        {
+            Tap(game, Mine + "sharedUI/AutoScale/btnRule");
+            Campaign.Tap(game, Campaign.Dialog(game, "LKL_kuangRule"), "AutoScale/btnOK");
+            Tap(game, Mine + "iHave/0/AutoScale/next");
+            Assert.Equal("20", Campaign.Text(game.Find(Ui + Mine + "iHave/1/AutoScale/kaicai"), "leiji/lbNum"));
+            Tap(game, Mine + "iHave/1/AutoScale/hill_0");
+            Campaign.Tap(game, Campaign.Newest<ZENRIDEXBuZhenBehaviour>(), "bg/bg_title/bg_texture/bg_Shang/chetui");
+            Campaign.Tap(game, Campaign.Dialog(game, "LKL_kuangChetui"), "AutoScale/OK");
+            Campaign.Tap(game, Campaign.Dialog(game, "LKL_Yes"), "AutoScale/YES");
+            Assert.Equal("0", DBData.Dizi_Data_Dics["G1"].GenOrderNums[13]);
+
+            Tap(game, Mine + "sharedUI/AutoScale/btnReFind");
+            Assert.True(game.Find(Ui + Mine + "iHave/0/AutoScale/gongda").activeSelf);
+            Assert.Equal("10", Campaign.Text(game.Find(Ui + Mine + "iHave/1/AutoScale/kaicai"), "leiji/lbNum"));
+        }
+    }
 }
