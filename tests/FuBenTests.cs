@@ -184,4 +184,105 @@ public class FuBenTests
             Assert.Equal("10", Campaign.Text(game.Find(Ui + Mine + "iHave/1/AutoScale/kaicai"), "leiji/lbNum"));
         }
     }
+
+    const string Tower = "Transcript2/";
+
+    /// <summary>The tower, added to the dungeon screen as the player's `add` does: nothing in the
+    /// game opens it.</summary>
+    static GameHarness TowerOf(string replies)
+    {
+        GameHarness game = Menu(replies);
+        game.Find(Ui + "Transcript2").AddComponent<TransView1Behaviour>();
+        game.Run(0.3f);
+        return game;
+    }
+
+    const string Begin = "9,1 => 1 => ok => 3;2;10;15;0 => 12;5% => 0;0;0";
+    const string Opponents = "9,3 => 1 => ok => 甲v乙,80001;丙v丁,80002;戊v己,80003 => 5;30;2;100;10;15;5;5;3;45";
+    const string TowerPk = "9,4 => 1 => ok => vig => buff => arr => r1|r2 => ";
+
+    [Fact]
+    public void TowerRunGoesFromTheStartThroughABoostAFightAnAttributeAndItsReward()
+    {
+        string replies = Begin + "\n9,2 => 1 => ok\n" + Opponents + "\n" + TowerPk + "3;x;+3;0;0 => null => t => tac"
+            + "\n9,5 => 1 => ok => 5;33;3;10;15;5;5 => 1,2;0,3;1,4\n9,6 => 1 => ok\n9,7 => 1 => ok => 10;33 => 4019,2;4036,1000\n9,8 => 1 => ok";
+        using (GameHarness game = TowerOf(replies))
+        {
+            Assert.Contains("DoCommand 9,1 id=7 key= []", game.Requests);
+            GameObject view = game.Find(Ui + Tower + "startview1");
+            Assert.Equal("已守卫3场，  剩2场机会", Campaign.Text(view, "last_Label"));
+            Assert.Equal("20开外", Campaign.Text(view, "buttom/Labelt/Label3/Label"));
+            Tap(game, Tower + "startview1/buttom/startbtn");
+            Assert.Equal("5%", Campaign.Text(game.Find(Ui + Tower + "startview2"), "top/Sprite/Label"));
+            Tap(game, Tower + "startview2/buttom/btns2/btn_add_2");
+            Assert.Contains("DoCommand 9,2 id=7 key= [2]", game.Requests);
+            view = game.Find(Ui + Tower + "startview3");
+            Assert.Equal("丙", Campaign.Text(view, "top/view2/view_label/lbtop/left"));
+            Assert.Equal("80001", Campaign.Under(view, "top/view1/pic1/Sprite").GetComponent<UISprite>().spriteName);
+            Tap(game, Tower + "startview3/top/view1/pk_btn_1");
+            Assert.Contains("DoCommand 9,4 id=7 key= [3]", game.Requests);
+            game.Run(3f);
+            GameObject win = Campaign.Newest<BattleSltWin>();
+            Assert.True(Campaign.Under(win, "stars/star_3").activeSelf);
+            Assert.Equal("+3", Campaign.Text(win, "getStarText"));
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
+            Assert.Contains("DoCommand 9,5 id=7 key= []", game.Requests);
+            view = game.Find(Ui + Tower + "startview4");
+            Assert.False(Campaign.Under(view, "Spritemid/addtype2/btn_view4_2").GetComponent<BoxCollider>().enabled);
+            Tap(game, Tower + "startview4/Spritemid/addtype1/btn_view4_1");
+            Assert.Contains("DoCommand 9,6 id=7 key= [2]", game.Requests);
+            Assert.Equal("6-10", Campaign.Text(game.Find(Ui + Tower + "startview5"), "top/fonttop2/Label/guan_Label"));
+            Tap(game, Tower + "startview5/buttom/view5_Button_lingqu");
+            Assert.Contains("DoCommand 9,8 id=7 key= []", game.Requests);
+            Assert.NotNull(Campaign.Newest<GoodListBehaviour>());
+            Campaign.NoErrorIn("TransView1Behaviour");
+        }
+    }
+
+    [Fact]
+    public void TowerMidRunGoesToItsOpponentsAndALossRestartsIt()
+    {
+        string replies = "9,1 => 1 => ok => 3;1;10;15 => 12;0% => 1;0;0\n9,1 => 1 => ok => 3;0;10;15 => 12;0% => 0;0;0\n"
+            + Opponents + "\n" + TowerPk + "0;x;0;0;0 => null => t => tac";
+        using (GameHarness game = TowerOf(replies))
+        {
+            Assert.Contains("DoCommand 9,3 id=7 key= []", game.Requests);
+            ApplicationData.MenPaiInfo.groupDegree = "4";
+            Tap(game, Tower + "startview3/top/view1/pk_btn_1");
+            Assert.Equal("本关5级开放，请提升关卡等级！", Campaign.Toast(game));
+            ApplicationData.MenPaiInfo.groupDegree = "45";
+            Tap(game, Tower + "startview3/top/view3/pk_btn_3");
+            Assert.Contains("DoCommand 9,4 id=7 key= [1]", game.Requests);
+            game.Run(3f);
+            Assert.Equal("0x0", Campaign.Text(Campaign.Newest<BattleSltLost>(), "shiBaiText"));
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
+            Assert.Equal(2, game.Requests.Count(r => r.StartsWith("DoCommand 9,1 ")));
+            Tap(game, Tower + "startview1/buttom/startbtn");
+            Assert.Equal("今天通天塔次数已用完！", Campaign.Toast(game));
+        }
+    }
+
+    [Fact]
+    public void TowerRankingIsFetchedOncePerTeamSizeAndShowsTheOwnRank()
+    {
+        ((System.Collections.IDictionary)typeof(TongTianTaRankBehaviour).GetField("dics",
+            System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+        string replies = Begin + "\n9,9 => 1 => ok => 9;甲;50;30;88 => 7;侠客;45;20;60\n9,9 => 0 => 无数据";
+        using (GameHarness game = TowerOf(replies))
+        {
+            Tap(game, Tower + "startview1/buttom/rankbtn");
+            GameObject rank = Campaign.Newest<TongTianTaRankBehaviour>();
+            Assert.Contains("DoCommand 9,9 id=7 key= [6]", game.Requests);
+            Assert.Equal("2", Campaign.Text(rank, "rankview/Grid/item_1/Ranking"));
+            Assert.Equal("88", Campaign.Text(rank, "rankview/Grid/item_0/Sprite/star_lbl/lbl"));
+            Assert.Equal("您的排名：2", Campaign.Text(rank, "title_back/lbls/rank_lbl"));
+            Campaign.Tap(game, rank, "title_back/tab_obj/Tab_4");
+            Assert.Contains("DoCommand 9,9 id=7 key= [4]", game.Requests);
+            Assert.True(Campaign.Under(rank, "rankview/noLabel").activeSelf);
+            Campaign.Tap(game, rank, "title_back/tab_obj/Tab_6");
+            Assert.Equal(2, game.Requests.Count(r => r.StartsWith("DoCommand 9,9 ")));
+            Assert.True(Campaign.Under(rank, "rankview/Grid/item_1").activeSelf);
+            Campaign.NoErrorIn("TongTianTaRankBehaviour");
+        }
+    }
 }
