@@ -1876,6 +1876,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			this.mGuanKaInfo.setCiShu(this.mNowPkInfo.LyPkCount, "3");
 		}
 		this.setTili(result.Count * (((int)this.mGkDifficulty + 1) * 6), false);
+		this.setYinliang(num2, true);
 		GoodsHelper.UpDateGoodsByChangeNum(PublicFuntion.SDQ_ID, result.Count, false);
 		this.setsdNum();
 		Utils.addMenpaiExp(num, true);
@@ -2507,7 +2508,6 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		string hurtValue = getInfo[5];
 		string get_tdInfo = getInfo[6];
 		Utils.addMenpaiExp(addExp, false);
-		this.setYinliang(addMoney, true);
 		this.isWin = !getInfo[0].Equals("0");
 		bool _isWin = !this.isWin;
 		if (_isWin)

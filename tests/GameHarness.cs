@@ -22,6 +22,7 @@ public sealed class GameHarness : IDisposable
         SetStatic(typeof(MainBehaviour), "isHaveInit", false);
         SetStatic(typeof(ShouYeBehaviour), "isStartRun", false);
         SetStatic(typeof(BaseMonoBehaviour), "isFight", false);
+        ApplicationData.MacAddress = "";
         Server = new ReplyServer(replies.Replace(" => ", "\t"));
         Server.Start(0);
         Constant.get_url = Server.Url;

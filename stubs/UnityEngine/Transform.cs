@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform: the object tree and local/world placement. Find of a path
-// that isn't there makes the missing children, blank (the placeholder rule for prefab contents).
+// that isn't there makes the missing children, blank (the placeholder rule for prefab contents),
+// except the numbered items the code adds under a grid or table.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +51,12 @@ namespace UnityEngine
         public void Rotate(Vector3 euler) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -89,7 +96,7 @@ namespace UnityEngine
         public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
-        /// <summary>The child at this path, made (blank) where it is missing.</summary>
+        /// <summary>The child at this path, made (blank) where it is missing (null for a numbered item under a grid).</summary>
         public Transform Find(string path)
         {
             Transform t = this;
@@ -99,6 +106,9 @@ namespace UnityEngine
                 Transform next = t.Child(part);
                 if (next == null)
                 {
+                    // Under a grid or table, children named by a number are items the code adds:
+                    // a missing one is null, as in Unity.
+                    if (char.IsDigit(part[part.Length - 1]) && (t.gameObject.Find(typeof(global::UIGrid)) != null || t.gameObject.Find(typeof(global::UITable)) != null)) return null;
                     GameObject go = new GameObject(part, true);
                     go.m_IsAsset = gameObject.m_IsAsset;
                     go.transform.m_Parent = t;
