@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The home scene with the player's figures set directly, for the screens it opens.</summary>
+static class Home
+{
+    public const string Cam = "UI Root/Camera/";
+
+    public static GameHarness Open(string replies, string vip = "0")
+    {
+        GameHarness game = new GameHarness("uc_login => 10001|player1\n" + replies);
+        game.Load("Main");
+        game.Run(0.3f);
+        GameHarness.SetStatic(typeof(ShouYeBehaviour), "isFromChooseServer", false);
+        ApplicationData.MenPaiInfo = new MenpaiInfo { groupId = "7", groupVip = vip, groupYuanbao = "1000", groupYinliang = "500", groupTili = "10", maxgroupTili = "100", groupDegree = "10", groupNowWeiwang = "0", groupAllWeiwang = "100", isNeedYindao = -1, qiandaoTishi = "0", roleGenId = "1994", severNowTime = "2016-12-24 10:00:00" };
+        game.Load("shouye");
+        game.Run(0.2f);
+        return game;
+    }
+
+    /// <summary>The home's first batch: the player (1,2) in group 7, level 10, 1000 gold, the guide over;
+    /// empty tables.</summary>
+    public static string Batch()
+    {
+        string[] f = Enumerable.Repeat("0", 59).ToArray();
+        f[0] = "1"; f[2] = "7"; f[5] = "10"; f[8] = "100"; f[9] = "1000"; f[12] = "100"; f[21] = "-1"; f[24] = "2016-12-24 10:00:00"; f[27] = "1994";
+        return "1,2 => " + string.Join(" => ", f) + "\n2,2 => 0\n2,6 => 0\n7,1 => 0\n3,15 => 0\n4,8 => 0\n4,11 => 0\n4,1 => 0";
+    }
+
+    /// <summary>Children of a prefab that its saved state keeps hidden until the script shows them.</summary>
+    public static void Hidden(string prefab, params string[] paths)
+    {
+        Transform root = Resources.Load<GameObject>("Prefabs/" + prefab).transform;
+        foreach (string p in paths) root.Find(p).gameObject.SetActive(false);
+    }
+
+    /// <summary>The game's own dialog call, made from the home's scene manager.</summary>
+    public static GameObject Dialog(string prefab) { return Object.FindObjectOfType<SceneManagerBehaviour>().showDialog(prefab); }
+
+    public static void Tap(this GameHarness game, string path, float run = 0.2f) { game.Click(Cam + path); game.Run(run); }
+    public static GameObject At(this GameHarness game, string path) { return game.Find(Cam + path.TrimEnd('/')); }
+    public static string Text(this GameHarness game, string path) { return game.At(path).GetComponent<UILabel>().text; }
+    public static bool Shown(this GameHarness game, string path) { GameObject go = game.At(path); return go != null && go.activeInHierarchy; }
+
+    /// <summary>The texts of the toasts on screen, oldest first.</summary>
+    public static List<string> Toasts(this GameHarness game)
+    {
+        return game.Find("UI Root/Camera").transform.Cast<Transform>().Where(t => t.name == "DQ_showMsgToast(Clone)").Select(t => t.GetComponent<UILabel>().text).ToList();
+    }
+
+    public static string Sent(this GameHarness game, string cmd) { return game.Requests.LastOrDefault(r => r.StartsWith("DoCommand " + cmd + " ")); }
+}
+
+public class DailyRewardTests
+{
+    const string Grid = "LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/bg_kuang/scrollview/Grid/";
+    const string Month = "14,35 => 1 => 0 => 3 => 0 => {0} => _4016*1_1_0 => _4009*2_2_0 => _4016*5_3_{1} => _4016*3_4_{1} => _4015*1_5_0\n14,36 => 1 => 0 => 4016*3";
+
+    static GameHarness OpenSignIn(string today, string vipSlot, string vip = "0")
+    {
+        GameHarness game = Home.Open(string.Format(Month, today, vipSlot), vip);
+        Home.Hidden("LKL_qiandao", "AutoScale/bg_title/bg_texture/Item/right", "AutoScale/bg_title/bg_texture/Item/black");
+        game.Tap("Public_UI/DQ_Shouye_UI/qiandao");
+        return game;
+    }
+
+    [Fact]
+    public void SignInFillsTheMonthClaimsTodayAndOffersTheVipDouble()
+    {
+        using (GameHarness game = OpenSignIn("0", "2"))
+        {
+            Assert.NotNull(game.Sent("14,35"));
+            Assert.Equal(31, game.At(Grid).transform.childCount);
+            Assert.Equal("本月已累计签到3次", game.Text("LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/lbl_times"));
+            Assert.True(game.Shown(Grid + "3/right") && !game.Shown(Grid + "4/black"));
+            Assert.Equal("v2", game.At(Grid + "4/vip").GetComponent<UISprite>().spriteName);
+            int before = GoodsHelper.GetGoodNumByID("4016");
+
+            game.Tap(Grid + "4");
+            Assert.NotNull(game.Sent("14,36"));
+            Assert.Equal("数量:3", game.Text("DQ_GoodsList_dialog(Clone)/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
+            Assert.Equal(before + 3, GoodsHelper.GetGoodNumByID("4016"));
+            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
+            Assert.Equal("本月已累计签到4次", game.Text("LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/lbl_times"));
+            Assert.True(game.Shown(Grid + "4/black") && !game.Shown(Grid + "4/right"));
+            Assert.Equal("1", ApplicationData.MenPaiInfo.qiandaoTishi);
+
+            game.Tap(Grid + "4");
+            Assert.Equal("购买VIP2可再签到1次此奖励", game.Text("LKL_buyVipDouble(Clone)/AutoScale/Label"));
+            game.Tap("LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/btn_rule");
+            Assert.NotNull(game.At("LKL_qiandaoRule(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void AVipAtTheSlotsLevelClaimsBothAtOnceOrTheSecondLater()
+    {
+        using (GameHarness game = OpenSignIn("0", "2", "2"))
+        {
+            game.Tap(Grid + "4");
+            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
+            Assert.True(game.Shown(Grid + "4/black") && game.Shown(Grid + "4/right"));
+        }
+        using (GameHarness game = OpenSignIn("1", "2", "2"))
+        {
+            Assert.True(game.Shown(Grid + "3/black") && !game.Shown(Grid + "3/right"));
+            game.Tap(Grid + "3");
+            Assert.NotNull(game.Sent("14,36"));
+            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
+            Assert.True(game.Shown(Grid + "3/right"));
+        }
+    }
+
+    [Fact]
+    public void ClaimedSlotsRefuseAndLaterOnesShowTheirItem()
+    {
+        using (GameHarness game = OpenSignIn("1", "0"))
+        {
+            foreach (string done in new[] { "2", "3" })
+            {
+                game.Tap(Grid + done);
+                Assert.Equal(new[] { "此奖励已领取" }, game.Toasts());
+                game.Run(1f);
+            }
+            game.Tap(Grid + "5");
+            Assert.Equal("扫荡券", game.Text("LKL_ItemInfo(Clone)/icon/lb_name"));
+            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.Text("LKL_ItemInfo(Clone)/lb_desc"));
+            Assert.Null(game.Sent("14,36"));
+        }
+    }
+
+    [Fact]
+    public void TheHomesBatchOpensTheSevenDayLoginWhoseClaimShowsTheRewards()
+    {
+        string days = string.Join(" => ", Enumerable.Range(1, 7).Select(d => d + (d == 1 ? "_1" : "_0")));
+        using (GameHarness game = Home.Open(Home.Batch() + "\n3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1"))
+        {
+            Home.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
+            GameHarness.SetStatic(typeof(ShouYeBehaviour), "isFromChooseServer", true);
+            game.Load("shouye");
+            game.Run(0.5f);
+            game.Tap("LKL_gonggao(Clone)/LKL_gonggao/stretch/btn_close");
+            Assert.True(game.Shown("SXT_QiRiDengLu(Clone)/yuanbao_get") && game.Shown("SXT_QiRiDengLu(Clone)/yb_yiliangqu"));
+            Assert.False(game.Shown("SXT_QiRiDengLu(Clone)/xushu_get") || game.Shown("SXT_QiRiDengLu(Clone)/xs_yiliangqu"));
+            game.Tap("SXT_QiRiDengLu(Clone)/lingqu1");
+            Assert.NotNull(game.Sent("14,62"));
+            Transform list = game.At("DQ_GoodsList_dialog(Clone)/middle/panel/Grid").transform;
+            Assert.Equal(new[] { "体力丹", "洗练石" }, list.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
+            Assert.EndsWith("#1", ApplicationData.MenPaiInfo.QiRiLoginStr);
+        }
+    }
+}
