@@ -98,6 +98,7 @@ public class Yueka_UI : BaseMonoBehaviour {
 		WWW www = WEBUtils.GetWWW(cmd1, cmd2 , int.Parse(getGroupId()), getMacAddress(), _param);
 		showProcess();
 		yield return www; 
+		IshaveBusiFinish = true; unlockEvent();
 		
 		string result = null; 
 		try { 

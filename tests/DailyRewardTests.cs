@@ -151,4 +151,35 @@ public class DailyRewardTests
             Assert.EndsWith("#1", ApplicationData.MenPaiInfo.QiRiLoginStr);
         }
     }
+
+    [Fact]
+    public void MonthCardShowsTheCardsBuysOneAndClaimsIt()
+    {
+        const string Cards = " => 101;月卡;10 => 102;季卡;30 => 103;年卡;50";
+        using (GameHarness game = Home.Open("14,20 => 1 => 0 => 0 => 0 => 0 => 0" + Cards + "\n14,28 => 1 => 0\n14,21 => 1 => 0 => 4037*30"))
+        {
+            game.At("Public_UI").AddComponent<Yueka_UI>();
+            game.Run(0.5f);
+            const string Grid = "Public_UI/Matter/ScrollView/Grid/";
+            Assert.NotNull(game.Sent("14,20"));
+            Assert.All(new[] { "1", "2", "3" }, i => Assert.Equal("goumai", game.At(Grid + "item_" + i + "/btn_lq/Sprite").GetComponent<UISprite>().spriteName));
+            Assert.Equal(1f, game.At("Public_UI").GetComponent<UIWidget>().alpha);
+            game.Tap(Grid + "item_2/btn_lq");
+            Assert.EndsWith("[0,0,102,0]", game.Sent("14,28"));
+            Assert.Equal("购买成功!", game.Toasts().Last());
+            Assert.False(game.At(Grid + "item_1/btn_lq").GetComponent<BoxCollider>().enabled);
+            game.Tap(Grid + "item_2/btn_lq");
+            Assert.EndsWith("[102]", game.Sent("14,21"));
+            Assert.Equal("获得灵石:30灵石", game.Toasts().Last());
+            Assert.Equal(-1, (int)Camera.main.GetComponent<UICamera>().eventReceiverMask);
+        }
+        using (GameHarness game = Home.Open("14,20 => 1 => 0 => 0 => 0 => 1 => 102" + Cards))
+        {
+            game.At("Public_UI").AddComponent<Yueka_UI>();
+            game.Run(0.5f);
+            GameObject owned = game.At("Public_UI/Matter/ScrollView/Grid/item_2/btn_lq");
+            Assert.Equal("lingqu", owned.transform.Find("Sprite").GetComponent<UISprite>().spriteName);
+            Assert.False(owned.GetComponent<BoxCollider>().enabled);
+        }
+    }
 }
