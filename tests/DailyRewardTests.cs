@@ -14,7 +14,7 @@ static class Home
         game.Load("Main");
         game.Run(0.3f);
         GameHarness.SetStatic(typeof(ShouYeBehaviour), "isFromChooseServer", false);
-        ApplicationData.MenPaiInfo = new MenpaiInfo { groupId = "7", groupVip = vip, groupYuanbao = "1000", groupYinliang = "500", groupTili = "10", maxgroupTili = "100", groupDegree = "10", groupNowWeiwang = "0", groupAllWeiwang = "100", isNeedYindao = -1, qiandaoTishi = "0", roleGenId = "1994", severNowTime = "2016-12-24 10:00:00" };
+        ApplicationData.MenPaiInfo = new MenpaiInfo { groupId = "7", groupVip = vip, groupYuanbao = "1000", groupYinliang = "500", groupTili = "10", maxgroupTili = "100", groupDegree = "10", groupNowWeiwang = "0", groupAllWeiwang = "100", isNeedYindao = -1, qiandaoTishi = "0", roleGenId = "1994", userOnlyID = "U7", severNowTime = "2016-12-24 10:00:00" };
         game.Load("shouye");
         game.Run(0.2f);
         return game;

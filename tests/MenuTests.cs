@@ -1,0 +1,65 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    const string Menu = "ZENRIDEX_CaiDan(Clone)/";
+    const string Sound = Menu + "AutoScale_Obj/bg_xinxi/";
+
+    [Fact]
+    public void SystemMenuTogglesMusicAndSoundAndOpensItsEntries()
+    {
+        using (GameHarness game = Home.Open("3,17 => 1 => 0 => 公告;新服|欢迎"))
+        {
+            GameHarness.SetStatic(typeof(BaseMonoBehaviour), "gonggao_result", null);
+            game.Tap("Public_UI/DQ_Shouye_UI/gongneng");
+            Assert.Equal("U7", game.Text(Sound + "user/user_name"));
+            game.Tap(Sound + "yinyue/yinyue_open_btn");
+            Assert.True(!ApplicationData.IsOpenYinYue && PlayerPrefs.GetInt("IsOpenYinYue") == 0 && SoundBehaviour.Background.clip == null);
+            game.Tap(Sound + "yinyue/yinyue_close_btn");
+            Assert.True(ApplicationData.IsOpenYinYue && SoundBehaviour.Background.clip != null && game.Shown(Sound + "yinyue/yinyue_open_btn"));
+            game.Tap(Sound + "yinxiao/yinxiao_open_btn");
+            Assert.True(!ApplicationData.IsOpenYinXiao && PlayerPrefs.GetInt("IsOpenYinXiao") == 0 && game.Shown(Sound + "yinxiao/yinxiao_close_btn"));
+
+            Transform grid = game.At(Menu + "Grid").transform;
+            Assert.Equal(new[] { "xitong_3", "userCenter", "xitong_9", "CDKduihuan" }, grid.Cast<Transform>().Select(b => b.Find("btn_image").GetComponent<UISprite>().spriteName));
+            foreach (Transform button in grid.Cast<Transform>().ToArray()) { button.gameObject.SendMessage("OnClick"); game.Run(0.2f); }
+            Assert.EndsWith("[]", game.Sent("3,17"));
+            Assert.Equal("[00FFFC]新服", game.Text("LKL_gonggao(Clone)/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
+            Assert.Contains("ucSdkEnterUserCenter", AndroidJavaObject.Calls);
+            Assert.NotNull(game.At("Public_UI/DM_TuJianUI"));
+            Assert.NotNull(game.At("LKL_yqmDuihuan(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void FeedbackRefusesEmptyTextAndSendsTheRestCustomerServiceAndHelpClose()
+    {
+        using (GameHarness game = Home.Open("14,11 => 1 => 0"))
+        {
+            Home.Dialog("LKL_fankui");
+            const string Box = "LKL_fankui(Clone)/AutoScale/";
+            game.Tap(Box + "button/btn_send");
+            Assert.Equal("请输入您的建议", game.Toasts().Last());
+            Assert.Null(game.Sent("14,11"));
+            game.At(Box + "scrollview/Input").GetComponent<UIInput>().value = "好玩";
+            game.Tap(Box + "button/btn_send");
+            Assert.EndsWith("[好玩]", game.Sent("14,11"));
+            Assert.Equal("发送成功 谢谢您的建议！", game.Toasts().Last());
+            game.Tap(Box + "button/btn_cancel");
+            Assert.Null(game.At("LKL_fankui(Clone)"));
+
+            GameObject kefu = Home.Dialog("LKL_kefu");
+            Assert.NotNull(UIEventListener.Get(kefu).onClick);
+            Assert.NotNull(UIEventListener.Get(game.At("LKL_kefu(Clone)/AutoScale/button_close")).onClick);
+
+            GameObject help = new GameObject("help");
+            new GameObject("Button").transform.parent = help.transform;
+            help.AddComponent<HelpBehaviour>();
+            game.Click("help/Button");
+            game.Run(0.1f);
+            Assert.True(help == null);
+        }
+    }
+}
