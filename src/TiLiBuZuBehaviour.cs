@@ -699,9 +699,9 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                 }
                 break;
             case 4:
-                // result[1] is stored as the stamina value and also passed to setGold.
+                // result[0] is the gold spent and result[1] the new stamina.
                 ApplicationData.MenPaiInfo.groupTili = result[1];
-                setGold(int.Parse(result[1]), false);
+                setGold(int.Parse(result[0]), false);
                 showToast("成功回复体力!");
                 if (mCall != null)
                 {

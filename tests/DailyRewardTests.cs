@@ -8,15 +8,16 @@ static class Home
 {
     public const string Cam = "UI Root/Camera/";
 
-    public static GameHarness Open(string replies, string vip = "0")
+    public static GameHarness Open(string replies, string vip = "0", bool batch = false)
     {
+        if (batch) replies = Batch() + "\n" + replies;
         GameHarness game = new GameHarness("uc_login => 10001|player1\n" + replies);
         game.Load("Main");
         game.Run(0.3f);
-        GameHarness.SetStatic(typeof(ShouYeBehaviour), "isFromChooseServer", false);
         ApplicationData.MenPaiInfo = new MenpaiInfo { groupId = "7", groupVip = vip, groupYuanbao = "1000", groupYinliang = "500", groupTili = "10", maxgroupTili = "100", groupDegree = "10", groupNowWeiwang = "0", groupAllWeiwang = "100", isNeedYindao = -1, qiandaoTishi = "0", roleGenId = "1994", userOnlyID = "U7", severNowTime = "2016-12-24 10:00:00" };
+        GameHarness.SetStatic(typeof(ShouYeBehaviour), "isFromChooseServer", batch);
         game.Load("shouye");
-        game.Run(0.2f);
+        game.Run(batch ? 0.6f : 0.2f);
         return game;
     }
 
@@ -135,12 +136,9 @@ public class DailyRewardTests
     public void TheHomesBatchOpensTheSevenDayLoginWhoseClaimShowsTheRewards()
     {
         string days = string.Join(" => ", Enumerable.Range(1, 7).Select(d => d + (d == 1 ? "_1" : "_0")));
-        using (GameHarness game = Home.Open(Home.Batch() + "\n3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1"))
+        using (GameHarness game = Home.Open("3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1", "0", true))
         {
             Home.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
-            GameHarness.SetStatic(typeof(ShouYeBehaviour), "isFromChooseServer", true);
-            game.Load("shouye");
-            game.Run(0.5f);
             game.Tap("LKL_gonggao(Clone)/LKL_gonggao/stretch/btn_close");
             Assert.True(game.Shown("SXT_QiRiDengLu(Clone)/yuanbao_get") && game.Shown("SXT_QiRiDengLu(Clone)/yb_yiliangqu"));
             Assert.False(game.Shown("SXT_QiRiDengLu(Clone)/xushu_get") || game.Shown("SXT_QiRiDengLu(Clone)/xs_yiliangqu"));
