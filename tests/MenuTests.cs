@@ -62,4 +62,25 @@ public class MenuTests
             Assert.True(help == null);
         }
     }
+
+    [Fact]
+    public void GrantPanelSendsItsSevenRequestsWithTheInputs()
+    {
+        using (GameHarness game = Home.Open("0,1 => 1 => 0"))
+        {
+            ApplicationData.MenPaiInfo.roleId = "3";
+            BaseMonoBehaviour.toSceneView("DQ_Add_UI");
+            game.Run(0.2f);
+            const string Panel = "Public_UI/DQ_Add_UI/";
+            for (int i = 1; i <= 9; i++) game.At(Panel + "Input_" + i).GetComponent<UIInput>().value = "v" + i;
+            string[] buttons = { "renwu", "equ", "skill", "wupin", "minge", "daoju", "dengji" };
+            game.Tap(Panel + "Button_renwu");
+            Assert.Equal("添加成功！", game.Toasts().Last());
+            foreach (string b in buttons.Skip(1)) game.Tap(Panel + "Button_" + b);
+            string[] sent = { "[v1]", "[v2]", "[v3]", "[v4,v5]", "[v6]", "[v7*v8]", "[3,v9]" };
+            for (int i = 0; i < 7; i++) Assert.EndsWith(sent[i], game.Sent("0," + (i + 1)));
+            game.Tap(Panel + "Button_return");
+            Assert.True(game.Shown("Public_UI/DQ_Shouye_UI") && !game.Shown("Public_UI/DQ_Add_UI"));
+        }
+    }
 }
