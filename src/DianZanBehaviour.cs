@@ -154,8 +154,7 @@ public class DianZanBehaviour : BaseMonoBehaviour
 			addMbData(i, result[i]);
 			GameObject child;
 			// When the row count differs from the data, the template item becomes row 0 and the
-			// other rows are cloned from it. Only these new rows get a click handler, since the
-			// existing rows already have one.
+			// other rows are cloned from it.
 			if (mGrid.transform.childCount != result.Count)
 			{
 				if (i == 0)
@@ -165,12 +164,12 @@ public class DianZanBehaviour : BaseMonoBehaviour
 				{
 					child = NGUITools.AddChild(mGrid.gameObject,mItem);
 				}
-				GetEventListener(child.transform.FindChild("button").gameObject).onClick = new UIEventListener.VoidDelegate(OnButtonClick);
 			}
 			else 
 			{
 				child = mGrid.transform.GetChild(i).gameObject;
 			}
+			GetEventListener(child.transform.FindChild("button").gameObject).onClick = new UIEventListener.VoidDelegate(OnButtonClick);
 		
 			child.name = i.ToString();
 			addItem(child.transform, i);

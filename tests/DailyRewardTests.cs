@@ -180,4 +180,40 @@ public class DailyRewardTests
             Assert.False(owned.GetComponent<BoxCollider>().enabled);
         }
     }
+
+    const string Rows = "Public_UI/Panel/Auto/center/Scroll View/Grid/";
+
+    [Fact]
+    public void RespectsListTheTopFiveAndArePaidOnceEach()
+    {
+        using (GameHarness game = Home.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12 => 0;药王;75;1002;2;102;8 => 1;铁拳;70;1003;3;103;5\n14,34 => 1 => 0"))
+        {
+            game.At("Public_UI").AddComponent<DianZanBehaviour>();
+            game.Run(0.3f);
+            Assert.NotNull(game.Sent("14,33"));
+            Assert.Equal(new[] { "剑圣", "药王", "铁拳" }, game.At(Rows).transform.Cast<Transform>().Select(r => r.Find("name").GetComponent<UILabel>().text));
+            Assert.Equal("第二名", game.Text(Rows + "1/pm"));
+            game.Tap(Rows + "1/button");
+            Assert.EndsWith("[102,2]", game.Sent("14,34"));
+            Assert.Equal("膜拜:9次", game.Text(Rows + "1/dz"));
+            Assert.Equal("恭喜获得2000元宝!", game.Toasts().Last());
+            int sent = game.Requests.Count;
+            game.Tap(Rows + "1/button");
+            game.Tap(Rows + "2/button");
+            Assert.Equal("已经被膜拜过了!", game.Toasts().Last());
+            Assert.Equal(sent, game.Requests.Count);
+        }
+    }
+
+    [Fact]
+    public void ASingleRowOfRespectsTakesItsTap()
+    {
+        using (GameHarness game = Home.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12\n14,34 => 1 => 0"))
+        {
+            game.At("Public_UI").AddComponent<DianZanBehaviour>();
+            game.Run(0.3f);
+            game.Tap(Rows + "0/button");
+            Assert.EndsWith("[101,1]", game.Sent("14,34"));
+        }
+    }
 }
