@@ -1,38 +1,21 @@
-using System.Collections;
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
-/// 活动: the activities screen, whose panels (the month card, the shops) start invisible and fade
-/// in once their data has arrived.
+/// 活动: the screens that fill a list from a reply (the shops, the month card) keep their widget
+/// transparent until the data is in, then fade it in with Set_Alpha.
 /// </summary>
 public class HuoDongBehaviour : BaseMonoBehaviour
 {
     /// <summary>
-    /// Fades a panel in: after delay seconds its alpha rises from 0 to 1 over duration seconds.
-    /// Stops quietly if the panel is destroyed on the way.
+    /// 渐显: waits delay seconds, then brings the widget's alpha up to 1 over duration seconds.
     /// </summary>
     public static IEnumerator Set_Alpha(UIWidget widget, float delay, float duration)
     {
-        if (widget == null)
-        {
-            yield break;
-        }
-        widget.alpha = 0f;
         yield return new WaitForSeconds(delay);
-        float time = 0f;
-        while (time < duration)
-        {
-            if (widget == null)
-            {
-                yield break;
-            }
-            time += Time.deltaTime;
-            widget.alpha = Mathf.Clamp01(time / duration);
-            yield return null;
-        }
         if (widget != null)
         {
-            widget.alpha = 1f;
+            TweenAlpha.Begin(widget.gameObject, duration, 1f);
         }
     }
 }

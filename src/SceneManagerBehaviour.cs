@@ -47,6 +47,10 @@ public class SceneManagerBehaviour : BaseMonoBehaviour
         // Set in Awake, so this replaces any serialized value. One screen besides the current one
         // is kept.
         MaxCacheCount = 1;
+        // The shared dialog root and its gray background, which showDialog and closeDlgDialog use.
+        dialog = transform.Find("dialog").gameObject;
+        gray = transform.Find("gray").gameObject;
+        gray.SetActive(false);
     }
 
     private TitleBtnMoveAnim titleBtnMoveAnim

@@ -7,6 +7,8 @@ using Xunit;
 static class Home
 {
     public const string Cam = "UI Root/Camera/";
+    /// <summary>The shared dialog root: the dialogs stack under it as 1, 2, ...</summary>
+    public const string Dlg = "Public_UI/dialog/";
 
     public static GameHarness Open(string replies, string vip = "0", bool batch = false)
     {
@@ -56,7 +58,7 @@ static class Home
 
 public class DailyRewardTests
 {
-    const string Grid = "LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/bg_kuang/scrollview/Grid/";
+    const string SignIn = Home.Dlg + "1/AutoScale/bg_title/bg_texture/", Grid = SignIn + "bg_kuang/scrollview/Grid/";
     const string Month = "14,35 => 1 => 0 => 3 => 0 => {0} => _4016*1_1_0 => _4009*2_2_0 => _4016*5_3_{1} => _4016*3_4_{1} => _4015*1_5_0\n14,36 => 1 => 0 => 4016*3";
 
     static GameHarness OpenSignIn(string today, string vipSlot, string vip = "0")
@@ -74,24 +76,24 @@ public class DailyRewardTests
         {
             Assert.NotNull(game.Sent("14,35"));
             Assert.Equal(31, game.At(Grid).transform.childCount);
-            Assert.Equal("本月已累计签到3次", game.Text("LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/lbl_times"));
+            Assert.Equal("本月已累计签到3次", game.Text(SignIn + "lbl_times"));
             Assert.True(game.Shown(Grid + "3/right") && !game.Shown(Grid + "4/black"));
             Assert.Equal("v2", game.At(Grid + "4/vip").GetComponent<UISprite>().spriteName);
             int before = GoodsHelper.GetGoodNumByID("4016");
 
             game.Tap(Grid + "4");
             Assert.NotNull(game.Sent("14,36"));
-            Assert.Equal("数量:3", game.Text("DQ_GoodsList_dialog(Clone)/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
+            Assert.Equal("数量:3", game.Text(Home.Dlg + "2/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
             Assert.Equal(before + 3, GoodsHelper.GetGoodNumByID("4016"));
-            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
-            Assert.Equal("本月已累计签到4次", game.Text("LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/lbl_times"));
+            game.Tap(Home.Dlg + "2/middle/btn");
+            Assert.Equal("本月已累计签到4次", game.Text(SignIn + "lbl_times"));
             Assert.True(game.Shown(Grid + "4/black") && !game.Shown(Grid + "4/right"));
             Assert.Equal("1", ApplicationData.MenPaiInfo.qiandaoTishi);
 
             game.Tap(Grid + "4");
-            Assert.Equal("购买VIP2可再签到1次此奖励", game.Text("LKL_buyVipDouble(Clone)/AutoScale/Label"));
-            game.Tap("LKL_qiandao(Clone)/AutoScale/bg_title/bg_texture/btn_rule");
-            Assert.NotNull(game.At("LKL_qiandaoRule(Clone)"));
+            Assert.Equal("购买VIP2可再签到1次此奖励", game.Text(Home.Dlg + "2/AutoScale/Label"));
+            game.Tap(SignIn + "btn_rule");
+            Assert.NotNull(game.At(Home.Dlg + "3/AutoScale/quit_btn"));
         }
     }
 
@@ -101,7 +103,7 @@ public class DailyRewardTests
         using (GameHarness game = OpenSignIn("0", "2", "2"))
         {
             game.Tap(Grid + "4");
-            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
+            game.Tap(Home.Dlg + "2/middle/btn");
             Assert.True(game.Shown(Grid + "4/black") && game.Shown(Grid + "4/right"));
         }
         using (GameHarness game = OpenSignIn("1", "2", "2"))
@@ -109,7 +111,7 @@ public class DailyRewardTests
             Assert.True(game.Shown(Grid + "3/black") && !game.Shown(Grid + "3/right"));
             game.Tap(Grid + "3");
             Assert.NotNull(game.Sent("14,36"));
-            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
+            game.Tap(Home.Dlg + "2/middle/btn");
             Assert.True(game.Shown(Grid + "3/right"));
         }
     }
@@ -126,8 +128,8 @@ public class DailyRewardTests
                 game.Run(1f);
             }
             game.Tap(Grid + "5");
-            Assert.Equal("扫荡券", game.Text("LKL_ItemInfo(Clone)/icon/lb_name"));
-            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.Text("LKL_ItemInfo(Clone)/lb_desc"));
+            Assert.Equal("扫荡券", game.Text(Home.Dlg + "2/icon/lb_name"));
+            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.Text(Home.Dlg + "2/lb_desc"));
             Assert.Null(game.Sent("14,36"));
         }
     }
@@ -139,12 +141,12 @@ public class DailyRewardTests
         using (GameHarness game = Home.Open("3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1", "0", true))
         {
             Home.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
-            game.Tap("LKL_gonggao(Clone)/LKL_gonggao/stretch/btn_close");
-            Assert.True(game.Shown("SXT_QiRiDengLu(Clone)/yuanbao_get") && game.Shown("SXT_QiRiDengLu(Clone)/yb_yiliangqu"));
-            Assert.False(game.Shown("SXT_QiRiDengLu(Clone)/xushu_get") || game.Shown("SXT_QiRiDengLu(Clone)/xs_yiliangqu"));
-            game.Tap("SXT_QiRiDengLu(Clone)/lingqu1");
+            game.Tap(Home.Dlg + "1/LKL_gonggao/stretch/btn_close");
+            Assert.True(game.Shown(Home.Dlg + "1/yuanbao_get") && game.Shown(Home.Dlg + "1/yb_yiliangqu"));
+            Assert.False(game.Shown(Home.Dlg + "1/xushu_get") || game.Shown(Home.Dlg + "1/xs_yiliangqu"));
+            game.Tap(Home.Dlg + "1/lingqu1");
             Assert.NotNull(game.Sent("14,62"));
-            Transform list = game.At("DQ_GoodsList_dialog(Clone)/middle/panel/Grid").transform;
+            Transform list = game.At(Home.Dlg + "1/middle/panel/Grid").transform;
             Assert.Equal(new[] { "体力丹", "洗练石" }, list.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.EndsWith("#1", ApplicationData.MenPaiInfo.QiRiLoginStr);
         }

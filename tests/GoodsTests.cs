@@ -20,8 +20,8 @@ public class GoodsTests
             Assert.Equal(new[] { "体力丹", "洗练石" }, grid.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.Equal("zi_gxhd", list.zi_sp.spriteName);
             grid.GetChild(1).gameObject.SendMessage("OnClick");
-            Assert.Equal("洗练石", game.Text("LKL_ItemInfo(Clone)/icon/lb_name"));
-            Assert.Equal("洗练法宝属性时消耗。", game.Text("LKL_ItemInfo(Clone)/lb_desc"));
+            Assert.Equal("洗练石", game.Text(Home.Dlg + "3/icon/lb_name"));
+            Assert.Equal("洗练法宝属性时消耗。", game.Text(Home.Dlg + "3/lb_desc"));
         }
     }
 
@@ -52,15 +52,15 @@ public class GoodsTests
             buy.Init(null, new DhData { ID = "4016", price = "300", priceType = "linshi" });
             string answer = null;
             buy.mCall = a => answer = a;
-            const string Info = "CXL_DHBuy(Clone)/panel/info/";
+            const string Info = Home.Dlg + "1/panel/info/";
             Assert.Equal("体力丹", game.Text(Info + "name"));
             Assert.Equal("300", game.Text(Info + "jiaGe/Label"));
             Assert.Equal("购买1件", game.Text(Info + "jiaGe/num"));
             Assert.Equal("gold", game.At(Info + "jiaGe").GetComponent<UISprite>().spriteName);
             Assert.Equal("恢复体力的丹药。", game.Text(Info + "info"));
-            game.Tap("CXL_DHBuy(Clone)/panel/button/queDing_bt");
+            game.Tap(Home.Dlg + "1/panel/button/queDing_bt");
             Assert.Equal("1", answer);
-            game.Tap("CXL_DHBuy(Clone)/panel/button/close_bt");
+            game.Tap(Home.Dlg + "1/panel/button/close_bt");
             Assert.Equal("0", answer);
         }
     }

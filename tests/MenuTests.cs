@@ -4,7 +4,7 @@ using Xunit;
 
 public class MenuTests
 {
-    const string Menu = "ZENRIDEX_CaiDan(Clone)/";
+    const string Menu = Home.Dlg + "1/";
     const string Sound = Menu + "AutoScale_Obj/bg_xinxi/";
 
     [Fact]
@@ -24,12 +24,19 @@ public class MenuTests
 
             Transform grid = game.At(Menu + "Grid").transform;
             Assert.Equal(new[] { "xitong_3", "userCenter", "xitong_9", "CDKduihuan" }, grid.Cast<Transform>().Select(b => b.Find("btn_image").GetComponent<UISprite>().spriteName));
-            foreach (Transform button in grid.Cast<Transform>().ToArray()) { button.gameObject.SendMessage("OnClick"); game.Run(0.2f); }
+            Transform[] buttons = grid.Cast<Transform>().ToArray();
+            buttons[0].SendMessage("OnClick");
+            game.Run(0.2f);
             Assert.EndsWith("[]", game.Sent("3,17"));
-            Assert.Equal("[00FFFC]新服", game.Text("LKL_gonggao(Clone)/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
+            Assert.Equal("[00FFFC]新服", game.Text(Home.Dlg + "2/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
+            game.Tap(Home.Dlg + "2/LKL_gonggao/stretch/btn_close");
+            buttons[1].SendMessage("OnClick");
             Assert.Contains("ucSdkEnterUserCenter", AndroidJavaObject.Calls);
-            Assert.NotNull(game.At("Public_UI/DM_TuJianUI"));
-            Assert.NotNull(game.At("LKL_yqmDuihuan(Clone)"));
+            buttons[3].SendMessage("OnClick");
+            Assert.Equal(2, game.At(Home.Dlg).transform.childCount);
+            buttons[2].SendMessage("OnClick");
+            game.Run(0.2f);
+            Assert.True(game.Shown("Public_UI/DM_TuJianUI"));
         }
     }
 
@@ -39,7 +46,7 @@ public class MenuTests
         using (GameHarness game = Home.Open("14,11 => 1 => 0"))
         {
             Home.Dialog("LKL_fankui");
-            const string Box = "LKL_fankui(Clone)/AutoScale/";
+            const string Box = Home.Dlg + "1/AutoScale/";
             game.Tap(Box + "button/btn_send");
             Assert.Equal("请输入您的建议", game.Toasts().Last());
             Assert.Null(game.Sent("14,11"));
@@ -48,11 +55,11 @@ public class MenuTests
             Assert.EndsWith("[好玩]", game.Sent("14,11"));
             Assert.Equal("发送成功 谢谢您的建议！", game.Toasts().Last());
             game.Tap(Box + "button/btn_cancel");
-            Assert.Null(game.At("LKL_fankui(Clone)"));
+            Assert.Equal(0, game.At(Home.Dlg).transform.childCount);
 
-            GameObject kefu = Home.Dialog("LKL_kefu");
-            Assert.NotNull(UIEventListener.Get(kefu).onClick);
-            Assert.NotNull(UIEventListener.Get(game.At("LKL_kefu(Clone)/AutoScale/button_close")).onClick);
+            Home.Dialog("LKL_kefu");
+            game.Tap(Home.Dlg + "1/AutoScale/button_close");
+            Assert.Equal(0, game.At(Home.Dlg).transform.childCount);
 
             GameObject help = new GameObject("help");
             new GameObject("Button").transform.parent = help.transform;

@@ -4,7 +4,7 @@ using Xunit;
 
 public class TiLiBuZuTests
 {
-    const string Auto = "CXL_TiLiBuZu(Clone)/auto/";
+    static string Auto(int n) { return Home.Dlg + n + "/auto/"; }
 
     static string last;
     static TiLiBuZuBehaviour Prompt(GameHarness game, BuZuType type, string data = "")
@@ -23,23 +23,22 @@ public class TiLiBuZuTests
             const string Bar = "TitleInfo_big/bg/yuanbao_yinliang_obj/";
             game.Tap(Bar + "tili_qili_obj/tili_lbl/tili_jia");
             Assert.EndsWith("[4016]", game.Sent("3,24"));
-            Assert.Equal("是否花费[ffff00]50[-]灵石增加[ffff00]120[-]体力,是否继续?(今日已购买[ffff00]2[-]次)", game.Text(Auto + "text"));
-            game.Tap(Auto + "b-use-bt");
+            Assert.Equal("是否花费[ffff00]50[-]灵石增加[ffff00]120[-]体力,是否继续?(今日已购买[ffff00]2[-]次)", game.Text(Auto(1) + "text"));
+            game.Tap(Auto(1) + "b-use-bt");
             Assert.NotNull(game.Sent("3,23"));
             Assert.Equal("成功回复体力!", game.Toasts().Last());
             Assert.Equal("110/100", game.Text(Bar + "tili_qili_obj/tili_lbl/tili_lbl"));
             Assert.Equal("950", ApplicationData.MenPaiInfo.groupYuanbao);
-            Object.Destroy(game.At("CXL_TiLiBuZu(Clone)"));
 
             game.Tap(Bar + "yinliang_lbl/yinliangjia");
-            Assert.Equal("(今日可用2/1)", game.Text(Auto + "zhaocai/zctext/zctext"));
-            Assert.Equal("20", game.Text(Auto + "zhaocai/money/yuanBao/num"));
-            game.Tap(Auto + "b-buy-bt");
+            Assert.Equal("(今日可用2/1)", game.Text(Auto(1) + "zhaocai/zctext/zctext"));
+            Assert.Equal("20", game.Text(Auto(1) + "zhaocai/money/yuanBao/num"));
+            game.Tap(Auto(1) + "b-buy-bt");
             Assert.NotNull(game.Sent("14,5"));
             Assert.Equal("恭喜[ff0000]暴击2倍[-],获得元宝23680", game.Toasts().Last());
             Assert.Equal("930", ApplicationData.MenPaiInfo.groupYuanbao);
             Assert.Equal("23680", game.Text(Bar + "yinliang_lbl/yinliang_lbl"));
-            Assert.Equal("(今日可用3/1)", game.Text(Auto + "zhaocai/zctext/zctext"));
+            Assert.Equal("(今日可用3/1)", game.Text(Auto(1) + "zhaocai/zctext/zctext"));
         }
     }
 
@@ -51,32 +50,32 @@ public class TiLiBuZuTests
             ApplicationData.MenPaiInfo.IsBuyYueKa = true;
             ApplicationData.MenPaiInfo.lastYueKaDayCount = 20;
             Prompt(game, BuZuType.YUEKA);
-            Assert.Equal("今日月卡未领取(还剩[ffff00]20[-]次)", game.Text(Auto + "text"));
-            game.Tap(Auto + "b-use-bt");
+            Assert.Equal("今日月卡未领取(还剩[ffff00]20[-]次)", game.Text(Auto(1) + "text"));
+            game.Tap(Auto(1) + "b-use-bt");
             Assert.NotNull(game.Sent("14,21"));
-            Assert.Equal("灵石", game.Text("DQ_GoodsList_dialog(Clone)/middle/panel/Grid/DQ_GoodsList_item(Clone)/name"));
+            Assert.Equal("灵石", game.Text(Home.Dlg + "1/middle/panel/Grid/DQ_GoodsList_item(Clone)/name"));
             last = null;
-            game.Tap("DQ_GoodsList_dialog(Clone)/middle/btn");
+            game.Tap(Home.Dlg + "1/middle/btn");
             Assert.Equal("", last);
 
             Prompt(game, BuZuType.KuoChong, "1;110");
-            Assert.Equal("是否花费150灵石扩充!", game.Text(Auto + "text"));
-            game.Tap(Auto + "b-use-bt");
+            Assert.Equal("是否花费150灵石扩充!", game.Text(Auto(1) + "text"));
+            game.Tap(Auto(1) + "b-use-bt");
             Assert.EndsWith("[1]", game.Sent("3,19"));
             Assert.Equal("115", last);
 
             int gold = int.Parse(ApplicationData.MenPaiInfo.groupYuanbao);
             Prompt(game, BuZuType.JINGJITIME);
-            Assert.Equal("是否花费[ffff00]50[-]灵石,消除冷却时间?", game.Text(Auto + "text"));
+            Assert.Equal("是否花费[ffff00]50[-]灵石,消除冷却时间?", game.Text(Auto(2) + "text"));
             last = null;
-            game.Tap(Auto + "b-use-bt");
+            game.Tap(Auto(2) + "b-use-bt");
             Assert.NotNull(game.Sent("8,7"));
             Assert.Equal(gold - 50, int.Parse(ApplicationData.MenPaiInfo.groupYuanbao));
             Assert.Equal("", last);
 
             GameObject update = Prompt(game, BuZuType.NewBanBen, "有新版本").gameObject;
-            Assert.Equal("有新版本", game.Text(Auto + "text"));
-            game.Tap(Auto + "b-buy-bt");
+            Assert.Equal("有新版本", game.Text(Auto(2) + "text"));
+            game.Tap(Auto(2) + "b-buy-bt");
             Assert.True(update == null);
         }
     }
@@ -88,11 +87,11 @@ public class TiLiBuZuTests
         {
             ApplicationData.MenPaiInfo.groupYuanbao = "40";
             Prompt(game, BuZuType.Tili);
-            game.Tap(Auto + "b-use-bt");
+            game.Tap(Auto(1) + "b-use-bt");
             Assert.Equal("灵石不足!", game.Toasts().Last());
             Assert.Null(game.Sent("3,23"));
             Prompt(game, BuZuType.YaoQian);
-            game.Tap(Auto + "b-use-bt");
+            game.Tap(Auto(2) + "b-use-bt");
             Assert.Equal("剩余次数少于5次!", game.Toasts().Last());
             Prompt(game, BuZuType.CiShu);
             Assert.Equal("今日次数已用完", game.Toasts().Last());
@@ -105,18 +104,17 @@ public class TiLiBuZuTests
         using (GameHarness game = Home.Open("14,3 => 1 => 0 => 2 => 0 => 20 => 23680\n14,37 => 1 => 0 => 1,23680 => 3,71040 => 1,23680 => 1,25680 => 1,25680", "2"))
         {
             Prompt(game, BuZuType.YaoQian);
-            game.Tap(Auto + "b-use-bt");
-            Assert.Equal("是否花费[ffff00]120[-]灵石,连续招财5次?", game.Text(Auto + "text"));
-            game.Tap(Auto + "b-use-bt");
+            game.Tap(Auto(1) + "b-use-bt");
+            Assert.Equal("是否花费[ffff00]120[-]灵石,连续招财5次?", game.Text(Auto(2) + "text"));
+            game.Tap(Auto(2) + "b-use-bt");
             Assert.NotNull(game.Sent("14,37"));
             Assert.Equal("880", ApplicationData.MenPaiInfo.groupYuanbao);
-            string[] lines = game.Text(Auto + "text").Split('\n');
+            string[] lines = game.Text(Auto(2) + "text").Split('\n');
             Assert.Equal(5, lines.Length);
             Assert.Equal("花费[ffff00]20[-]灵石 获得71040元宝 [ff0000]暴击3倍[-]", lines[1]);
             Assert.Equal((500 + 169760).ToString(), ApplicationData.MenPaiInfo.groupYinliang);
-            game.Tap(Auto + "b-use-bt");
-            GameObject first = game.Find("UI Root/Camera").transform.Cast<Transform>().First(t => t.name == "CXL_TiLiBuZu(Clone)").gameObject;
-            Assert.Equal("(今日可用7/20)", first.transform.Find("auto/zhaocai/zctext/zctext").GetComponent<UILabel>().text);
+            game.Tap(Auto(2) + "b-use-bt");
+            Assert.Equal("(今日可用7/20)", game.Text(Auto(1) + "zhaocai/zctext/zctext"));
         }
     }
 }
