@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The home scene with the player's figures set directly, for the screens it opens.</summary>
-static class Home
+static class Daily
 {
     public const string Cam = "UI Root/Camera/";
     /// <summary>The shared dialog root: the dialogs stack under it as 1, 2, ...</summary>
@@ -58,13 +58,13 @@ static class Home
 
 public class DailyRewardTests
 {
-    const string SignIn = Home.Dlg + "1/AutoScale/bg_title/bg_texture/", Grid = SignIn + "bg_kuang/scrollview/Grid/";
+    const string SignIn = Daily.Dlg + "1/AutoScale/bg_title/bg_texture/", Grid = SignIn + "bg_kuang/scrollview/Grid/";
     const string Month = "14,35 => 1 => 0 => 3 => 0 => {0} => _4016*1_1_0 => _4009*2_2_0 => _4016*5_3_{1} => _4016*3_4_{1} => _4015*1_5_0\n14,36 => 1 => 0 => 4016*3";
 
     static GameHarness OpenSignIn(string today, string vipSlot, string vip = "0")
     {
-        GameHarness game = Home.Open(string.Format(Month, today, vipSlot), vip);
-        Home.Hidden("LKL_qiandao", "AutoScale/bg_title/bg_texture/Item/right", "AutoScale/bg_title/bg_texture/Item/black");
+        GameHarness game = Daily.Open(string.Format(Month, today, vipSlot), vip);
+        Daily.Hidden("LKL_qiandao", "AutoScale/bg_title/bg_texture/Item/right", "AutoScale/bg_title/bg_texture/Item/black");
         game.Tap("Public_UI/DQ_Shouye_UI/qiandao");
         return game;
     }
@@ -83,17 +83,17 @@ public class DailyRewardTests
 
             game.Tap(Grid + "4");
             Assert.NotNull(game.Sent("14,36"));
-            Assert.Equal("数量:3", game.Text(Home.Dlg + "2/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
+            Assert.Equal("数量:3", game.Text(Daily.Dlg + "2/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
             Assert.Equal(before + 3, GoodsHelper.GetGoodNumByID("4016"));
-            game.Tap(Home.Dlg + "2/middle/btn");
+            game.Tap(Daily.Dlg + "2/middle/btn");
             Assert.Equal("本月已累计签到4次", game.Text(SignIn + "lbl_times"));
             Assert.True(game.Shown(Grid + "4/black") && !game.Shown(Grid + "4/right"));
             Assert.Equal("1", ApplicationData.MenPaiInfo.qiandaoTishi);
 
             game.Tap(Grid + "4");
-            Assert.Equal("购买VIP2可再签到1次此奖励", game.Text(Home.Dlg + "2/AutoScale/Label"));
+            Assert.Equal("购买VIP2可再签到1次此奖励", game.Text(Daily.Dlg + "2/AutoScale/Label"));
             game.Tap(SignIn + "btn_rule");
-            Assert.NotNull(game.At(Home.Dlg + "3/AutoScale/quit_btn"));
+            Assert.NotNull(game.At(Daily.Dlg + "3/AutoScale/quit_btn"));
         }
     }
 
@@ -103,7 +103,7 @@ public class DailyRewardTests
         using (GameHarness game = OpenSignIn("0", "2", "2"))
         {
             game.Tap(Grid + "4");
-            game.Tap(Home.Dlg + "2/middle/btn");
+            game.Tap(Daily.Dlg + "2/middle/btn");
             Assert.True(game.Shown(Grid + "4/black") && game.Shown(Grid + "4/right"));
         }
         using (GameHarness game = OpenSignIn("1", "2", "2"))
@@ -111,7 +111,7 @@ public class DailyRewardTests
             Assert.True(game.Shown(Grid + "3/black") && !game.Shown(Grid + "3/right"));
             game.Tap(Grid + "3");
             Assert.NotNull(game.Sent("14,36"));
-            game.Tap(Home.Dlg + "2/middle/btn");
+            game.Tap(Daily.Dlg + "2/middle/btn");
             Assert.True(game.Shown(Grid + "3/right"));
         }
     }
@@ -128,8 +128,8 @@ public class DailyRewardTests
                 game.Run(1f);
             }
             game.Tap(Grid + "5");
-            Assert.Equal("扫荡券", game.Text(Home.Dlg + "2/icon/lb_name"));
-            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.Text(Home.Dlg + "2/lb_desc"));
+            Assert.Equal("扫荡券", game.Text(Daily.Dlg + "2/icon/lb_name"));
+            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.Text(Daily.Dlg + "2/lb_desc"));
             Assert.Null(game.Sent("14,36"));
         }
     }
@@ -138,15 +138,15 @@ public class DailyRewardTests
     public void TheHomesBatchOpensTheSevenDayLoginWhoseClaimShowsTheRewards()
     {
         string days = string.Join(" => ", Enumerable.Range(1, 7).Select(d => d + (d == 1 ? "_1" : "_0")));
-        using (GameHarness game = Home.Open("3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1", "0", true))
+        using (GameHarness game = Daily.Open("3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1", "0", true))
         {
-            Home.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
-            game.Tap(Home.Dlg + "1/LKL_gonggao/stretch/btn_close");
-            Assert.True(game.Shown(Home.Dlg + "1/yuanbao_get") && game.Shown(Home.Dlg + "1/yb_yiliangqu"));
-            Assert.False(game.Shown(Home.Dlg + "1/xushu_get") || game.Shown(Home.Dlg + "1/xs_yiliangqu"));
-            game.Tap(Home.Dlg + "1/lingqu1");
+            Daily.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
+            game.Tap(Daily.Dlg + "1/LKL_gonggao/stretch/btn_close");
+            Assert.True(game.Shown(Daily.Dlg + "1/yuanbao_get") && game.Shown(Daily.Dlg + "1/yb_yiliangqu"));
+            Assert.False(game.Shown(Daily.Dlg + "1/xushu_get") || game.Shown(Daily.Dlg + "1/xs_yiliangqu"));
+            game.Tap(Daily.Dlg + "1/lingqu1");
             Assert.NotNull(game.Sent("14,62"));
-            Transform list = game.At(Home.Dlg + "1/middle/panel/Grid").transform;
+            Transform list = game.At(Daily.Dlg + "1/middle/panel/Grid").transform;
             Assert.Equal(new[] { "体力丹", "洗练石" }, list.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.EndsWith("#1", ApplicationData.MenPaiInfo.QiRiLoginStr);
         }
@@ -156,7 +156,7 @@ public class DailyRewardTests
     public void MonthCardShowsTheCardsBuysOneAndClaimsIt()
     {
         const string Cards = " => 101;月卡;10 => 102;季卡;30 => 103;年卡;50";
-        using (GameHarness game = Home.Open("14,20 => 1 => 0 => 0 => 0 => 0 => 0" + Cards + "\n14,28 => 1 => 0\n14,21 => 1 => 0 => 4037*30"))
+        using (GameHarness game = Daily.Open("14,20 => 1 => 0 => 0 => 0 => 0 => 0" + Cards + "\n14,28 => 1 => 0\n14,21 => 1 => 0 => 4037*30"))
         {
             game.At("Public_UI").AddComponent<Yueka_UI>();
             game.Run(0.5f);
@@ -173,7 +173,7 @@ public class DailyRewardTests
             Assert.Equal("获得灵石:30灵石", game.Toasts().Last());
             Assert.Equal(-1, (int)Camera.main.GetComponent<UICamera>().eventReceiverMask);
         }
-        using (GameHarness game = Home.Open("14,20 => 1 => 0 => 0 => 0 => 1 => 102" + Cards))
+        using (GameHarness game = Daily.Open("14,20 => 1 => 0 => 0 => 0 => 1 => 102" + Cards))
         {
             game.At("Public_UI").AddComponent<Yueka_UI>();
             game.Run(0.5f);
@@ -188,7 +188,7 @@ public class DailyRewardTests
     [Fact]
     public void RespectsListTheTopFiveAndArePaidOnceEach()
     {
-        using (GameHarness game = Home.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12 => 0;药王;75;1002;2;102;8 => 1;铁拳;70;1003;3;103;5\n14,34 => 1 => 0"))
+        using (GameHarness game = Daily.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12 => 0;药王;75;1002;2;102;8 => 1;铁拳;70;1003;3;103;5\n14,34 => 1 => 0"))
         {
             game.At("Public_UI").AddComponent<DianZanBehaviour>();
             game.Run(0.3f);
@@ -210,7 +210,7 @@ public class DailyRewardTests
     [Fact]
     public void ASingleRowOfRespectsTakesItsTap()
     {
-        using (GameHarness game = Home.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12\n14,34 => 1 => 0"))
+        using (GameHarness game = Daily.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12\n14,34 => 1 => 0"))
         {
             game.At("Public_UI").AddComponent<DianZanBehaviour>();
             game.Run(0.3f);

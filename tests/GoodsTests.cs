@@ -7,28 +7,28 @@ public class GoodsTests
     [Fact]
     public void RewardListAddsWhenAskedAndItsEntriesOpenTheItemInfo()
     {
-        using (GameHarness game = Home.Open(""))
+        using (GameHarness game = Daily.Open(""))
         {
             int pills = GoodsHelper.GetGoodNumByID("4016"), stones = GoodsHelper.GetGoodNumByID("4009");
-            GoodListBehaviour list = Home.Dialog("DQ_GoodsList_dialog").GetComponent<GoodListBehaviour>();
+            GoodListBehaviour list = Daily.Dialog("DQ_GoodsList_dialog").GetComponent<GoodListBehaviour>();
             list.IsVipLiBao = false;
             list.showGoodDialog("4016*2,4009*1", true);
-            Home.Dialog("DQ_GoodsList_dialog").GetComponent<GoodListBehaviour>().showGoodDialog("4016*5");
+            Daily.Dialog("DQ_GoodsList_dialog").GetComponent<GoodListBehaviour>().showGoodDialog("4016*5");
             Assert.Equal(pills + 2, GoodsHelper.GetGoodNumByID("4016"));
             Assert.Equal(stones + 1, GoodsHelper.GetGoodNumByID("4009"));
             Transform grid = list.transform.Find("middle/panel/Grid");
             Assert.Equal(new[] { "体力丹", "洗练石" }, grid.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.Equal("zi_gxhd", list.zi_sp.spriteName);
             grid.GetChild(1).gameObject.SendMessage("OnClick");
-            Assert.Equal("洗练石", game.Text(Home.Dlg + "3/icon/lb_name"));
-            Assert.Equal("洗练法宝属性时消耗。", game.Text(Home.Dlg + "3/lb_desc"));
+            Assert.Equal("洗练石", game.Text(Daily.Dlg + "3/icon/lb_name"));
+            Assert.Equal("洗练法宝属性时消耗。", game.Text(Daily.Dlg + "3/lb_desc"));
         }
     }
 
     [Fact]
     public void ItemDetailShowsTheGoodsAndGoesBack()
     {
-        using (GameHarness game = Home.Open(""))
+        using (GameHarness game = Daily.Open(""))
         {
             GoodsInfoXQBehaviour.backView = "DQ_Shouye_UI";
             GoodsInfoXQBehaviour.show_goodsInfo = GoodsHelper.getBaseGoodsInfoByGoodsId("4014");
@@ -46,21 +46,21 @@ public class GoodsTests
     [Fact]
     public void ExchangeConfirmationShowsTheGoodsAndAnswersItsButtons()
     {
-        using (GameHarness game = Home.Open(""))
+        using (GameHarness game = Daily.Open(""))
         {
-            DuiHuanBuyBehaviour buy = Home.Dialog("CXL_DHBuy").GetComponent<DuiHuanBuyBehaviour>();
+            DuiHuanBuyBehaviour buy = Daily.Dialog("CXL_DHBuy").GetComponent<DuiHuanBuyBehaviour>();
             buy.Init(null, new DhData { ID = "4016", price = "300", priceType = "linshi" });
             string answer = null;
             buy.mCall = a => answer = a;
-            const string Info = Home.Dlg + "1/panel/info/";
+            const string Info = Daily.Dlg + "1/panel/info/";
             Assert.Equal("体力丹", game.Text(Info + "name"));
             Assert.Equal("300", game.Text(Info + "jiaGe/Label"));
             Assert.Equal("购买1件", game.Text(Info + "jiaGe/num"));
             Assert.Equal("gold", game.At(Info + "jiaGe").GetComponent<UISprite>().spriteName);
             Assert.Equal("恢复体力的丹药。", game.Text(Info + "info"));
-            game.Tap(Home.Dlg + "1/panel/button/queDing_bt");
+            game.Tap(Daily.Dlg + "1/panel/button/queDing_bt");
             Assert.Equal("1", answer);
-            game.Tap(Home.Dlg + "1/panel/button/close_bt");
+            game.Tap(Daily.Dlg + "1/panel/button/close_bt");
             Assert.Equal("0", answer);
         }
     }

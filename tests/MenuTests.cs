@@ -4,13 +4,13 @@ using Xunit;
 
 public class MenuTests
 {
-    const string Menu = Home.Dlg + "1/";
+    const string Menu = Daily.Dlg + "1/";
     const string Sound = Menu + "AutoScale_Obj/bg_xinxi/";
 
     [Fact]
     public void SystemMenuTogglesMusicAndSoundAndOpensItsEntries()
     {
-        using (GameHarness game = Home.Open("3,17 => 1 => 0 => 公告;新服|欢迎"))
+        using (GameHarness game = Daily.Open("3,17 => 1 => 0 => 公告;新服|欢迎"))
         {
             GameHarness.SetStatic(typeof(BaseMonoBehaviour), "gonggao_result", null);
             game.Tap("Public_UI/DQ_Shouye_UI/gongneng");
@@ -28,12 +28,12 @@ public class MenuTests
             buttons[0].SendMessage("OnClick");
             game.Run(0.2f);
             Assert.EndsWith("[]", game.Sent("3,17"));
-            Assert.Equal("[00FFFC]新服", game.Text(Home.Dlg + "2/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
-            game.Tap(Home.Dlg + "2/LKL_gonggao/stretch/btn_close");
+            Assert.Equal("[00FFFC]新服", game.Text(Daily.Dlg + "2/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
+            game.Tap(Daily.Dlg + "2/LKL_gonggao/stretch/btn_close");
             buttons[1].SendMessage("OnClick");
             Assert.Contains("ucSdkEnterUserCenter", AndroidJavaObject.Calls);
             buttons[3].SendMessage("OnClick");
-            Assert.Equal(2, game.At(Home.Dlg).transform.childCount);
+            Assert.Equal(2, game.At(Daily.Dlg).transform.childCount);
             buttons[2].SendMessage("OnClick");
             game.Run(0.2f);
             Assert.True(game.Shown("Public_UI/DM_TuJianUI"));
@@ -43,10 +43,10 @@ public class MenuTests
     [Fact]
     public void FeedbackRefusesEmptyTextAndSendsTheRestCustomerServiceAndHelpClose()
     {
-        using (GameHarness game = Home.Open("14,11 => 1 => 0"))
+        using (GameHarness game = Daily.Open("14,11 => 1 => 0"))
         {
-            Home.Dialog("LKL_fankui");
-            const string Box = Home.Dlg + "1/AutoScale/";
+            Daily.Dialog("LKL_fankui");
+            const string Box = Daily.Dlg + "1/AutoScale/";
             game.Tap(Box + "button/btn_send");
             Assert.Equal("请输入您的建议", game.Toasts().Last());
             Assert.Null(game.Sent("14,11"));
@@ -55,11 +55,11 @@ public class MenuTests
             Assert.EndsWith("[好玩]", game.Sent("14,11"));
             Assert.Equal("发送成功 谢谢您的建议！", game.Toasts().Last());
             game.Tap(Box + "button/btn_cancel");
-            Assert.Equal(0, game.At(Home.Dlg).transform.childCount);
+            Assert.Equal(0, game.At(Daily.Dlg).transform.childCount);
 
-            Home.Dialog("LKL_kefu");
-            game.Tap(Home.Dlg + "1/AutoScale/button_close");
-            Assert.Equal(0, game.At(Home.Dlg).transform.childCount);
+            Daily.Dialog("LKL_kefu");
+            game.Tap(Daily.Dlg + "1/AutoScale/button_close");
+            Assert.Equal(0, game.At(Daily.Dlg).transform.childCount);
 
             GameObject help = new GameObject("help");
             new GameObject("Button").transform.parent = help.transform;
@@ -73,7 +73,7 @@ public class MenuTests
     [Fact]
     public void GrantPanelSendsItsSevenRequestsWithTheInputs()
     {
-        using (GameHarness game = Home.Open("0,1 => 1 => 0"))
+        using (GameHarness game = Daily.Open("0,1 => 1 => 0"))
         {
             ApplicationData.MenPaiInfo.roleId = "3";
             BaseMonoBehaviour.toSceneView("DQ_Add_UI");

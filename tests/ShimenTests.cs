@@ -12,7 +12,7 @@ public class ShimenTests
     [Fact]
     public void DailyTasksClaimWithALevelUpGiveStaminaAndGoToTheirScreen()
     {
-        using (GameHarness game = Home.Open(Lists + "15,10 => 1 => 0 => 4009*2 => 11;0;100\n14,7 => 1 => 0 => 0 => 70"))
+        using (GameHarness game = Daily.Open(Lists + "15,10 => 1 => 0 => 4009*2 => 11;0;100\n14,7 => 1 => 0 => 0 => 70"))
         {
             ApplicationData.MenPaiInfo.shimenKeLingqu = 2;
             game.Tap("Public_UI/DQ_Shouye_UI/shimen", 1f);
@@ -22,8 +22,8 @@ public class ShimenTests
 
             game.Tap(Rows + "0000/jieshou_btn");
             Assert.EndsWith("[2]", game.Sent("15,10"));
-            game.Tap(Home.Dlg + "1/middle/btn");
-            Assert.Equal("恭喜您等级升到  LV.11", game.Text(Home.Dlg + "1/lv_lbl"));
+            game.Tap(Daily.Dlg + "1/middle/btn");
+            Assert.Equal("恭喜您等级升到  LV.11", game.Text(Daily.Dlg + "1/lv_lbl"));
             Assert.Equal("11", ApplicationData.MenPaiInfo.groupDegree);
             Assert.Equal("午时体力", Row(game, 0));
 
@@ -41,7 +41,7 @@ public class ShimenTests
     [Fact]
     public void GrowthTasksListAndClaimOnTheirTab()
     {
-        using (GameHarness game = Home.Open(Lists + "15,8 => 1 => 0 => 4037*50 => null"))
+        using (GameHarness game = Daily.Open(Lists + "15,8 => 1 => 0 => 4037*50 => null"))
         {
             ApplicationData.MenPaiInfo.shimenKeGrowLingqu = 1;
             game.Tap("Public_UI/DQ_Shouye_UI/shimen", 1f);
@@ -53,8 +53,8 @@ public class ShimenTests
             game.Tap(Rows + "0000/jieshou_btn");
             Assert.EndsWith("[745]", game.Sent("15,8"));
             Assert.Equal(gold + 50, int.Parse(ApplicationData.MenPaiInfo.groupYuanbao));
-            game.Tap(Home.Dlg + "1/middle/btn");
-            Assert.Equal(0, game.At(Home.Dlg).transform.childCount);
+            game.Tap(Daily.Dlg + "1/middle/btn");
+            Assert.Equal(0, game.At(Daily.Dlg).transform.childCount);
             Assert.Equal(0, ApplicationData.MenPaiInfo.shimenKeGrowLingqu);
             Assert.Equal("伙伴切磋", Row(game, 0));
         }

@@ -4,12 +4,12 @@ using Xunit;
 
 public class TiLiBuZuTests
 {
-    static string Auto(int n) { return Home.Dlg + n + "/auto/"; }
+    static string Auto(int n) { return Daily.Dlg + n + "/auto/"; }
 
     static string last;
     static TiLiBuZuBehaviour Prompt(GameHarness game, BuZuType type, string data = "")
     {
-        TiLiBuZuBehaviour prompt = Home.Dialog("CXL_TiLiBuZu").GetComponent<TiLiBuZuBehaviour>();
+        TiLiBuZuBehaviour prompt = Daily.Dialog("CXL_TiLiBuZu").GetComponent<TiLiBuZuBehaviour>();
         prompt.init(type, d => last = d, data);
         game.Run(0.3f);
         return prompt;
@@ -18,7 +18,7 @@ public class TiLiBuZuTests
     [Fact]
     public void TitleBarBuysStaminaAndDrawsTheMoneyTree()
     {
-        using (GameHarness game = Home.Open("3,24 => 1 => 0 => 50 => 120 => 2\n3,23 => 1 => 0 => 50 => 110\n14,3 => 1 => 0 => 2 => 0 => 20 => 23680\n14,5 => 1 => 0 => 2 => 23680", "0", true))
+        using (GameHarness game = Daily.Open("3,24 => 1 => 0 => 50 => 120 => 2\n3,23 => 1 => 0 => 50 => 110\n14,3 => 1 => 0 => 2 => 0 => 20 => 23680\n14,5 => 1 => 0 => 2 => 23680", "0", true))
         {
             const string Bar = "TitleInfo_big/bg/yuanbao_yinliang_obj/";
             game.Tap(Bar + "tili_qili_obj/tili_lbl/tili_jia");
@@ -45,7 +45,7 @@ public class TiLiBuZuTests
     [Fact]
     public void MonthCardExpandArenaAndNewVersionPrompts()
     {
-        using (GameHarness game = Home.Open("14,21 => 1 => 0 => 4037*30\n3,19 => 1 => 0 => 115\n8,7 => 1 => 0"))
+        using (GameHarness game = Daily.Open("14,21 => 1 => 0 => 4037*30\n3,19 => 1 => 0 => 115\n8,7 => 1 => 0"))
         {
             ApplicationData.MenPaiInfo.IsBuyYueKa = true;
             ApplicationData.MenPaiInfo.lastYueKaDayCount = 20;
@@ -53,9 +53,9 @@ public class TiLiBuZuTests
             Assert.Equal("今日月卡未领取(还剩[ffff00]20[-]次)", game.Text(Auto(1) + "text"));
             game.Tap(Auto(1) + "b-use-bt");
             Assert.NotNull(game.Sent("14,21"));
-            Assert.Equal("灵石", game.Text(Home.Dlg + "1/middle/panel/Grid/DQ_GoodsList_item(Clone)/name"));
+            Assert.Equal("灵石", game.Text(Daily.Dlg + "1/middle/panel/Grid/DQ_GoodsList_item(Clone)/name"));
             last = null;
-            game.Tap(Home.Dlg + "1/middle/btn");
+            game.Tap(Daily.Dlg + "1/middle/btn");
             Assert.Equal("", last);
 
             Prompt(game, BuZuType.KuoChong, "1;110");
@@ -83,7 +83,7 @@ public class TiLiBuZuTests
     [Fact]
     public void PromptsRefuseWithoutGoldOrDrawsAndShowTheServersRefusal()
     {
-        using (GameHarness game = Home.Open("3,24 => 1 => 0 => 50 => 120 => 2\n14,3 => 1 => 0 => 0 => 0 => 10 => 21680\n6,8 => 0 => 今日次数已用完"))
+        using (GameHarness game = Daily.Open("3,24 => 1 => 0 => 50 => 120 => 2\n14,3 => 1 => 0 => 0 => 0 => 10 => 21680\n6,8 => 0 => 今日次数已用完"))
         {
             ApplicationData.MenPaiInfo.groupYuanbao = "40";
             Prompt(game, BuZuType.Tili);
@@ -101,7 +101,7 @@ public class TiLiBuZuTests
     [Fact]
     public void FiveDrawsChargeTheirSumAndListEachDraw()
     {
-        using (GameHarness game = Home.Open("14,3 => 1 => 0 => 2 => 0 => 20 => 23680\n14,37 => 1 => 0 => 1,23680 => 3,71040 => 1,23680 => 1,25680 => 1,25680", "2"))
+        using (GameHarness game = Daily.Open("14,3 => 1 => 0 => 2 => 0 => 20 => 23680\n14,37 => 1 => 0 => 1,23680 => 3,71040 => 1,23680 => 1,25680 => 1,25680", "2"))
         {
             Prompt(game, BuZuType.YaoQian);
             game.Tap(Auto(1) + "b-use-bt");
