@@ -50,8 +50,8 @@ public class MingGeSAXHandler {
 
             info.addition(DataMingGeHelper.GetMinggeBasisByID(info.KismetID));
 
-            // Area and delete flag come as a pair; a 9-field row would throw on index 9.
-            if (datas.Length > 8)
+            // Area and delete flag come as a pair.
+            if (datas.Length > 9)
             {
                 info.KismetArea = datas[8];
                 info.IsDelete = datas[9];

@@ -649,8 +649,7 @@ public class QiangHuaBehaviour : BaseMonoBehaviour
 			}
 			selGen_List.Add(i); //添加选择集合
 			togexp += exp_temp;
-			// tognum here is one past the last index taken, not the number of items chosen.
-			tognum = i + 1;
+			tognum++;
 		}
 		if (selGen_List.Count == 0)
 		{

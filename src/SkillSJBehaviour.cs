@@ -334,7 +334,7 @@ public class SkillSJBehaviour : BaseMonoBehaviour
                 ApplicationData.MenPaiInfo.jiNengDianCount--;
                 setJinengDian(ApplicationData.MenPaiInfo.jiNengDianCount);
 
-                setYinliang(costYinLiang, false);
+                setYinliang(costMoney, false);
 
                 AutoFindWidget.Get(sel_item).MyGetComponentByName<UILabel>("yinliang_lbl").text = getNeedYinLiang(sel_info) + "";
                 AutoFindWidget.Get(sel_item).MyGetComponentByName<UILabel>("Lv").text = "lv" + sel_info.SkillLevel;
@@ -392,8 +392,7 @@ public class SkillSJBehaviour : BaseMonoBehaviour
                 if (ApplicationData.MenPaiInfo.jiNengDianCount > 0)
                 {
                     costMoney = getNeedYinLiang(sel_info);
-                    // The check compares getNeedYinLiang against getYinLiang, but the amount is
-                    // stored in costMoney; the SKILLUP step later deducts costYinLiang.
+                    // The SKILLUP step later deducts costMoney.
                     if (costMoney > getYinLiang())
                     {
                         ShowBuyYinLiangDialog(null, "元宝不足,是否使用招财购买元宝?");

@@ -151,14 +151,12 @@ public class TujianBehaviour :BaseMonoBehaviour
                         temp = Small.transform.Find("Wapen").GetComponent<UISprite>();
                         tempBg.atlas = KuangAtlas;
                         temp.atlas = KuangAtlas;
-                        // Default is a lock icon with frame 4. It stays locked when n is not less
-                        // than the length of both strings.
+                        // Default is a lock icon with frame 4. It stays locked when neither string
+                        // holds the id.
                         temp.spriteName = "suo";
                         tempBg.spriteName = "equ_kuang_4";
 
-                        // Compares the cell index with the string's character count, not the
-                        // number of ids in it.
-                        if (n < str1.Length)
+                        if (str1.IndexOf(KeyList[n]) >= 0)
                         {
                             //点亮显示已点亮图片
                             if (str1.IndexOf(KeyList[n]) >= 0)
@@ -168,7 +166,7 @@ public class TujianBehaviour :BaseMonoBehaviour
                             temp.atlas = EquAtlas;
                             temp.spriteName = KeyList[n];
                         }
-                        if (n < str2.Length)
+                        if (str2.IndexOf(KeyList[n]) >= 0)
                         {
                             if (str2.IndexOf(KeyList[n]) >= 0)
                             {
@@ -240,7 +238,7 @@ public class TujianBehaviour :BaseMonoBehaviour
                         temp.spriteName = "suo";
                         tempBg.spriteName = "equ_kuang_4";
 
-                        if (n < str1.Length)
+                        if (str1.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                         {
                             //点亮显示已点亮图片
                             if (str1.IndexOf(KeyList[n].Split('|')[0]) >= 0)
@@ -250,7 +248,7 @@ public class TujianBehaviour :BaseMonoBehaviour
                             temp.atlas = GenAtlas;
                             temp.spriteName = KeyList[n].Split('|')[0];
                         }
-                        if (n < str2.Length)
+                        if (str2.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                         {
                             if (str2.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                             {
@@ -320,7 +318,7 @@ public class TujianBehaviour :BaseMonoBehaviour
                         temp.spriteName = "suo";
                         tempBg.spriteName = "equ_kuang_4";
 
-                        if (n < str1.Length)
+                        if (str1.IndexOf(KeyList[n]) >= 0)
                         {
                             //点亮显示已点亮图片
                             if (str1.IndexOf(KeyList[n]) >= 0)
@@ -330,7 +328,7 @@ public class TujianBehaviour :BaseMonoBehaviour
                             temp.atlas = SkillAtlas;
                             temp.spriteName = KeyList[n];
                         }
-                        if (n < str2.Length)
+                        if (str2.IndexOf(KeyList[n]) >= 0)
                         {
                             if (str2.IndexOf(KeyList[n]) >= 0)
                             {

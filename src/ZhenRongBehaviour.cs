@@ -984,9 +984,8 @@ public class ZhenRongBehaviour : BaseMonoBehaviour
 
             if (select_index != click_pos)
             {
-                // Unlike the other lookups, these names are built without zero padding.
-                top_grid.transform.Find("top_item_" + select_index + "/light_on").gameObject.SetActive(false);
-                top_grid.transform.Find("top_item_" + click_pos + "/light_on").gameObject.SetActive(true);
+                top_grid.transform.Find("top_item_" + Utils.getFourStrByZero(select_index) + "/light_on").gameObject.SetActive(false);
+                top_grid.transform.Find("top_item_" + Utils.getFourStrByZero(click_pos) + "/light_on").gameObject.SetActive(true);
                 select_index = click_pos;
             }
             // The toast text comes from the player level.

@@ -97,7 +97,6 @@ public class ZhenRongLookBehaviour : BaseMonoBehaviour
 		// The fade-in plays only on the first InitView after Awake.
 		if(IsAwake)
 		{
-			IsAwake = false;
 			playAlphaTween(1.0f,new GameObject[]{mTransform.gameObject});
 		}
 	}
@@ -731,6 +730,7 @@ public class ZhenRongLookBehaviour : BaseMonoBehaviour
 			AddCenterView();
 			if(IsAwake)
 			{
+				IsAwake = false;
 				setTab(select_index);
 			}
 			freshView();

@@ -175,16 +175,19 @@ namespace UnityEngine
         /// <summary>The active object with this name, or at this path from a root; null if none.</summary>
         public static GameObject Find(string name)
         {
-            if (name.StartsWith("/")) name = name.Substring(1);
+            bool rooted = name.StartsWith("/");
+            if (rooted) name = name.Substring(1);
             if (name.Contains("/"))
             {
+                // Without a leading '/', the path's first object may have a parent, as in Unity.
                 int i = name.IndexOf('/');
                 foreach (GameObject root in EngineLoop.Roots())
-                    if (root.name == name.Substring(0, i) && root.activeInHierarchy)
-                    {
-                        Transform t = root.transform.FindExisting(name.Substring(i + 1));
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
+                    foreach (GameObject g in rooted ? new List<GameObject> { root } : root.Tree(false))
+                        if (g.name == name.Substring(0, i) && g.activeInHierarchy)
+                        {
+                            Transform t = g.transform.FindExisting(name.Substring(i + 1));
+                            if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                        }
                 return null;
             }
             foreach (GameObject root in EngineLoop.Roots())

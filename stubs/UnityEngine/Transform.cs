@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform: the object tree and local/world placement. Find of a path
-// that isn't there makes the missing children, blank (the placeholder rule for prefab contents).
+// that isn't there makes the missing children, blank (the placeholder rule for prefab contents),
+// except the numbered items the code adds under a grid or table.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -88,7 +89,7 @@ namespace UnityEngine
         public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
-        /// <summary>The child at this path, made (blank) where it is missing.</summary>
+        /// <summary>The child at this path, made (blank) where it is missing (null for a numbered item under a grid).</summary>
         public Transform Find(string path)
         {
             Transform t = this;
@@ -98,6 +99,9 @@ namespace UnityEngine
                 Transform next = t.Child(part);
                 if (next == null)
                 {
+                    // Under a grid or table, children named by a number are items the code adds:
+                    // a missing one is null, as in Unity.
+                    if (char.IsDigit(part[part.Length - 1]) && (t.gameObject.Find(typeof(global::UIGrid)) != null || t.gameObject.Find(typeof(global::UITable)) != null)) return null;
                     GameObject go = new GameObject(part, true);
                     go.m_IsAsset = gameObject.m_IsAsset;
                     go.transform.m_Parent = t;
