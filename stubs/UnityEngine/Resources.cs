@@ -46,7 +46,9 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
-            return TextFile(path) != null ? Load(path, typeof(TextAsset)) : Load(path, typeof(GameObject));
+            // Without a type: a text file, a picture of the images folder, else a prefab.
+            if (TextFile(path) != null) return Load(path, typeof(TextAsset));
+            return Load(path, path.StartsWith("S_Images/") ? typeof(Texture2D) : typeof(GameObject));
         }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 

@@ -78,6 +78,7 @@ public abstract class UITweener : MonoBehaviour
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T comp = go.GetComponent<T>();
+        if (comp == null) comp = go.AddComponent<T>();
         comp.style = Style.Once;
         comp.duration = duration;
         comp.mFactor = 0f;
