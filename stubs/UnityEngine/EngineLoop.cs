@@ -356,6 +356,12 @@ namespace UnityEngine
                 string[] kv = pair.Split('=');
                 FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null) { Debug.LogError("The scripts table names a missing field: " + name + "." + kv[0]); continue; }
+                // A number, text or enum field takes the value as written; any other field a child's reference.
+                if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string))
+                {
+                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
                 Transform child = go.transform.Find(kv[1]);
                 f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : f.FieldType == typeof(Transform) ? (object)child : child.gameObject.GetComponent(f.FieldType));
             }

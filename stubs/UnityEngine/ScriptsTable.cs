@@ -3,6 +3,7 @@
 //   scene NAME[#ROOT/CHILD/PATH]: Script Script ...   (without a path the root is named after the scene)
 //   prefab RESOURCE/PATH[#CHILD/PATH]: Script ...
 // A script may name the references its inspector would set: Script[field=child/path,field2=other].
+// A number, text or enum field takes a value instead: UIGrid[maxPerLine=5].
 using System;
 using System.Collections.Generic;
 using System.IO;
