@@ -44,8 +44,8 @@ static class Daily
 
     public static void Tap(this GameHarness game, string path, float run = 0.2f) { game.Click(Cam + path); game.Run(run); }
     public static GameObject At(this GameHarness game, string path) { return game.Find(Cam + path.TrimEnd('/')); }
-    public static string Text(this GameHarness game, string path) { return game.At(path).GetComponent<UILabel>().text; }
-    public static bool Shown(this GameHarness game, string path) { GameObject go = game.At(path); return go != null && go.activeInHierarchy; }
+    public static string CamText(this GameHarness game, string path) { return game.At(path).GetComponent<UILabel>().text; }
+    public static bool CamShown(this GameHarness game, string path) { GameObject go = game.At(path); return go != null && go.activeInHierarchy; }
 
     /// <summary>The texts of the toasts on screen, oldest first.</summary>
     public static List<string> Toasts(this GameHarness game)
@@ -53,7 +53,7 @@ static class Daily
         return game.Find("UI Root/Camera").transform.Cast<Transform>().Where(t => t.name == "DQ_showMsgToast(Clone)").Select(t => t.GetComponent<UILabel>().text).ToList();
     }
 
-    public static string Sent(this GameHarness game, string cmd) { return game.Requests.LastOrDefault(r => r.StartsWith("DoCommand " + cmd + " ")); }
+    public static string LastSent(this GameHarness game, string cmd) { return game.Requests.LastOrDefault(r => r.StartsWith("DoCommand " + cmd + " ")); }
 }
 
 public class DailyRewardTests
@@ -74,24 +74,24 @@ public class DailyRewardTests
     {
         using (GameHarness game = OpenSignIn("0", "2"))
         {
-            Assert.NotNull(game.Sent("14,35"));
+            Assert.NotNull(game.LastSent("14,35"));
             Assert.Equal(31, game.At(Grid).transform.childCount);
-            Assert.Equal("本月已累计签到3次", game.Text(SignIn + "lbl_times"));
-            Assert.True(game.Shown(Grid + "3/right") && !game.Shown(Grid + "4/black"));
+            Assert.Equal("本月已累计签到3次", game.CamText(SignIn + "lbl_times"));
+            Assert.True(game.CamShown(Grid + "3/right") && !game.CamShown(Grid + "4/black"));
             Assert.Equal("v2", game.At(Grid + "4/vip").GetComponent<UISprite>().spriteName);
             int before = GoodsHelper.GetGoodNumByID("4016");
 
             game.Tap(Grid + "4");
-            Assert.NotNull(game.Sent("14,36"));
-            Assert.Equal("数量:3", game.Text(Daily.Dlg + "2/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
+            Assert.NotNull(game.LastSent("14,36"));
+            Assert.Equal("数量:3", game.CamText(Daily.Dlg + "2/middle/panel/Grid/DQ_GoodsList_item(Clone)/num"));
             Assert.Equal(before + 3, GoodsHelper.GetGoodNumByID("4016"));
             game.Tap(Daily.Dlg + "2/middle/btn");
-            Assert.Equal("本月已累计签到4次", game.Text(SignIn + "lbl_times"));
-            Assert.True(game.Shown(Grid + "4/black") && !game.Shown(Grid + "4/right"));
+            Assert.Equal("本月已累计签到4次", game.CamText(SignIn + "lbl_times"));
+            Assert.True(game.CamShown(Grid + "4/black") && !game.CamShown(Grid + "4/right"));
             Assert.Equal("1", ApplicationData.MenPaiInfo.qiandaoTishi);
 
             game.Tap(Grid + "4");
-            Assert.Equal("购买VIP2可再签到1次此奖励", game.Text(Daily.Dlg + "2/AutoScale/Label"));
+            Assert.Equal("购买VIP2可再签到1次此奖励", game.CamText(Daily.Dlg + "2/AutoScale/Label"));
             game.Tap(SignIn + "btn_rule");
             Assert.NotNull(game.At(Daily.Dlg + "3/AutoScale/quit_btn"));
         }
@@ -104,15 +104,15 @@ public class DailyRewardTests
         {
             game.Tap(Grid + "4");
             game.Tap(Daily.Dlg + "2/middle/btn");
-            Assert.True(game.Shown(Grid + "4/black") && game.Shown(Grid + "4/right"));
+            Assert.True(game.CamShown(Grid + "4/black") && game.CamShown(Grid + "4/right"));
         }
         using (GameHarness game = OpenSignIn("1", "2", "2"))
         {
-            Assert.True(game.Shown(Grid + "3/black") && !game.Shown(Grid + "3/right"));
+            Assert.True(game.CamShown(Grid + "3/black") && !game.CamShown(Grid + "3/right"));
             game.Tap(Grid + "3");
-            Assert.NotNull(game.Sent("14,36"));
+            Assert.NotNull(game.LastSent("14,36"));
             game.Tap(Daily.Dlg + "2/middle/btn");
-            Assert.True(game.Shown(Grid + "3/right"));
+            Assert.True(game.CamShown(Grid + "3/right"));
         }
     }
 
@@ -128,9 +128,9 @@ public class DailyRewardTests
                 game.Run(1f);
             }
             game.Tap(Grid + "5");
-            Assert.Equal("扫荡券", game.Text(Daily.Dlg + "2/icon/lb_name"));
-            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.Text(Daily.Dlg + "2/lb_desc"));
-            Assert.Null(game.Sent("14,36"));
+            Assert.Equal("扫荡券", game.CamText(Daily.Dlg + "2/icon/lb_name"));
+            Assert.EndsWith("(累计第[ffff00]5[-]次签到才能领取此奖励)", game.CamText(Daily.Dlg + "2/lb_desc"));
+            Assert.Null(game.LastSent("14,36"));
         }
     }
 
@@ -142,10 +142,10 @@ public class DailyRewardTests
         {
             Daily.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
             game.Tap(Daily.Dlg + "1/LKL_gonggao/stretch/btn_close");
-            Assert.True(game.Shown(Daily.Dlg + "1/yuanbao_get") && game.Shown(Daily.Dlg + "1/yb_yiliangqu"));
-            Assert.False(game.Shown(Daily.Dlg + "1/xushu_get") || game.Shown(Daily.Dlg + "1/xs_yiliangqu"));
+            Assert.True(game.CamShown(Daily.Dlg + "1/yuanbao_get") && game.CamShown(Daily.Dlg + "1/yb_yiliangqu"));
+            Assert.False(game.CamShown(Daily.Dlg + "1/xushu_get") || game.CamShown(Daily.Dlg + "1/xs_yiliangqu"));
             game.Tap(Daily.Dlg + "1/lingqu1");
-            Assert.NotNull(game.Sent("14,62"));
+            Assert.NotNull(game.LastSent("14,62"));
             Transform list = game.At(Daily.Dlg + "1/middle/panel/Grid").transform;
             Assert.Equal(new[] { "体力丹", "洗练石" }, list.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.EndsWith("#1", ApplicationData.MenPaiInfo.QiRiLoginStr);
@@ -161,15 +161,15 @@ public class DailyRewardTests
             game.At("Public_UI").AddComponent<Yueka_UI>();
             game.Run(0.5f);
             const string Grid = "Public_UI/Matter/ScrollView/Grid/";
-            Assert.NotNull(game.Sent("14,20"));
+            Assert.NotNull(game.LastSent("14,20"));
             Assert.All(new[] { "1", "2", "3" }, i => Assert.Equal("goumai", game.At(Grid + "item_" + i + "/btn_lq/Sprite").GetComponent<UISprite>().spriteName));
             Assert.Equal(1f, game.At("Public_UI").GetComponent<UIWidget>().alpha);
             game.Tap(Grid + "item_2/btn_lq");
-            Assert.EndsWith("[0,0,102,0]", game.Sent("14,28"));
+            Assert.EndsWith("[0,0,102,0]", game.LastSent("14,28"));
             Assert.Equal("购买成功!", game.Toasts().Last());
             Assert.False(game.At(Grid + "item_1/btn_lq").GetComponent<BoxCollider>().enabled);
             game.Tap(Grid + "item_2/btn_lq");
-            Assert.EndsWith("[102]", game.Sent("14,21"));
+            Assert.EndsWith("[102]", game.LastSent("14,21"));
             Assert.Equal("获得灵石:30灵石", game.Toasts().Last());
             Assert.Equal(-1, (int)Camera.main.GetComponent<UICamera>().eventReceiverMask);
         }
@@ -192,12 +192,12 @@ public class DailyRewardTests
         {
             game.At("Public_UI").AddComponent<DianZanBehaviour>();
             game.Run(0.3f);
-            Assert.NotNull(game.Sent("14,33"));
+            Assert.NotNull(game.LastSent("14,33"));
             Assert.Equal(new[] { "剑圣", "药王", "铁拳" }, game.At(Rows).transform.Cast<Transform>().Select(r => r.Find("name").GetComponent<UILabel>().text));
-            Assert.Equal("第二名", game.Text(Rows + "1/pm"));
+            Assert.Equal("第二名", game.CamText(Rows + "1/pm"));
             game.Tap(Rows + "1/button");
-            Assert.EndsWith("[102,2]", game.Sent("14,34"));
-            Assert.Equal("膜拜:9次", game.Text(Rows + "1/dz"));
+            Assert.EndsWith("[102,2]", game.LastSent("14,34"));
+            Assert.Equal("膜拜:9次", game.CamText(Rows + "1/dz"));
             Assert.Equal("恭喜获得2000元宝!", game.Toasts().Last());
             int sent = game.Requests.Count;
             game.Tap(Rows + "1/button");
@@ -215,7 +215,7 @@ public class DailyRewardTests
             game.At("Public_UI").AddComponent<DianZanBehaviour>();
             game.Run(0.3f);
             game.Tap(Rows + "0/button");
-            Assert.EndsWith("[101,1]", game.Sent("14,34"));
+            Assert.EndsWith("[101,1]", game.LastSent("14,34"));
         }
     }
 }

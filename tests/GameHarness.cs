@@ -19,14 +19,39 @@ public sealed class GameHarness : IDisposable
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.Calls.Clear();
         AndroidJavaObject.PayResult = "0";
-        SetStatic(typeof(MainBehaviour), "isHaveInit", false);
-        SetStatic(typeof(ShouYeBehaviour), "isStartRun", false);
-        SetStatic(typeof(BaseMonoBehaviour), "isFight", false);
-        ApplicationData.MacAddress = "";
+        ResetStatics();
         Server = new ReplyServer(replies.Replace(" => ", "\t"));
         Server.Start(0);
         Constant.get_url = Server.Url;
         Constant.wcf_url = Server.Url;
+    }
+
+    static readonly Dictionary<FieldInfo, object> start = new Dictionary<FieldInfo, object>();
+    static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    /// <summary>The game's statics as the test assembly finds them, before any test runs.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void KeepStartStatics()
+    {
+        foreach (Type t in typeof(MainBehaviour).Assembly.GetTypes())
+            if (!t.IsGenericTypeDefinition)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) start[f] = Copy(f.GetValue(null));
+    }
+
+    /// <summary>A fresh copy of a start value, so that what a test changes in it doesn't last.</summary>
+    static object Copy(object v)
+    {
+        if (v == null || v is string || v is Delegate || v.GetType().IsValueType || v is UnityEngine.Object) return v;
+        if (v is Array) return ((Array)v).Clone();
+        if (v is System.Collections.ICollection) return Activator.CreateInstance(v.GetType(), v);
+        return memberwiseClone.Invoke(v, null);
+    }
+
+    /// <summary>Every static of the game back as at the program's start.</summary>
+    static void ResetStatics()
+    {
+        foreach (KeyValuePair<FieldInfo, object> kv in start) kv.Key.SetValue(null, Copy(kv.Value));
     }
 
     public static void SetStatic(Type type, string field, object value)

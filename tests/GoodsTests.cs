@@ -20,8 +20,8 @@ public class GoodsTests
             Assert.Equal(new[] { "体力丹", "洗练石" }, grid.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.Equal("zi_gxhd", list.zi_sp.spriteName);
             grid.GetChild(1).gameObject.SendMessage("OnClick");
-            Assert.Equal("洗练石", game.Text(Daily.Dlg + "3/icon/lb_name"));
-            Assert.Equal("洗练法宝属性时消耗。", game.Text(Daily.Dlg + "3/lb_desc"));
+            Assert.Equal("洗练石", game.CamText(Daily.Dlg + "3/icon/lb_name"));
+            Assert.Equal("洗练法宝属性时消耗。", game.CamText(Daily.Dlg + "3/lb_desc"));
         }
     }
 
@@ -35,11 +35,11 @@ public class GoodsTests
             BaseMonoBehaviour.toSceneView("DQ_GoodsXiangQing", false);
             game.Run(0.2f);
             const string View = "Public_UI/DQ_GoodsXiangQing/";
-            Assert.Equal("战帖", game.Text(View + "Left_top/jineng_bg/name"));
+            Assert.Equal("战帖", game.CamText(View + "Left_top/jineng_bg/name"));
             Assert.Equal("4014", game.At(View + "Left_top/jineng_bg/kuang/icon").GetComponent<UISprite>().spriteName);
             Assert.Equal("equ_kuang_3", game.At(View + "Left_top/jineng_bg/kuang").GetComponent<UISprite>().spriteName);
             game.Tap(View + "DQ_titleBack/right_btn/btn_back");
-            Assert.True(game.Shown("Public_UI/DQ_Shouye_UI") && !game.Shown("Public_UI/DQ_GoodsXiangQing"));
+            Assert.True(game.CamShown("Public_UI/DQ_Shouye_UI") && !game.CamShown("Public_UI/DQ_GoodsXiangQing"));
         }
     }
 
@@ -53,11 +53,11 @@ public class GoodsTests
             string answer = null;
             buy.mCall = a => answer = a;
             const string Info = Daily.Dlg + "1/panel/info/";
-            Assert.Equal("体力丹", game.Text(Info + "name"));
-            Assert.Equal("300", game.Text(Info + "jiaGe/Label"));
-            Assert.Equal("购买1件", game.Text(Info + "jiaGe/num"));
+            Assert.Equal("体力丹", game.CamText(Info + "name"));
+            Assert.Equal("300", game.CamText(Info + "jiaGe/Label"));
+            Assert.Equal("购买1件", game.CamText(Info + "jiaGe/num"));
             Assert.Equal("gold", game.At(Info + "jiaGe").GetComponent<UISprite>().spriteName);
-            Assert.Equal("恢复体力的丹药。", game.Text(Info + "info"));
+            Assert.Equal("恢复体力的丹药。", game.CamText(Info + "info"));
             game.Tap(Daily.Dlg + "1/panel/button/queDing_bt");
             Assert.Equal("1", answer);
             game.Tap(Daily.Dlg + "1/panel/button/close_bt");

@@ -14,21 +14,21 @@ public class MenuTests
         {
             GameHarness.SetStatic(typeof(BaseMonoBehaviour), "gonggao_result", null);
             game.Tap("Public_UI/DQ_Shouye_UI/gongneng");
-            Assert.Equal("U7", game.Text(Sound + "user/user_name"));
+            Assert.Equal("U7", game.CamText(Sound + "user/user_name"));
             game.Tap(Sound + "yinyue/yinyue_open_btn");
             Assert.True(!ApplicationData.IsOpenYinYue && PlayerPrefs.GetInt("IsOpenYinYue") == 0 && SoundBehaviour.Background.clip == null);
             game.Tap(Sound + "yinyue/yinyue_close_btn");
-            Assert.True(ApplicationData.IsOpenYinYue && SoundBehaviour.Background.clip != null && game.Shown(Sound + "yinyue/yinyue_open_btn"));
+            Assert.True(ApplicationData.IsOpenYinYue && SoundBehaviour.Background.clip != null && game.CamShown(Sound + "yinyue/yinyue_open_btn"));
             game.Tap(Sound + "yinxiao/yinxiao_open_btn");
-            Assert.True(!ApplicationData.IsOpenYinXiao && PlayerPrefs.GetInt("IsOpenYinXiao") == 0 && game.Shown(Sound + "yinxiao/yinxiao_close_btn"));
+            Assert.True(!ApplicationData.IsOpenYinXiao && PlayerPrefs.GetInt("IsOpenYinXiao") == 0 && game.CamShown(Sound + "yinxiao/yinxiao_close_btn"));
 
             Transform grid = game.At(Menu + "Grid").transform;
             Assert.Equal(new[] { "xitong_3", "userCenter", "xitong_9", "CDKduihuan" }, grid.Cast<Transform>().Select(b => b.Find("btn_image").GetComponent<UISprite>().spriteName));
             Transform[] buttons = grid.Cast<Transform>().ToArray();
             buttons[0].SendMessage("OnClick");
             game.Run(0.2f);
-            Assert.EndsWith("[]", game.Sent("3,17"));
-            Assert.Equal("[00FFFC]新服", game.Text(Daily.Dlg + "2/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
+            Assert.EndsWith("[]", game.LastSent("3,17"));
+            Assert.Equal("[00FFFC]新服", game.CamText(Daily.Dlg + "2/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
             game.Tap(Daily.Dlg + "2/LKL_gonggao/stretch/btn_close");
             buttons[1].SendMessage("OnClick");
             Assert.Contains("ucSdkEnterUserCenter", AndroidJavaObject.Calls);
@@ -36,7 +36,7 @@ public class MenuTests
             Assert.Equal(2, game.At(Daily.Dlg).transform.childCount);
             buttons[2].SendMessage("OnClick");
             game.Run(0.2f);
-            Assert.True(game.Shown("Public_UI/DM_TuJianUI"));
+            Assert.True(game.CamShown("Public_UI/DM_TuJianUI"));
         }
     }
 
@@ -49,10 +49,10 @@ public class MenuTests
             const string Box = Daily.Dlg + "1/AutoScale/";
             game.Tap(Box + "button/btn_send");
             Assert.Equal("请输入您的建议", game.Toasts().Last());
-            Assert.Null(game.Sent("14,11"));
+            Assert.Null(game.LastSent("14,11"));
             game.At(Box + "scrollview/Input").GetComponent<UIInput>().value = "好玩";
             game.Tap(Box + "button/btn_send");
-            Assert.EndsWith("[好玩]", game.Sent("14,11"));
+            Assert.EndsWith("[好玩]", game.LastSent("14,11"));
             Assert.Equal("发送成功 谢谢您的建议！", game.Toasts().Last());
             game.Tap(Box + "button/btn_cancel");
             Assert.Equal(0, game.At(Daily.Dlg).transform.childCount);
@@ -85,9 +85,9 @@ public class MenuTests
             Assert.Equal("添加成功！", game.Toasts().Last());
             foreach (string b in buttons.Skip(1)) game.Tap(Panel + "Button_" + b);
             string[] sent = { "[v1]", "[v2]", "[v3]", "[v4,v5]", "[v6]", "[v7*v8]", "[3,v9]" };
-            for (int i = 0; i < 7; i++) Assert.EndsWith(sent[i], game.Sent("0," + (i + 1)));
+            for (int i = 0; i < 7; i++) Assert.EndsWith(sent[i], game.LastSent("0," + (i + 1)));
             game.Tap(Panel + "Button_return");
-            Assert.True(game.Shown("Public_UI/DQ_Shouye_UI") && !game.Shown("Public_UI/DQ_Add_UI"));
+            Assert.True(game.CamShown("Public_UI/DQ_Shouye_UI") && !game.CamShown("Public_UI/DQ_Add_UI"));
         }
     }
 }
