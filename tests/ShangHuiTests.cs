@@ -1,0 +1,52 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Recruiting (tab 5), the shop's item and black-market panels, and recharge.</summary>
+public class ShangHuiTests
+{
+    const string S = "Public_UI/ZBH_ShangHui_UI/";
+    const string R = S + "shanghui/Market_recruit/";
+    const string A = S + "DQ_ZhaoMuBaoxiangAnim/";
+
+    /// <summary>Home with a VIP 1 player (3000 gold, 100000 silver; the gold draw never used, the silver
+    /// one 5 minutes ago with 5 free left, the hero box from VIP 10), then tab 5.</summary>
+    static GameHarness Open(string replies)
+    {
+        foreach (string f in new[] { "Goods_Info", "HeiShi_Info" })
+            ((IList)typeof(ZENRIDEXShangDianBehaviour).GetField(f, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        DBData.Dizi_Data_Dics.Clear();
+        GameHarness game = Daily.Open(replies, "1");
+        MenpaiInfo m = ApplicationData.MenPaiInfo;
+        m.groupYuanbao = "3000"; m.groupYinliang = "100000"; m.lastshouTuTime = "#"; m.lastshouTuTime_Yin = "2016-12-24 09:55:00";
+        m.LastMianFeiCount = 5; m.realtimeSinceStartup = Time.realtimeSinceStartup; m.vipboxLevel = "10"; m.HeiShiOpenLastTime = 3600; m.RenmenGenIds = "1001,1002,1003,1004";
+        game.Tap("Tab_UI/Grid/Tab_5", 1f);
+        return game;
+    }
+
+    [Fact]
+    public void FreeGoldDrawRevealsTheHeroAndTheDrawAgainIsPaid()
+    {
+        using (GameHarness game = Open("11,2 => 1 => 0 => 1001*1*G9001\n11,2 => 1 => 0 => 4016*2"))
+        {
+            Assert.Equal("本次免费", game.Text(R + "recruit_2/gold_Label"));
+            Assert.StartsWith("00:05:", game.Text(R + "recruit_1/yin_time_Label"));
+            int pills = GoodsHelper.GetGoodNumByID("4016");
+            game.Tap(R + "recruit_2/btn_yi_2", 3f);
+            Assert.EndsWith("[1,2,0]", game.Sent("11,2"));
+            Assert.Equal("柳青云", game.Text(A + "Item/name"));
+            Assert.True(game.Shown(A + "DQ_ZhaoPerson_Anim") && !game.Shown(A + "btn_widget"));
+            Assert.Equal("1001", DBData.Dizi_Data_Dics["G9001"].GenId);
+            Assert.Equal("3000", ApplicationData.MenPaiInfo.groupYuanbao);
+            Assert.StartsWith("48:00:", game.Text(R + "recruit_2/time_Label"));
+            game.Tap(A + "DQ_ZhaoPerson_Anim/black/close_btn", 1f);
+            Assert.Equal("300", game.Text(A + "btn_widget/money_bg/Label"));
+            game.Tap(A + "btn_widget/again_zhaomu", 3f);
+            Assert.EndsWith("[1,2,1]", game.Sent("11,2"));
+            Assert.Equal("体力丹", game.Text(A + "Item/name"));
+            Assert.Equal(pills + 2, GoodsHelper.GetGoodNumByID("4016"));
+            Assert.Equal("2700", ApplicationData.MenPaiInfo.groupYuanbao);
+        }
+    }
+}
