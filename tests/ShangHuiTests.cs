@@ -49,4 +49,51 @@ public class ShangHuiTests
             Assert.Equal("2700", ApplicationData.MenPaiInfo.groupYuanbao);
         }
     }
+
+    [Fact]
+    public void LastFreeSilverDrawUsesUpTheDayThenDrawsArePaidAndTenFillTheGrid()
+    {
+        string ten = "4016*1,4009*1,4015*1,4019*2,4016*1,4009*2,4015*1,4019*1,4016*1,4036*5000";
+        using (GameHarness game = Open("11,2 => 1 => 0 => 4016*1\n11,2 => 1 => 0 => 4009*1\n11,2 => 1 => 0 => " + ten))
+        {
+            ApplicationData.MenPaiInfo.LastMianFeiCount = 1;
+            ApplicationData.MenPaiInfo.lastshouTuTime_Yin = "#";
+            game.Tap("Tab_UI/Grid/Tab_0");
+            game.Tap("Tab_UI/Grid/Tab_5", 1.1f);
+            Assert.Equal("今日免费次数(1/5)", game.Text(R + "recruit_1/yin_time_Label"));
+            game.Tap(R + "recruit_1/btn_yi_1", 3f);
+            Assert.EndsWith("[1,1,0]", game.Sent("11,2"));
+            Assert.Equal("100000", ApplicationData.MenPaiInfo.groupYinliang);
+            Assert.Equal("今日免费次数已用完", game.Text(R + "recruit_1/yin_time_Label"));
+            game.Tap(A + "btn_widget/btn_anim_back");
+            game.Tap(R + "recruit_1/btn_yi_1", 3f);
+            Assert.EndsWith("[1,1,1]", game.Sent("11,2"));
+            Assert.Equal("90000", ApplicationData.MenPaiInfo.groupYinliang);
+            game.Tap(A + "btn_widget/btn_anim_back");
+            game.Tap(R + "recruit_1/btn_shi_1", 4f);
+            Assert.EndsWith("[10,1,1]", game.Sent("11,2"));
+            Assert.Equal(10, game.At(A + "Grid").transform.childCount);
+            Assert.Equal("90000", game.Text(A + "btn_widget/money_bg/Label"));
+            Assert.Equal("5000", ApplicationData.MenPaiInfo.groupYinliang);
+        }
+    }
+
+    [Fact]
+    public void DrawsWithoutTheMoneyOrTheVipSendNothing()
+    {
+        using (GameHarness game = Open(""))
+        {
+            ApplicationData.MenPaiInfo.groupYuanbao = "2000";
+            ApplicationData.MenPaiInfo.groupYinliang = "5000";
+            game.Tap(R + "recruit_2/btn_shi_2");
+            Assert.Equal("灵石不足，请充值！", game.Toast());
+            game.Tap(R + "recruit_1/btn_yi_1");
+            Assert.NotNull(game.At(Daily.Dlg + "1").GetComponent<TiLiBuZuBehaviour>());
+            game.Tap(R + "recruit_3/btn_look_3");
+            Assert.Equal("苏婉儿", game.Text(Daily.Dlg + "2/Auto/bg_title/bg_texture/bg_kuang/Item_remen_1/name"));
+            game.Tap(Daily.Dlg + "2/Auto/bg_title/bg_texture/btn_yi_3");
+            Assert.Equal("英雄宝箱vip10开启!", game.Toast());
+            Assert.Null(game.Sent("11,2"));
+        }
+    }
 }
