@@ -372,11 +372,11 @@ public class ZENRIDEXShangDianBehaviour : BaseMonoBehaviour
 			}
 			else if (arrs[2].Equals("1"))
 			{
-				setGold(Utils.str2Int(arrs[3]));
+				setGold(Utils.str2Int(arrs[3]), false);
 			}
 			else
 			{
-				setYinliang(Utils.str2Int(arrs[3]));
+				setYinliang(Utils.str2Int(arrs[3]), false);
 			}
 		};
 	}
@@ -467,10 +467,10 @@ public class ZENRIDEXShangDianBehaviour : BaseMonoBehaviour
 				if (result[0].Equals("1") && result[1].Equals("0"))
 				{
 					// In the black market and props shops, result[2] after a refresh is used both
-					// as the gold value and as the next refresh cost.
+					// as the gold spent and as the next refresh cost.
 					if (!isZongpaiShop)
 					{
-						setGold(Utils.str2Int(result[2]));
+						setGold(Utils.str2Int(result[2]), false);
 						_shuaxin_lbl.text = result[2];
 					}
 					else

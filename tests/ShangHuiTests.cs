@@ -96,4 +96,62 @@ public class ShangHuiTests
             Assert.Null(game.Sent("11,2"));
         }
     }
+
+    const string Props = "18,4 => 1 => 0 => 20 => 0 => 1;4016*2;1;60;0 => 2;4009*5;0;20000;0 => 3;4015*3;1;30;1\n";
+    const string P = S + "shanghui/Market_props/ZENRIDEX_ShangDian/";
+
+    [Fact]
+    public void ShopListsBuysThroughTheDialogAndRefreshesForGold()
+    {
+        using (GameHarness game = Open(Props + "18,5 => 1 => 0 => 4016*2\n18,6 => 1 => 0 => 20 => 0 => 4;4019*5;0;5000;0\n"
+            + "18,7 => 1 => 0 => 50 => 0 => 6;1002*1;1;800;0"))
+        {
+            game.Tap(S + "DQ_titleBack/tab_obj/Tab_1");
+            Assert.Equal(new[] { "体力丹", "60", "xdh_0" }, new[] { game.Text(P + "Grid/0000/name"), game.Text(P + "Grid/0000/jiage_lbl"), game.At(P + "Grid/0000/backGround").GetComponent<UISprite>().spriteName });
+            Assert.Equal("xdh_1", game.At(P + "Grid/0002/backGround").GetComponent<UISprite>().spriteName);
+            int pills = GoodsHelper.GetGoodNumByID("4016");
+            game.Tap(P + "Grid/0000");
+            Assert.Equal("购买2件", game.Text(Daily.Dlg + "1/panel/info/jiaGe/num"));
+            game.Tap(Daily.Dlg + "1/panel/button/queDing_bt");
+            Assert.EndsWith("[1]", game.Sent("18,5"));
+            Assert.Equal("2940", ApplicationData.MenPaiInfo.groupYuanbao);
+            Assert.Equal(pills + 2, GoodsHelper.GetGoodNumByID("4016"));
+            Assert.True(game.Shown(P + "Grid/0000/shouQin"));
+            game.Tap(P + "update");
+            Assert.NotNull(game.Sent("18,6"));
+            Assert.Equal("2920", ApplicationData.MenPaiInfo.groupYuanbao);
+            Assert.Equal("小经验丹", game.Text(P + "Grid/0000/name"));
+            Assert.Equal(1, game.At(P + "Grid").transform.childCount);
+            game.Tap(S + "DQ_titleBack/tab_obj/Tab_2");
+            Assert.Equal("苏婉儿", game.Text(S + "shanghui/Market_packs/ZENRIDEX_ShangDian/Grid/0000/name"));
+        }
+    }
+
+    [Fact]
+    public void SilverItemsSpendSilverAndRefusedOrDeclinedBuysChangeNothing()
+    {
+        using (GameHarness game = Open(Props + "18,5 => 1 => 已售罄\n18,5 => 1 => 0 => 4009*5"))
+        {
+            game.Tap(S + "DQ_titleBack/tab_obj/Tab_1");
+            game.Tap(P + "Grid/0000");
+            game.Tap(Daily.Dlg + "1/panel/button/close_bt");
+            Assert.Null(game.Sent("18,5"));
+            game.Tap(P + "Grid/0000");
+            game.Tap(Daily.Dlg + "1/panel/button/queDing_bt");
+            Assert.Equal("已售罄", game.Toast());
+            Assert.Equal("3000", ApplicationData.MenPaiInfo.groupYuanbao);
+            Assert.False(game.Shown(P + "Grid/0000/shouQin"));
+            game.Tap(P + "Grid/0001");
+            game.Tap(Daily.Dlg + "1/panel/button/queDing_bt");
+            Assert.Equal("80000", ApplicationData.MenPaiInfo.groupYinliang);
+            Assert.Equal("3000", ApplicationData.MenPaiInfo.groupYuanbao);
+            ApplicationData.MenPaiInfo.groupYuanbao = "10";
+            game.Tap(P + "update");
+            Assert.Equal("灵石不足!", game.Toast());
+            Assert.Null(game.Sent("18,6"));
+            game.Tap(S + "DQ_titleBack/tab_obj/Tab_0");
+            game.Tap(S + "DQ_titleBack/tab_obj/Tab_1");
+            Assert.Single(game.Requests.FindAll(r => r.StartsWith("DoCommand 18,4 ")));
+        }
+    }
 }
