@@ -154,4 +154,68 @@ public class ShangHuiTests
             Assert.Single(game.Requests.FindAll(r => r.StartsWith("DoCommand 18,4 ")));
         }
     }
+
+    const string C = "Public_UI/ZBH_ChongZhi_UI/";
+    const string Items = C + "middle/scrollview/scroll/";
+
+    /// <summary>The recharge screen from the shop's button: 6 yuan paid so far, the 30 and 1980 offers open.</summary>
+    static GameHarness Recharge(string replies)
+    {
+        GameHarness game = Open("3,25 => 1 => 0 => 60 => 0 => 1 => 1 => 0\n" + replies);
+        game.Tap(S + "DQ_titleBack/tab_obj/btn_cz");
+        return game;
+    }
+
+    [Fact]
+    public void RechargeShowsTheTotalAndOffersAndAnUnpaidOrderGrantsNothing()
+    {
+        using (GameHarness game = Recharge("ailpayadd_ky => 1"))
+        {
+            Assert.Equal("您现在是VIP1再充值4元成为VIP2", game.Text(C + "Left_bottom/title_lbl"));
+            Assert.Equal(new[] { "赠送600", "赠送298" }, new[] { game.Text(Items + "item_1/zengsong_lbl"), game.Text(Items + "item_3/zengsong_lbl") });
+            game.Tap(Items + "item_1", 0.1f);
+            Assert.Contains("&Recharge_Gold_Count=300&Recharge_Money=30&", game.Requests.Find(r => r.StartsWith("CMD=ailpayadd_ky")));
+            Assert.Contains("ucSdkPay", AndroidJavaObject.Calls);
+            Assert.Equal("支付取消", game.Toast());
+            game.Run(5f);
+            Assert.DoesNotContain(game.Requests, r => r.StartsWith("CMD=ailpaystatu"));
+            Assert.Equal("3000", ApplicationData.MenPaiInfo.groupYuanbao);
+            game.Tap(C + "DQ_titleBack/right_btn/btn_back");
+            Assert.True(game.Shown(S) && !game.Shown(C));
+            game.Tap(S + "DQ_titleBack/tab_obj/btn_cz");
+            game.Tap(C + "Left_bottom/btn_tequan");
+            Assert.True(game.Shown("Public_UI/LKL_viptequan"));
+        }
+    }
+
+    [Fact]
+    public void PaidOrderIsPolledUntilCreditedAndRaisesTheVip()
+    {
+        using (GameHarness game = Recharge("ailpayadd_ky => 1\nailpaystatu => 0\nailpaystatu => 1|4037*60,vip*2"))
+        {
+            AndroidJavaObject.PayResult = "1";
+            ApplicationData.MenPaiInfo.isShouchong = "0";
+            game.Tap(Items + "item_0", 4f);
+            Assert.Equal(2, game.Requests.FindAll(r => r.StartsWith("CMD=ailpaystatu")).Count);
+            Assert.Equal("恭喜！您充值的[ffd800]60[ffffff]灵石已到账！由于累计充值超过10元，您已成为[ffd800]VIP2[ffffff]！由于是首次充值，您还额外获得了一份礼包，请到传书领取！",
+                game.Text(Daily.Dlg + "1/Auto/bg_title/bg_texture/Label"));
+            Assert.Equal("3060", ApplicationData.MenPaiInfo.groupYuanbao);
+            Assert.Equal("您现在是VIP2再充值18元成为VIP3", game.Text(C + "Left_bottom/title_lbl"));
+        }
+    }
+
+    [Fact]
+    public void RefusedOrdersShowTheirToastAndNeverPay()
+    {
+        using (GameHarness game = Recharge("ailpayadd_ky => -1\nailpayadd_ky => 0"))
+        {
+            game.Tap(Items + "a_yueka", 0.1f);
+            Assert.Contains("&Recharge_Gold_Count=300&Recharge_Money=25&", game.Requests.Find(r => r.StartsWith("CMD=ailpayadd_ky")));
+            Assert.EndsWith("&Card=1&_gameCode=TS_CN", game.Requests.Find(r => r.StartsWith("CMD=ailpayadd_ky")));
+            Assert.Equal("5分钟内不准连续购买月卡！", game.Toast());
+            game.Tap(Items + "item_2", 0.1f);
+            Assert.Equal("生成订单失败！", game.Toast());
+            Assert.DoesNotContain("ucSdkPay", AndroidJavaObject.Calls);
+        }
+    }
 }
