@@ -160,10 +160,7 @@ public class AniBone : MonoBehaviour
                         {
                             if(ar.hurtFunc != null)
                             {
-                                // The remaining time is computed from nextMeta, which here still
-                                // holds the keyframe chosen on the previous step, not the one
-                                // being skipped.
-                                ar.hurtFunc(ar.hurtIndex++, (ar.totalFrames - nextMeta.fi) / fps, ar.curRootIndex);
+                                ar.hurtFunc(ar.hurtIndex++, (ar.totalFrames - frameMetaS[nextKfs].fi) / fps, ar.curRootIndex);
                             }
                         }
                         nextKfs++;
@@ -232,7 +229,7 @@ public class AniBone : MonoBehaviour
                     {
                         if (ar.hurtFunc != null)
                         {
-                            ar.hurtFunc(ar.hurtIndex++, (ar.totalFrames - nextMeta.fi) / fps, ar.curRootIndex);
+                            ar.hurtFunc(ar.hurtIndex++, (ar.totalFrames - frameMetaS[nextKfs].fi) / fps, ar.curRootIndex);
                         }
                     }
                     // At the last keyframe: settle on it, stop and tell the root this bone is
