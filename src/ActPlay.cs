@@ -143,7 +143,7 @@ public class ActPlay : MonoBehaviour {
 					// The move to posTo is spread evenly over moveTime seconds.
 					this.transform.position+=deltaMovePos*Time.deltaTime/moveTime;
 				}else{
-					this.transform.position+=deltaMovePos*(Time.deltaTime+moveTime-timerB);
+					this.transform.position+=deltaMovePos*(Time.deltaTime+moveTime-timerB)/moveTime;
 					needMove=false;
 				}
 			}

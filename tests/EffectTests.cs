@@ -48,4 +48,23 @@ public class EffectTests
             Assert.NotNull(meta.pngS[0]);
         }
     }
+
+    [Fact]
+    public void ActMovesItsObjectReportsTheHurtAndTheEnd()
+    {
+        using (new GameHarness(""))
+        {
+            List<int> hurts = new List<int>();
+            GameObject hero = new GameObject("hero"), ended = null;
+            Action act = new Action(hero, "0", new Vector3(100, 0, 0), null, go => ended = go, left => hurts.Add(left));
+            act.Play();
+            EngineLoop.Run(0.1f);
+            Assert.InRange(hero.transform.position.x, 1f, 99f);
+            Assert.Equal(new[] { 6 }, hurts);
+            Assert.Null(ended);
+            EngineLoop.Run(0.1f);
+            Assert.Same(hero, ended);
+            Assert.Equal(new Vector3(100, 0, 0), hero.transform.position);
+        }
+    }
 }
