@@ -67,4 +67,98 @@ public class EffectTests
             Assert.Equal(new Vector3(100, 0, 0), hero.transform.position);
         }
     }
+
+    [Fact]
+    public void WalkHopsAndSettlesBackWhenStopped()
+    {
+        using (new GameHarness(""))
+        {
+            GameObject hero = new GameObject("hero");
+            WalkAnim walk = hero.AddComponent<WalkAnim>();
+            walk.startWalk();
+            EngineLoop.Run(0.25f);
+            Assert.Equal(new Vector3(0, 20, 0), hero.transform.localPosition);
+            Assert.Equal(Vector3.one * 1.1f, hero.transform.localScale);
+            walk.stopWalk();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(Vector3.zero, hero.transform.localPosition);
+            Assert.Equal(Vector3.one, hero.transform.localScale);
+        }
+    }
+
+    [Fact]
+    public void DottedLineLaysWholeDotsAlongEachSegment()
+    {
+        using (new GameHarness(""))
+        {
+            DragLine line = new GameObject("line").AddComponent<DragLine>();
+            line.listTransformDot.AddRange(new[] { Vector3.zero, new Vector3(95, 0, 0), new Vector3(95, 40, 0) });
+            EngineLoop.Step();
+            line.IsVisible = true;
+            Assert.Equal(2, line.listDot.Count);
+            Assert.Equal(90, line.listDot[0].width);
+            Assert.Equal(9f, line.listDot[0].uvRect.width);
+            Assert.Equal(new Vector3(95, 0, 0), line.listDot[1].transform.localPosition);
+            Assert.Equal(90f, line.listDot[1].transform.localEulerAngles.z, 3);
+        }
+    }
+
+    [Fact]
+    public void AreaListDropsInPastItsPlaceAndDialogsGrowPastFullSize()
+    {
+        using (GameHarness game = new GameHarness("GetServer => 1,一区,0|1,一区,0;2,二区,2"))
+        {
+            game.Load("ChooseServer");
+            game.Run(0.2f);
+            game.Click("ChooseServer/part/xuanqu");
+            GameObject dlg = Object.FindObjectOfType<ChooseServerBehaviour>().showDialog("LKL_YesOrNo");
+            Transform list = game.Find("ChooseServer/dialog/dialog").transform;
+            game.Run(0.05f);
+            Assert.InRange(list.localPosition.y, 0f, 500f);
+            game.Run(0.1f);
+            Assert.True(dlg.transform.localScale.x > 1.05f);
+            game.Run(0.1f);
+            Assert.Equal(-400f, list.localPosition.y, 3);
+            game.Run(0.1f);
+            Assert.Equal(new Vector3(0, -290, 0), list.localPosition);
+            Assert.Equal(Vector3.one, dlg.transform.localScale);
+        }
+    }
+
+    [Fact]
+    public void UpDownPanelPlaysItsTweenForwardAndBack()
+    {
+        using (GameHarness game = new GameHarness(""))
+        {
+            GameObject panel = new GameObject("panel");
+            TweenPosition tp = panel.AddComponent<TweenPosition>();
+            tp.to = new Vector3(0, 200, 0);
+            tp.enabled = false;
+            TweenJishiMove move = panel.AddComponent<TweenJishiMove>();
+            move.upButton = new GameObject("up");
+            move.downButton = new GameObject("down");
+            game.Run(0.1f);
+            game.Click("up");
+            game.Run(1.1f);
+            Assert.Equal(new Vector3(0, 200, 0), panel.transform.localPosition);
+            game.Click("down");
+            game.Run(1.1f);
+            Assert.Equal(Vector3.zero, panel.transform.localPosition);
+        }
+    }
+
+    [Fact]
+    public void NodePathDumpWritesEveryDescendantsPath()
+    {
+        using (new GameHarness(""))
+        {
+            GameObject root = new GameObject("panel"), a = new GameObject("a");
+            a.transform.parent = root.transform;
+            new GameObject("b").transform.parent = a.transform;
+            new GameObject("c").transform.parent = root.transform;
+            root.AddComponent<AddNodePathToTxtBehaviour>();
+            Assert.Equal(new[] { "a===>a", "b===>a/b", "c===>c" }, System.IO.File.ReadAllLines("nodeInfo.txt"));
+            System.IO.File.Delete("nodeInfo.txt");
+        }
+    }
 }
