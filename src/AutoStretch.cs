@@ -42,8 +42,8 @@ public class AutoStretch : MonoBehaviour
 	void Start()
 	{
 		// Ratio of the screen's aspect to a 960x640 design aspect; e.g. 1136x640 gives
-		// 960*1136/(640*640) = 2.66, and 960x640 gives 1.
-		float _screenRote = 960f*Screen.width/(640f*Screen.height); 
+		// 640*1136/(960*640) = 1.18, and 960x640 gives 1.
+		float _screenRote = 640f*Screen.width/(960f*Screen.height); 
 		switch(scaleType)
 		{
 		case ScaleType.Both:

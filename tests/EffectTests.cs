@@ -161,4 +161,31 @@ public class EffectTests
             System.IO.File.Delete("nodeInfo.txt");
         }
     }
+
+    [Fact]
+    public void ScreenFittingScalesByTheScreensAspectOverTheDesigns()
+    {
+        using (new GameHarness(""))
+        {
+            GameObject bg = new GameObject("bg");
+            bg.AddComponent<BGScale>();
+            EngineLoop.Step();
+            Assert.Equal(Vector3.one, bg.transform.localScale);
+            Screen.width = 1136;
+            try
+            {
+                bg.AddComponent<BGScale>();
+                GameObject wide = new GameObject("wide");
+                wide.AddComponent<AutoStretch>();
+                AutoStretch custom = new GameObject("custom").AddComponent<AutoStretch>();
+                custom.scaleType = AutoStretch.ScaleType.Custom;
+                custom.stretchStyle = AutoStretch.StretchStyle.Vertical;
+                EngineLoop.Step();
+                Assert.Equal(new Vector3(1136 / 960f, 1, 1136 / 960f), wide.transform.localScale);
+                Assert.Equal(Vector3.one * (1136 / 960f), bg.transform.localScale);
+                Assert.Equal(new Vector3(1, AutoStretch.MAX_ROTE, 1), custom.transform.localScale);
+            }
+            finally { Screen.width = 960; }
+        }
+    }
 }
