@@ -6,9 +6,8 @@ using Xunit;
 /// panel, the node-path dump and the screen fitting.</summary>
 public class EffectTests
 {
-    const string NoMove = "100000,0,0";
-
-    static Vector3 V(string xyz) { string[] p = xyz.Split(','); return new Vector3(float.Parse(p[0]), float.Parse(p[1]), float.Parse(p[2])); }
+    /// <summary>A target this far off means no move.</summary>
+    static readonly Vector3 NoMove = new Vector3(100000, 0, 0);
 
     [Fact]
     public void EffectBuildsItsBonesPlaysHitsAndRemovesItselfReleasingItsSheet()
@@ -17,7 +16,7 @@ public class EffectTests
         {
             List<float> hits = new List<float>();
             GameObject ended = null;
-            GameObject fx = AniManager.CreateAniObj("effice_3", new GameObject("fight"), Vector3.zero, V(NoMove), Vector3.one,
+            GameObject fx = AniManager.CreateAniObj("effice_3", new GameObject("fight"), Vector3.zero, NoMove, Vector3.one,
                 go => ended = go, (index, left, root) => hits.Add(left));
             AniRoot ar = fx.GetComponent<AniRoot>();
             JsonProjData meta = AniManager.jsonDataDic["effice_3.ExportJson"];
@@ -43,7 +42,7 @@ public class EffectTests
             Assert.Null(meta.pngS[0]);
 
             // The next effect of the same file loads its released sheet again.
-            AniManager.CreateAniObj("effice_3", new GameObject("fight"), Vector3.zero, V(NoMove), Vector3.one);
+            AniManager.CreateAniObj("effice_3", new GameObject("fight"), Vector3.zero, NoMove, Vector3.one);
             Assert.True(meta.pngInMemory);
             Assert.NotNull(meta.pngS[0]);
         }
@@ -186,6 +185,27 @@ public class EffectTests
                 Assert.Equal(new Vector3(1, AutoStretch.MAX_ROTE, 1), custom.transform.localScale);
             }
             finally { Screen.width = 960; }
+        }
+    }
+
+    [Fact]
+    public void LoopsRepeatAnEffectUntilRemovedAndAnActItsCount()
+    {
+        using (new GameHarness(""))
+        {
+            List<int> hits = new List<int>(), hurts = new List<int>();
+            GameObject ended = null, hero = new GameObject("hero");
+            GameObject fx = AniManager.CreateAniObj("effice_3", new GameObject("fight"), Vector3.zero, NoMove, Vector3.one,
+                go => ended = go, (index, left, root) => hits.Add(index), 40, 0.2f, true);
+            fx.GetComponent<AniRoot>().Play();
+            new Action(hero, "0", NoMove, null, go => ended = go, left => hurts.Add(left), 60f, 2).Play();
+            EngineLoop.Run(0.3f);
+            Assert.Null(ended);
+            EngineLoop.Run(0.2f);
+            Assert.Same(hero, ended);
+            Assert.Equal(new[] { 6, 6 }, hurts);
+            Assert.True(fx.activeSelf);
+            Assert.Equal(new[] { 0, 1, 2 }, hits);
         }
     }
 }
