@@ -96,10 +96,10 @@ public class LoopScrollView : MonoBehaviour
         int perLine = mGrid.maxPerLine > 0 ? mGrid.maxPerLine : 1;
         int lastLine = mCount > 0 ? (mCount - 1) / perLine : 0;
         line = Mathf.Clamp(line, 0, Mathf.Max(lastLine, 0));
-        bool vertical = isVerticalLines();
+        bool vertical = UIBetterGrid.IsVerticalLines(mGrid);
         float lineSize = vertical ? mGrid.cellHeight : mGrid.cellWidth;
 
-        Vector3 linePos = positionOf(line * perLine, 0f);
+        Vector3 linePos = UIBetterGrid.PositionOf(mGrid, line * perLine, 0f);
         Vector3 p = mPanel.transform.InverseTransformPoint(transform.TransformPoint(linePos));
         Vector4 clip = mPanel.baseClipRegion;
         Vector2 center = new Vector2(clip.x + mPanel.clipOffset.x, clip.y + mPanel.clipOffset.y);
@@ -147,121 +147,23 @@ public class LoopScrollView : MonoBehaviour
         {
             return;
         }
-        bool vertical = isVerticalLines();
-        int perLine = mGrid.maxPerLine > 0 ? mGrid.maxPerLine : 1;
-        int lines = (mItems.Count + perLine - 1) / perLine;
-        float lineSize = vertical ? mGrid.cellHeight : mGrid.cellWidth;
-        if (lineSize <= 0f)
+        foreach (Transform item in UIBetterGrid.Wrap(mGrid, mPanel, mItems, mCount))
         {
-            return;
-        }
-        float extents = lines * lineSize * 0.5f;
-        int step = lines * perLine;
-
-        Vector4 clip = mPanel.baseClipRegion;
-        Vector3 center = new Vector3(clip.x + mPanel.clipOffset.x, clip.y + mPanel.clipOffset.y, 0f);
-        center = transform.InverseTransformPoint(mPanel.transform.TransformPoint(center));
-
-        List<Transform> moved = new List<Transform>();
-        bool changed = true;
-        int guard = 0;
-        while (changed && guard++ < 1000)
-        {
-            changed = false;
-            for (int i = 0; i < mItems.Count; i++)
+            if (mTarget != null && !string.IsNullOrEmpty(mMethodName) && UIBetterGrid.IndexOf(item) < mCount)
             {
-                Transform item = mItems[i];
-                int index = indexOf(item);
-                // Positive when the child is ahead of the view: above it for a list going down,
-                // left of it for a list going right.
-                float dist = vertical ? item.localPosition.y - center.y : center.x - item.localPosition.x;
-                int newIndex = index;
-                if (dist > extents)
-                {
-                    newIndex = index + step;
-                }
-                else if (dist < -extents)
-                {
-                    newIndex = index - step;
-                }
-                if (newIndex != index && newIndex >= 0 && newIndex < mCount)
-                {
-                    setIndex(item, newIndex);
-                    if (!moved.Contains(item))
-                    {
-                        moved.Add(item);
-                    }
-                    changed = true;
-                }
-            }
-        }
-        if (moved.Count == 0)
-        {
-            return;
-        }
-        mItems.Sort(delegate(Transform a, Transform b)
-        {
-            return indexOf(a).CompareTo(indexOf(b));
-        });
-        for (int i = 0; i < moved.Count; i++)
-        {
-            if (mTarget != null && !string.IsNullOrEmpty(mMethodName) && indexOf(moved[i]) < mCount)
-            {
-                mTarget.SendMessage(mMethodName, moved[i].gameObject, SendMessageOptions.DontRequireReceiver);
+                mTarget.SendMessage(mMethodName, item.gameObject, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
 
     private void setIndex(Transform item, int index)
     {
-        item.name = Utils.getFourStrByZero(index);
-        if (mGrid != null)
-        {
-            item.localPosition = positionOf(index, item.localPosition.z);
-        }
-        bool show = index < mCount;
-        if (item.gameObject.activeSelf != show)
-        {
-            item.gameObject.SetActive(show);
-        }
-    }
-
-    /// <summary>Whether the lines of the grid follow each other downwards (else to the right).</summary>
-    private bool isVerticalLines()
-    {
-        if (mGrid.maxPerLine > 0)
-        {
-            return mGrid.arrangement == UIGrid.Arrangement.Horizontal;
-        }
-        return mGrid.arrangement == UIGrid.Arrangement.Vertical;
-    }
-
-    /// <summary>Where the child of a data index sits, as UIGrid lays cells out.</summary>
-    private Vector3 positionOf(int index, float z)
-    {
-        int line = mGrid.maxPerLine > 0 ? index / mGrid.maxPerLine : 0;
-        int cell = mGrid.maxPerLine > 0 ? index % mGrid.maxPerLine : index;
-        if (mGrid.arrangement == UIGrid.Arrangement.Horizontal)
-        {
-            return new Vector3(mGrid.cellWidth * cell, -mGrid.cellHeight * line, z);
-        }
-        return new Vector3(mGrid.cellWidth * line, -mGrid.cellHeight * cell, z);
-    }
-
-    private static int indexOf(Transform item)
-    {
-        return Utils.str2Int(item.name);
+        UIBetterGrid.SetIndex(mGrid, item, index, mCount);
     }
 
     private void cleanItems()
     {
-        for (int i = mItems.Count - 1; i >= 0; i--)
-        {
-            if (mItems[i] == null || mItems[i].parent != transform)
-            {
-                mItems.RemoveAt(i);
-            }
-        }
+        UIBetterGrid.CleanItems(mItems, transform);
     }
 
     private void findView()

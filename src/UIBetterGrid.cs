@@ -60,7 +60,7 @@ public class UIBetterGrid : UIGrid
         cleanItems();
         mItems.Sort(delegate(Transform a, Transform b)
         {
-            return indexOf(a).CompareTo(indexOf(b));
+            return IndexOf(a).CompareTo(IndexOf(b));
         });
         resetChildren();
     }
@@ -85,7 +85,7 @@ public class UIBetterGrid : UIGrid
         cleanItems();
         for (int i = 0; i < mItems.Count; i++)
         {
-            mItems[i].localPosition = positionOf(indexOf(mItems[i]), mItems[i].localPosition.z);
+            mItems[i].localPosition = PositionOf(this, IndexOf(mItems[i]), mItems[i].localPosition.z);
         }
         if (onReposition != null)
         {
@@ -116,18 +116,12 @@ public class UIBetterGrid : UIGrid
 
     private void setIndex(Transform item, int index)
     {
-        item.name = Utils.getFourStrByZero(index);
-        item.localPosition = positionOf(index, item.localPosition.z);
-        bool show = index < maxCount;
-        if (item.gameObject.activeSelf != show)
-        {
-            item.gameObject.SetActive(show);
-        }
+        SetIndex(this, item, index, maxCount);
     }
 
     private void fill(Transform item)
     {
-        if (Call != null && indexOf(item) < maxCount)
+        if (Call != null && IndexOf(item) < maxCount)
         {
             Call(item.gameObject);
         }
@@ -145,32 +139,45 @@ public class UIBetterGrid : UIGrid
         {
             return;
         }
-        bool vertical = isVerticalLines();
-        int perLine = maxPerLine > 0 ? maxPerLine : 1;
-        int lines = (mItems.Count + perLine - 1) / perLine;
-        float lineSize = vertical ? cellHeight : cellWidth;
+        foreach (Transform item in Wrap(this, mPanel, mItems, maxCount))
+        {
+            fill(item);
+        }
+    }
+
+    /// <summary>
+    /// The pool's turn for a grid of either kind (this one, or the grid of a LoopScrollView): moves
+    /// its items out of view by the pool's length, as long as their new index stays below count,
+    /// until every item is as near the view as it can be. Returns those moved; the pool is then in
+    /// the order of the indices.
+    /// </summary>
+    internal static List<Transform> Wrap(UIGrid grid, UIPanel panel, List<Transform> items, int count)
+    {
+        List<Transform> moved = new List<Transform>();
+        bool vertical = IsVerticalLines(grid);
+        int perLine = grid.maxPerLine > 0 ? grid.maxPerLine : 1;
+        int lines = (items.Count + perLine - 1) / perLine;
+        float lineSize = vertical ? grid.cellHeight : grid.cellWidth;
         if (lineSize <= 0f)
         {
-            return;
+            return moved;
         }
-        float span = lines * lineSize;
-        float extents = span * 0.5f;
+        float extents = lines * lineSize * 0.5f;
         int step = lines * perLine;
 
-        Vector4 clip = mPanel.baseClipRegion;
-        Vector3 center = new Vector3(clip.x + mPanel.clipOffset.x, clip.y + mPanel.clipOffset.y, 0f);
-        center = transform.InverseTransformPoint(mPanel.transform.TransformPoint(center));
+        Vector4 clip = panel.baseClipRegion;
+        Vector3 center = new Vector3(clip.x + panel.clipOffset.x, clip.y + panel.clipOffset.y, 0f);
+        center = grid.transform.InverseTransformPoint(panel.transform.TransformPoint(center));
 
-        List<Transform> moved = new List<Transform>();
         bool changed = true;
         int guard = 0;
         while (changed && guard++ < 1000)
         {
             changed = false;
-            for (int i = 0; i < mItems.Count; i++)
+            for (int i = 0; i < items.Count; i++)
             {
-                Transform item = mItems[i];
-                int index = indexOf(item);
+                Transform item = items[i];
+                int index = IndexOf(item);
                 // The distance along the list, positive when the item is ahead of the view (above
                 // it for a list going down, left of it for a list going right).
                 float dist = vertical ? item.localPosition.y - center.y : center.x - item.localPosition.x;
@@ -183,9 +190,9 @@ public class UIBetterGrid : UIGrid
                 {
                     newIndex = index - step;
                 }
-                if (newIndex != index && newIndex >= 0 && newIndex < maxCount)
+                if (newIndex != index && newIndex >= 0 && newIndex < count)
                 {
-                    setIndex(item, newIndex);
+                    SetIndex(grid, item, newIndex, count);
                     if (!moved.Contains(item))
                     {
                         moved.Add(item);
@@ -196,53 +203,71 @@ public class UIBetterGrid : UIGrid
         }
         if (moved.Count > 0)
         {
-            mItems.Sort(delegate(Transform a, Transform b)
+            items.Sort(delegate(Transform a, Transform b)
             {
-                return indexOf(a).CompareTo(indexOf(b));
+                return IndexOf(a).CompareTo(IndexOf(b));
             });
         }
-        for (int i = 0; i < moved.Count; i++)
-        {
-            fill(moved[i]);
-        }
+        return moved;
     }
 
-    /// <summary>Whether the lines of the list follow each other downwards (else to the right).</summary>
-    private bool isVerticalLines()
+    /// <summary>Whether the lines of a grid follow each other downwards (else to the right).</summary>
+    internal static bool IsVerticalLines(UIGrid grid)
     {
-        if (maxPerLine > 0)
+        if (grid.maxPerLine > 0)
         {
-            return arrangement == Arrangement.Horizontal;
+            return grid.arrangement == Arrangement.Horizontal;
         }
-        return arrangement == Arrangement.Vertical;
+        return grid.arrangement == Arrangement.Vertical;
     }
 
     /// <summary>Where the item of a data index sits, as UIGrid lays cells out.</summary>
-    private Vector3 positionOf(int index, float z)
+    internal static Vector3 PositionOf(UIGrid grid, int index, float z)
     {
-        int line = maxPerLine > 0 ? index / maxPerLine : 0;
-        int cell = maxPerLine > 0 ? index % maxPerLine : index;
-        if (arrangement == Arrangement.Horizontal)
+        int line = grid.maxPerLine > 0 ? index / grid.maxPerLine : 0;
+        int cell = grid.maxPerLine > 0 ? index % grid.maxPerLine : index;
+        if (grid.arrangement == Arrangement.Horizontal)
         {
-            return new Vector3(cellWidth * cell, -cellHeight * line, z);
+            return new Vector3(grid.cellWidth * cell, -grid.cellHeight * line, z);
         }
-        return new Vector3(cellWidth * line, -cellHeight * cell, z);
+        return new Vector3(grid.cellWidth * line, -grid.cellHeight * cell, z);
     }
 
-    private static int indexOf(Transform item)
+    /// <summary>Names an item after its data index and puts it at its cell; one past count hides.</summary>
+    internal static void SetIndex(UIGrid grid, Transform item, int index, int count)
+    {
+        item.name = Utils.getFourStrByZero(index);
+        if (grid != null)
+        {
+            item.localPosition = PositionOf(grid, index, item.localPosition.z);
+        }
+        bool show = index < count;
+        if (item.gameObject.activeSelf != show)
+        {
+            item.gameObject.SetActive(show);
+        }
+    }
+
+    internal static int IndexOf(Transform item)
     {
         return Utils.str2Int(item.name);
     }
 
-    private void cleanItems()
+    /// <summary>Drops from the pool the items that are gone or no longer under parent.</summary>
+    internal static void CleanItems(List<Transform> items, Transform parent)
     {
-        for (int i = mItems.Count - 1; i >= 0; i--)
+        for (int i = items.Count - 1; i >= 0; i--)
         {
-            if (mItems[i] == null || mItems[i].parent != transform)
+            if (items[i] == null || items[i].parent != parent)
             {
-                mItems.RemoveAt(i);
+                items.RemoveAt(i);
             }
         }
+    }
+
+    private void cleanItems()
+    {
+        CleanItems(mItems, transform);
     }
 
     private void findView()
