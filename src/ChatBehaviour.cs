@@ -164,7 +164,7 @@ public class ChatBehaviour : BaseMonoBehaviour
             SocketAsyncEventArgs args = new SocketAsyncEventArgs();
             IPAddress ipAddress = IPAddress.Parse(ip);
             args.RemoteEndPoint = new IPEndPoint(ipAddress, port);
-            args.Completed += (object o, SocketAsyncEventArgs e) =>
+            EventHandler<SocketAsyncEventArgs> connected = (object o, SocketAsyncEventArgs e) =>
             {
                 if (e.SocketError != SocketError.Success)
                 {
@@ -186,7 +186,10 @@ public class ChatBehaviour : BaseMonoBehaviour
                     ConnectResult = "okConnect";
                 }
             };
-            sock.ConnectAsync(args);
+            args.Completed += connected;
+            // A connect, send or receive that completes at once returns false and raises no
+            // Completed (Unity's Mono always raised it), so its completion is run on the thread pool.
+            if (!sock.ConnectAsync(args)) ThreadPool.QueueUserWorkItem(delegate { connected(sock, args); });
         }
         else
         {
@@ -244,7 +247,7 @@ public class ChatBehaviour : BaseMonoBehaviour
         SocketAsyncEventArgs sendArg = new SocketAsyncEventArgs();
         sendArg.RemoteEndPoint = sock.RemoteEndPoint;
         sendArg.UserToken = null;
-        sendArg.Completed += (object o, SocketAsyncEventArgs e) =>
+        EventHandler<SocketAsyncEventArgs> sent = (object o, SocketAsyncEventArgs e) =>
         {
             if (e.SocketError == SocketError.Success)
             {
@@ -268,8 +271,9 @@ public class ChatBehaviour : BaseMonoBehaviour
                 showToast("Socket not Connect!", null);
             }
         };
+        sendArg.Completed += sent;
         sendArg.SetBuffer(System.Text.Encoding.UTF8.GetBytes(messag), 0, System.Text.Encoding.UTF8.GetBytes(messag).Length);
-        sock.SendAsync(sendArg);
+        if (!sock.SendAsync(sendArg)) ThreadPool.QueueUserWorkItem(delegate { sent(sock, sendArg); });
     }
     /// <summary>
     /// Runs on a worker thread and re-arms itself from each completion, so exactly one ReceiveAsync
@@ -280,7 +284,7 @@ public class ChatBehaviour : BaseMonoBehaviour
     {
         SocketAsyncEventArgs args = new SocketAsyncEventArgs();
         args.SetBuffer(new byte[1024000], 0, 1024000);
-        args.Completed += (object o, SocketAsyncEventArgs e) =>
+        EventHandler<SocketAsyncEventArgs> received = (object o, SocketAsyncEventArgs e) =>
         {
             if (e.SocketError == SocketError.Success)
             {
@@ -328,15 +332,16 @@ public class ChatBehaviour : BaseMonoBehaviour
             {
                 LogUtils.Log("接收失败！");
             }
-            // Re-arms after failures too, so a dropped connection will keep posting receives.
-            Received();
+            // Re-arms after failures too, so a dropped connection will keep posting receives,
+            // until OnDestroy clears t_flag.
+            if (t_flag) Received();
         };
-        sock.ReceiveAsync(args);
+        args.Completed += received;
+        if (!sock.ReceiveAsync(args)) ThreadPool.QueueUserWorkItem(delegate { received(sock, args); });
     }
 
     /// <summary>
-    /// Assigned false in OnDestroy, but no shown code reads it, so setting it does not stop the
-    /// receive loop.
+    /// Assigned false in OnDestroy, which stops the receive loop.
     /// </summary>
     private bool t_flag = true;
     private string zongPaiId

@@ -1,7 +1,9 @@
 // Stand-in for the Unity player, the host's part: loads scene Main, then reads commands from
 // standard input, one a line, runs frames between them and prints what the game logs. With
 // --replies FILE it also starts the game-server stand-in on this machine, at port 8642, where the
-// game's addresses (Constant) point.
+// game's addresses (Constant) point, and, once the game knows its area, the chat-server stand-in
+// where the chat screen connects: the (3,15) reply's address (Constant.ltip), when it is a
+// loopback one, and port 6001 + area - 100.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -28,12 +30,31 @@ public static class Player
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
+            if (server != null) StartChat();
             try { Run(line); }
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
             if (Application.quitRequested) break;
         }
         if (server != null) server.Stop();
+        if (chat != null) chat.Stop();
         return 0;
+    }
+
+    static ChatServer chat;
+
+    /// <summary>Starts the chat-server stand-in, or moves it, where the chat screen would connect now.</summary>
+    static void StartChat()
+    {
+        int area;
+        System.Net.IPAddress ip;
+        if (!int.TryParse(ApplicationData.AreaID, out area) || !System.Net.IPAddress.TryParse(Constant.ltip, out ip)
+            || !System.Net.IPAddress.IsLoopback(ip)) return;
+        int port = 6001 + area - 100;
+        if (chat != null && chat.EndPoint.Address.Equals(ip) && chat.EndPoint.Port == port) return;
+        if (chat != null) chat.Stop();
+        chat = null;
+        try { chat = new ChatServer(); chat.Start(ip.ToString(), port); Console.WriteLine("[chat] listening on " + chat.EndPoint); }
+        catch (Exception e) { chat = null; Console.WriteLine("! chat: " + e.Message); }
     }
 
     static void Run(string line)

@@ -34,8 +34,12 @@ namespace UnityEngine
         public static void Log(LogType type, string message)
         {
             string line = (type == LogType.Log ? "" : "[" + type.ToString().ToLower() + "] ") + message;
-            Logs.Add(line);
-            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(message);
+            // Unity's log may be written from any thread (the chat screen's socket callbacks do).
+            lock (Logs)
+            {
+                Logs.Add(line);
+                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(message);
+            }
             if (Echo) Console.WriteLine(line);
         }
 
