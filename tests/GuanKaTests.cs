@@ -53,6 +53,19 @@ static class Campaign
         return game;
     }
 
+    /// <summary>With the normal stages cleared, chapter 5001's elite tab and the dialog of its stage 6004.</summary>
+    public static GameObject EliteStageDialog(GameHarness game)
+    {
+        ApplicationData.MenPaiInfo.putongGuankaJindu = 6029;
+        Tab(game, 2);
+        game.Click(Gk + "Map/Panel/0000/5001");
+        game.Run(0.5f);
+        game.Click(Gk + "Small/Top/1");
+        game.Click(Gk + "Small/Center/anchor/gk/6004");
+        game.Run(0.2f);
+        return Dialog(game, "DQ_GuanKaFightDialog");
+    }
+
     /// <summary>The newest dialog that showDialog opened: the top of the dialog root where there is
     /// one, else the prefab's clone under the camera.</summary>
     public static GameObject Dialog(GameHarness game, string prefab)
@@ -156,14 +169,7 @@ public class GuanKaTests
         string allCleared = Campaign.SmallData.Replace(";0;0;0;0;0;0;0", ";1;0;0;0;0;2;1");
         using (GameHarness game = Campaign.Home(Campaign.BigData + "\n" + allCleared))
         {
-            ApplicationData.MenPaiInfo.putongGuankaJindu = 6029;
-            Campaign.Tab(game, 2);
-            game.Click(Campaign.Gk + "Map/Panel/0000/5001");
-            game.Run(0.5f);
-            game.Click(Campaign.Gk + "Small/Top/1");
-            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6004");
-            game.Run(0.2f);
-            GameObject dlg = Campaign.Dialog(game, "DQ_GuanKaFightDialog");
+            GameObject dlg = Campaign.EliteStageDialog(game);
             Assert.Equal("消耗体力: 12", Campaign.Text(dlg, "Auto/saodang_left/tili"));
             Assert.Equal("挑战次数: 1/3", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
         }
@@ -285,14 +291,7 @@ public class GuanKaTests
         string elite = Campaign.SmallData.Replace(";0;0;0;0;0;0;0", ";1;0;0;0;0;2;3");
         using (GameHarness game = Campaign.Home(Campaign.BigData + "\n" + elite + "\n6,8 => 1 => ok => 20 => 0 => 5\n6,6 => 1 => ok"))
         {
-            ApplicationData.MenPaiInfo.putongGuankaJindu = 6029;
-            Campaign.Tab(game, 2);
-            game.Click(Campaign.Gk + "Map/Panel/0000/5001");
-            game.Run(0.5f);
-            game.Click(Campaign.Gk + "Small/Top/1");
-            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6004");
-            game.Run(0.2f);
-            GameObject dlg = Campaign.Dialog(game, "DQ_GuanKaFightDialog");
+            GameObject dlg = Campaign.EliteStageDialog(game);
             Campaign.Tap(game, dlg, "Auto/pk_btn");
             GameObject reset = Campaign.Newest<TiLiBuZuBehaviour>();
             Campaign.Tap(game, reset, "auto/b-use-bt");
