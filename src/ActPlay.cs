@@ -141,9 +141,9 @@ public class ActPlay : MonoBehaviour {
 			if(needMove){
 				if(timerB<=moveTime){
 					// The move to posTo is spread evenly over moveTime seconds.
-					this.transform.position+=deltaMovePos*Time.deltaTime/moveTime;
+					this.transform.position+=deltaMovePos*Time.deltaTime*time_scale/moveTime;
 				}else{
-					this.transform.position+=deltaMovePos*(Time.deltaTime+moveTime-timerB)/moveTime;
+					this.transform.position+=deltaMovePos*(Time.deltaTime*time_scale+moveTime-timerB)/moveTime;
 					needMove=false;
 				}
 			}

@@ -75,5 +75,6 @@ public class CreateMenPaiBehaviour : BaseMonoBehaviour
         {
             mCall(sel_name);
         }
+        closeDialog(gameObject);
     }
 }

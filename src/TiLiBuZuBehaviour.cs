@@ -732,10 +732,6 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                 glb.showGoodDialog(result[0], true);
                 glb.mCall = () =>
                 {
-                    // The month-card reward string carries a price after '*'. It is passed to
-                    // setGold with true once the goods dialog invokes its callback.
-                    int price = Utils.str2Int(result[0].Split('*')[1]);
-                    setGold(price, true);
                     if (mCall != null)
                     {
                         mCall(string.Empty);

@@ -64,6 +64,9 @@ public class EffectTests
             EngineLoop.Run(0.1f);
             Assert.Same(hero, ended);
             Assert.Equal(new Vector3(100, 0, 0), hero.transform.position);
+            new Action(hero, "0", new Vector3(200, 0, 0), null, null, null, 30f).Play();
+            EngineLoop.Run(0.2f);
+            Assert.InRange(hero.transform.position.x, 101f, 199f);
         }
     }
 

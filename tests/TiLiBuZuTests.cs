@@ -51,12 +51,14 @@ public class TiLiBuZuTests
             ApplicationData.MenPaiInfo.lastYueKaDayCount = 20;
             Prompt(game, BuZuType.YUEKA);
             Assert.Equal("今日月卡未领取(还剩[ffff00]20[-]次)", game.CamText(Auto(1) + "text"));
+            int before = int.Parse(ApplicationData.MenPaiInfo.groupYuanbao);
             game.Tap(Auto(1) + "b-use-bt");
             Assert.NotNull(game.LastSent("14,21"));
             Assert.Equal("灵石", game.CamText(Daily.Dlg + "1/middle/panel/Grid/DQ_GoodsList_item(Clone)/name"));
             last = null;
             game.Tap(Daily.Dlg + "1/middle/btn");
             Assert.Equal("", last);
+            Assert.Equal(before + 30, int.Parse(ApplicationData.MenPaiInfo.groupYuanbao));
 
             Prompt(game, BuZuType.KuoChong, "1;110");
             Assert.Equal("是否花费150灵石扩充!", game.CamText(Auto(1) + "text"));
