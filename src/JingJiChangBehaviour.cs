@@ -223,6 +223,8 @@ public class JingJiChangBehaviour : FightControlorBehaviour
         tf = gamePanel.transform;
         mDuihuanGO = tf.FindChild("downPanel/duihuan").gameObject;
         tf = mDuihuanGO.transform;
+        GetEventListener(tf.Find("duiHuan").gameObject).onClick = OnLingQuJiangLi;
+        GetEventListener(tf.Find("lingQu").gameObject).onClick = OnLingQuJiangLi;
 
         GetEventListener(transform.Find("Panel/DQ_titleBack/tab_obj/tab1_show").gameObject).onClick = ToggleClick;
         GetEventListener(transform.Find("Panel/DQ_titleBack/tab_obj/tab2_show").gameObject).onClick = ToggleClick;
