@@ -12,6 +12,7 @@ public class TranscriptBehaviour : BaseMonoBehaviour
 	public  static GameObject FuBen_Main_UI;
 	public  static UISprite _FuBen_zi_spr;
 	GameObject Transcript1;
+    GameObject Transcript2;
     GameObject Transcript3;
     GameObject Transcript4;
 	GameObject Transcript5;
@@ -39,6 +40,7 @@ public class TranscriptBehaviour : BaseMonoBehaviour
             // The dungeon panels are siblings of this menu under the same parent, so each is found
             // through mTrans.parent.
             Transcript1 = mTrans.parent.Find("Transcript1").gameObject;
+            Transcript2 = mTrans.parent.Find("Transcript2").gameObject;
             Transcript3 = mTrans.parent.Find("Transcript3").gameObject;
             Transcript4 = mTrans.parent.Find("Transcript4").gameObject;
 
@@ -136,8 +138,9 @@ public class TranscriptBehaviour : BaseMonoBehaviour
                         }
                     }
                     break;
-                // Index 2 has no action.
                 case 2:
+                    FuBen_Main_UI.SetActive(false);
+                    Transcript2.SetActive(true);
                     break;
                 case 3:
                     if (getLevel() < 25)

@@ -187,13 +187,11 @@ public class FuBenTests
 
     const string Tower = "Transcript2/";
 
-    /// <summary>The tower, added to the dungeon screen as the player's `add` does: nothing in the
-    /// game opens it.</summary>
+    /// <summary>The tower, the dungeon menu's index 2.</summary>
     static GameHarness TowerOf(string replies)
     {
         GameHarness game = Menu(replies);
-        game.Find(Ui + "Transcript2").AddComponent<TransView1Behaviour>();
-        game.Run(0.3f);
+        Tap(game, "FuBen_Main_UI/Scroll View/Grid/2");
         return game;
     }
 
