@@ -152,46 +152,45 @@ public class DailyRewardTests
         }
     }
 
+    const string Home = "Public_UI/DQ_Shouye_UI/", Yueka = "Public_UI/Zyx_huodong/Scroll View/Grid/Yueka_UI/", Items = Yueka + "Matter/ScrollView/Grid/";
+
     [Fact]
     public void MonthCardShowsTheCardsBuysOneAndClaimsIt()
     {
         const string Cards = " => 101;月卡;10 => 102;季卡;30 => 103;年卡;50";
         using (GameHarness game = Daily.Open("14,20 => 1 => 0 => 0 => 0 => 0 => 0" + Cards + "\n14,28 => 1 => 0\n14,21 => 1 => 0 => 4037*30"))
         {
-            game.At("Public_UI").AddComponent<Yueka_UI>();
-            game.Run(0.5f);
-            const string Grid = "Public_UI/Matter/ScrollView/Grid/";
+            game.Tap(Home + "huodong", 0.5f);
             Assert.NotNull(game.LastSent("14,20"));
-            Assert.All(new[] { "1", "2", "3" }, i => Assert.Equal("goumai", game.At(Grid + "item_" + i + "/btn_lq/Sprite").GetComponent<UISprite>().spriteName));
-            Assert.Equal(1f, game.At("Public_UI").GetComponent<UIWidget>().alpha);
-            game.Tap(Grid + "item_2/btn_lq");
+            Assert.All(new[] { "1", "2", "3" }, i => Assert.Equal("goumai", game.At(Items + "item_" + i + "/btn_lq/Sprite").GetComponent<UISprite>().spriteName));
+            Assert.Equal(1f, game.At(Yueka).GetComponent<UIWidget>().alpha);
+            Assert.NotNull(game.At(Yueka + "Matter/Container").GetComponent<ScrollControl>().parentScroll);
+            game.Tap(Items + "item_2/btn_lq");
             Assert.EndsWith("[0,0,102,0]", game.LastSent("14,28"));
             Assert.Equal("购买成功!", game.Toasts().Last());
-            Assert.False(game.At(Grid + "item_1/btn_lq").GetComponent<BoxCollider>().enabled);
-            game.Tap(Grid + "item_2/btn_lq");
+            Assert.False(game.At(Items + "item_1/btn_lq").GetComponent<BoxCollider>().enabled);
+            game.Tap(Items + "item_2/btn_lq");
             Assert.EndsWith("[102]", game.LastSent("14,21"));
             Assert.Equal("获得灵石:30灵石", game.Toasts().Last());
             Assert.Equal(-1, (int)Camera.main.GetComponent<UICamera>().eventReceiverMask);
         }
         using (GameHarness game = Daily.Open("14,20 => 1 => 0 => 0 => 0 => 1 => 102" + Cards))
         {
-            game.At("Public_UI").AddComponent<Yueka_UI>();
-            game.Run(0.5f);
-            GameObject owned = game.At("Public_UI/Matter/ScrollView/Grid/item_2/btn_lq");
+            game.Tap(Home + "huodong", 0.5f);
+            GameObject owned = game.At(Items + "item_2/btn_lq");
             Assert.Equal("lingqu", owned.transform.Find("Sprite").GetComponent<UISprite>().spriteName);
             Assert.False(owned.GetComponent<BoxCollider>().enabled);
         }
     }
 
-    const string Rows = "Public_UI/Panel/Auto/center/Scroll View/Grid/";
+    const string Rows = "Public_UI/Zyx_huodong/Scroll View/Grid/DianZan/Panel/Auto/center/Scroll View/Grid/";
 
     [Fact]
     public void RespectsListTheTopFiveAndArePaidOnceEach()
     {
         using (GameHarness game = Daily.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12 => 0;药王;75;1002;2;102;8 => 1;铁拳;70;1003;3;103;5\n14,34 => 1 => 0"))
         {
-            game.At("Public_UI").AddComponent<DianZanBehaviour>();
-            game.Run(0.3f);
+            game.Tap(Home + "huodong", 0.3f);
             Assert.NotNull(game.LastSent("14,33"));
             Assert.Equal(new[] { "剑圣", "药王", "铁拳" }, game.At(Rows).transform.Cast<Transform>().Select(r => r.Find("name").GetComponent<UILabel>().text));
             Assert.Equal("第二名", game.CamText(Rows + "1/pm"));
@@ -212,8 +211,7 @@ public class DailyRewardTests
     {
         using (GameHarness game = Daily.Open("14,33 => 1 => 0 => 0;剑圣;80;1001;1;101;12\n14,34 => 1 => 0"))
         {
-            game.At("Public_UI").AddComponent<DianZanBehaviour>();
-            game.Run(0.3f);
+            game.Tap(Home + "huodong", 0.3f);
             game.Tap(Rows + "0/button");
             Assert.EndsWith("[101,1]", game.LastSent("14,34"));
         }
