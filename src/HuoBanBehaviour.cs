@@ -257,6 +257,7 @@ public class HuoBanBehaviour : BaseMonoBehaviour {
                 List<HunPoInfo> List_WuHun_Result=null;
                 WuHun_Result = DiziHelper.getDataHunPoList(ref List_WuHun_Result);
                 Utils.SortList(WuHun_Result);
+                WuHun_Result.InsertRange(0, List_WuHun_Result);
                 mDataCount = WuHun_Result.Count;
                 number_lbl.text = "";
                 break;
