@@ -32,13 +32,6 @@ static class Daily
         return "1,2 => " + string.Join(" => ", f) + "\n2,2 => 0\n2,6 => 0\n7,1 => 0\n3,15 => 0\n4,8 => 0\n4,11 => 0\n4,1 => 0";
     }
 
-    /// <summary>Children of a prefab that its saved state keeps hidden until the script shows them.</summary>
-    public static void Hidden(string prefab, params string[] paths)
-    {
-        Transform root = Resources.Load<GameObject>("Prefabs/" + prefab).transform;
-        foreach (string p in paths) root.Find(p).gameObject.SetActive(false);
-    }
-
     /// <summary>The game's own dialog call, made from the home's scene manager.</summary>
     public static GameObject Dialog(string prefab) { return Object.FindObjectOfType<SceneManagerBehaviour>().showDialog(prefab); }
 
@@ -64,7 +57,6 @@ public class DailyRewardTests
     static GameHarness OpenSignIn(string today, string vipSlot, string vip = "0")
     {
         GameHarness game = Daily.Open(string.Format(Month, today, vipSlot), vip);
-        Daily.Hidden("LKL_qiandao", "AutoScale/bg_title/bg_texture/Item/right", "AutoScale/bg_title/bg_texture/Item/black");
         game.Tap("Public_UI/DQ_Shouye_UI/qiandao");
         return game;
     }
@@ -140,7 +132,6 @@ public class DailyRewardTests
         string days = string.Join(" => ", Enumerable.Range(1, 7).Select(d => d + (d == 1 ? "_1" : "_0")));
         using (GameHarness game = Daily.Open("3,17 => 1 => 0 => a;b|c\n14,61 => 1 => 0 => 0 => " + days + "\n14,62 => 1 => 0 => 4016*2,4009*1", "0", true))
         {
-            Daily.Hidden("SXT_QiRiDengLu", "yuanbao_get", "yb_yiliangqu", "xushu_get", "xs_yiliangqu");
             game.Tap(Daily.Dlg + "1/LKL_gonggao/stretch/btn_close");
             Assert.True(game.CamShown(Daily.Dlg + "1/yuanbao_get") && game.CamShown(Daily.Dlg + "1/yb_yiliangqu"));
             Assert.False(game.CamShown(Daily.Dlg + "1/xushu_get") || game.CamShown(Daily.Dlg + "1/xs_yiliangqu"));
