@@ -146,7 +146,7 @@ public class UIToggle : MonoBehaviour
     [SerializeField] bool mValue;
     [NonSerialized] bool mStarted;
 
-    public bool value { get { return mStarted ? mValue : startsActive; } set { Set(value); } }
+    public bool value { get { return mStarted ? mValue : startsActive; } set { if (!mStarted || group == 0 || value || optionCanBeNone) Set(value); } }
     public bool isChecked { get { return value; } set { this.value = value; } }
 
     void Awake() { all.Add(this); }
@@ -172,7 +172,6 @@ public class UIToggle : MonoBehaviour
     {
         if (!mStarted) { startsActive = state; return; }
         if (mValue == state) return;
-        if (!state && group != 0 && !optionCanBeNone && GetActiveToggle(group) == this) return;
         mValue = state;
         if (state && group != 0)
             foreach (UIToggle t in all.ToArray())
