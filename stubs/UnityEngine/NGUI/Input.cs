@@ -196,6 +196,9 @@ public class UIInput : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] string mValue = "";
 
+    /// <summary>NGUI's input is made with its label, a child named Label.</summary>
+    void Awake() { if (label == null) label = transform.Find("Label").GetComponent<UILabel>(); }
+
     public string value
     {
         get { return mValue; }
