@@ -347,10 +347,12 @@ namespace UnityEngine
 
         /// <summary>Adds a script from the scripts table: `Name` or `Name[field=child/path,...]`, the
         /// fields being the references that the prefab's inspector would have set (a number or text
-        /// field takes the value itself). The word `(inactive)` leaves the object inactive.</summary>
+        /// field takes the value itself). The word `(inactive)` leaves the object inactive; `(none)`
+        /// says the prefab has no such object, so a lookup of it is null.</summary>
         internal static void Attach(GameObject go, string script)
         {
             if (script == "(inactive)") { go.SetActive(false); return; }
+            if (script == "(none)") { go.transform.m_Parent.gameObject.m_Without.Add(go.name); go.transform.m_Parent.m_Children.Remove(go.transform); return; }
             int b = script.IndexOf('[');
             string name = b < 0 ? script : script.Substring(0, b);
             Type t = FindType(name);

@@ -16,6 +16,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_KeepOnLoad;
+        /// <summary>Names of children the prefab lacks (the scripts table's `(none)`).</summary>
+        internal List<string> m_Without = new List<string>();
         public int layer;
         public string tag = "Untagged";
 

@@ -121,6 +121,7 @@ namespace UnityEngine
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.layer = src.layer;
             go.tag = src.tag;
+            go.m_Without = src.m_Without;
             map[src] = go;
             map[src.transform] = go.transform;
             pairs.Add(new KeyValuePair<Component, Component>(src.transform, go.transform));

@@ -3,7 +3,8 @@
 //   scene NAME[#ROOT/CHILD/PATH]: Script Script ...   (without a path the root is named after the scene)
 //   prefab RESOURCE/PATH[#CHILD/PATH]: Script ...
 // A script may name the references its inspector would set: Script[field=child/path,field2=other].
-// A number, text or enum field takes a value instead: UIGrid[maxPerLine=5].
+// A number, text or enum field takes a value instead: UIGrid[maxPerLine=5]. The word (none) says
+// the object is not in the prefab: a lookup of it is null.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Transform: the object tree and local/world placement. Find of a path
 // that isn't there makes the missing children, blank (the placeholder rule for prefab contents),
-// except the numbered items the code adds under a grid or table.
+// except the numbered items the code adds under a grid or table and those the scripts table says
+// the prefab lacks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -109,6 +110,7 @@ namespace UnityEngine
                     // Under a grid or table, children named by a number are items the code adds:
                     // a missing one is null, as in Unity.
                     if (char.IsDigit(part[part.Length - 1]) && (t.gameObject.Find(typeof(global::UIGrid)) != null || t.gameObject.Find(typeof(global::UITable)) != null)) return null;
+                    if (t.gameObject.m_Without.Contains(part)) return null;
                     GameObject go = new GameObject(part, true);
                     go.m_IsAsset = gameObject.m_IsAsset;
                     go.transform.m_Parent = t;
