@@ -31,6 +31,8 @@ public class EffectTests
             UITexture skin = ar.aniNodeDic["body"].GetComponent<AniBone>().skinObj.GetComponent<UITexture>();
             Assert.Same(meta.pngS[0], skin.mainTexture);
             Assert.Equal(64, skin.width);
+            // effice_3_a is the left half of the 128x32 sheet.
+            Assert.Equal(new Rect(0, 0, 0.5f, 1), skin.uvRect);
 
             EngineLoop.Run(0.2f);
             Assert.Same(fx, ended);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources and asset types. A prefab loads as a blank object named after it,
 // carrying its scripts from the scripts table, as an asset (its scripts run nothing until
-// Instantiate copies it into the scene); an atlas, texture or sound loads as a blank placeholder;
+// Instantiate copies it into the scene); an atlas, texture or sound loads as a blank placeholder
+// (a texture of the size of its PNG under Resources/, where there is one: a blank image);
 // a text asset is the file under Resources/ (.txt, .xml, .json), or null where there is none.
 using System;
 using System.Collections.Generic;
@@ -79,6 +80,14 @@ namespace UnityEngine
             }
             Object asset = (Object)Activator.CreateInstance(type, true);
             asset.name = name;
+            string png = Path.Combine(EngineLoop.ResourcesRoot, path + ".png");
+            if (asset is Texture && File.Exists(png))
+            {
+                // A blank image of the sheet's size: the width and height of its PNG header.
+                byte[] h = File.ReadAllBytes(png);
+                ((Texture)asset).width = h[16] << 24 | h[17] << 16 | h[18] << 8 | h[19];
+                ((Texture)asset).height = h[20] << 24 | h[21] << 16 | h[22] << 8 | h[23];
+            }
             return asset;
         }
 
