@@ -88,10 +88,12 @@ public static class Player
         EngineLoop.Run(FramesPerCommand * EngineLoop.FrameTime);
     }
 
-    /// <summary>A tap, as NGUI's UICamera sends it: refused while the game has locked input.</summary>
+    /// <summary>A tap, as NGUI's UICamera sends it: refused while the game has locked input or the
+    /// object's collider is off.</summary>
     static void Click(GameObject go)
     {
         if (!go.activeInHierarchy) { Console.WriteLine("! " + go.name + " is not active"); return; }
+        if (go.transform.collider != null && !go.transform.collider.enabled) { Console.WriteLine("! " + go.name + "'s collider is off"); return; }
         UICamera uc = Camera.main.GetComponent<UICamera>();
         if (uc.eventReceiverMask == 0) { Console.WriteLine("! input is locked"); return; }
         go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
