@@ -113,8 +113,15 @@ public static class Player
         throw new Exception("no object at " + path);
     }
 
+    /// <summary>The child of that name, an active one first; NAME[N] is the Nth of that name.</summary>
     static Transform Child(Transform t, string name)
     {
+        int b = name.LastIndexOf('['), n;
+        if (b > 0 && name.EndsWith("]") && int.TryParse(name.Substring(b + 1, name.Length - b - 2), out n))
+        {
+            foreach (Transform c in t) if (c.name == name.Substring(0, b) && --n == 0) return c;
+            return null;
+        }
         Transform inactive = null;
         foreach (Transform c in t)
             if (c.name == name) { if (c.gameObject.activeSelf) return c; inactive = inactive ?? c; }
