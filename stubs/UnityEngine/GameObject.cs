@@ -85,7 +85,7 @@ namespace UnityEngine
             if (activeInHierarchy) EngineLoop.Awaken(c);
             return c;
         }
-        public Component AddComponent(string className) { return AddComponent(EngineLoop.FindType(className)); }
+        public Component AddComponent(string className) { Type t = EngineLoop.FindType(className); return t == null ? null : AddComponent(t); }
 
         internal Component Find(Type type)
         {
