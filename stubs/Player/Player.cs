@@ -88,10 +88,12 @@ public static class Player
         EngineLoop.Run(FramesPerCommand * EngineLoop.FrameTime);
     }
 
-    /// <summary>A tap, as NGUI's UICamera sends it: refused while the game has locked input.</summary>
+    /// <summary>A tap, as NGUI's UICamera sends it: refused while the game has locked input or the
+    /// object's collider is off.</summary>
     static void Click(GameObject go)
     {
         if (!go.activeInHierarchy) { Console.WriteLine("! " + go.name + " is not active"); return; }
+        if (go.transform.collider != null && !go.transform.collider.enabled) { Console.WriteLine("! " + go.name + "'s collider is off"); return; }
         UICamera uc = Camera.main.GetComponent<UICamera>();
         if (uc.eventReceiverMask == 0) { Console.WriteLine("! input is locked"); return; }
         go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -111,8 +113,15 @@ public static class Player
         throw new Exception("no object at " + path);
     }
 
+    /// <summary>The child of that name, an active one first; NAME[N] is the Nth of that name.</summary>
     static Transform Child(Transform t, string name)
     {
+        int b = name.LastIndexOf('['), n;
+        if (b > 0 && name.EndsWith("]") && int.TryParse(name.Substring(b + 1, name.Length - b - 2), out n))
+        {
+            foreach (Transform c in t) if (c.name == name.Substring(0, b) && --n == 0) return c;
+            return null;
+        }
         Transform inactive = null;
         foreach (Transform c in t)
             if (c.name == name) { if (c.gameObject.activeSelf) return c; inactive = inactive ?? c; }

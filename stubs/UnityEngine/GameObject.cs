@@ -16,6 +16,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_KeepOnLoad;
+        /// <summary>Names of children the prefab lacks (the scripts table's `(none)`).</summary>
+        internal List<string> m_Without = new List<string>();
         public int layer;
         public string tag = "Untagged";
 
@@ -83,7 +85,7 @@ namespace UnityEngine
             if (activeInHierarchy) EngineLoop.Awaken(c);
             return c;
         }
-        public Component AddComponent(string className) { return AddComponent(EngineLoop.FindType(className)); }
+        public Component AddComponent(string className) { Type t = EngineLoop.FindType(className); return t == null ? null : AddComponent(t); }
 
         internal Component Find(Type type)
         {
