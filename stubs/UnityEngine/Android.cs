@@ -43,15 +43,13 @@ namespace UnityEngine
                 case "ucSdkPay": Answer(target, "PayOver", PayResult); break;
             }
         }
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-        public new T GetStatic<T>(string fieldName)
+        public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject) && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("Activity");
             return default(T);

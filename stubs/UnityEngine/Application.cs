@@ -8,17 +8,11 @@ using System.Text;
 namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsPlayer, LinuxPlayer, OSXEditor, WindowsEditor }
 
     public static class Application
     {
         public static string loadedLevelName = "";
-        public static bool isPlaying = true;
-        public static int targetFrameRate = 30;
-        public static bool runInBackground;
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "persistent");
-        public static string version = "1.0";
         /// <summary>Set once Quit is called.</summary>
         public static bool quitRequested;
 
@@ -35,36 +29,28 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return EngineLoop.FrameTime; } }
         public static float time { get { return EngineLoop.time; } }
         public static float realtimeSinceStartup { get { return EngineLoop.time; } }
-        public static int frameCount { get { return EngineLoop.frame; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { EngineLoop.Log(LogType.Log, Str(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { EngineLoop.Log(LogType.Warning, Str(message)); }
         public static void LogError(object message) { EngineLoop.Log(LogType.Error, Str(message)); }
         public static void LogException(Exception e) { EngineLoop.Log(LogType.Exception, e.ToString()); }
         static string Str(object o) { return o == null ? "Null" : o.ToString(); }
     }
 
-    public enum KeyCode { None, Escape, Return, Space, Menu, Home, Backspace }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        public static Vector3 mousePosition;
-        public static int touchCount { get { return 0; } }
 
         /// <summary>A key press that the game sees in the next frame's GetKeyDown.</summary>
         public static void Press(KeyCode key) { pressed.Add(key); }
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
     }
 
     public static class PlayerPrefs
@@ -96,17 +82,10 @@ namespace UnityEngine
         static void Set(string key, string value) { Values()[key] = value; Save(); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values().TryGetValue(key, out string v) ? v : defaultValue; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values().TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values().TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
-        public static bool HasKey(string key) { return Values().ContainsKey(key); }
-        public static void DeleteKey(string key) { Values().Remove(key); Save(); }
         public static void DeleteAll() { Values().Clear(); Save(); }
     }
 
@@ -117,10 +96,10 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+    public enum FullScreenMovieControlMode { CancelOnInput }
+    public enum FullScreenMovieScalingMode { AspectFit }
 
     public static class Handheld
     {
@@ -133,9 +112,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 }
 
 namespace UnityEngine.Events

@@ -28,7 +28,6 @@ namespace UnityEngine
         class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
         static readonly List<Invocation> invokes = new List<Invocation>();
         static string pendingLevel;
-        internal static int frame;
         internal static float time;
 
         public static void Log(LogType type, string message)
@@ -108,7 +107,6 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void Step()
         {
-            frame++;
             time += FrameTime;
             Input.BeginFrame();
             Action[] actions;

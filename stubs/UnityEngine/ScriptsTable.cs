@@ -48,11 +48,6 @@ namespace UnityEngine
                     yield return new Entry { Kind = e.Kind, Name = e.Name, Path = e.Path.Length == 0 ? e.Name : e.Path, Scripts = e.Scripts };
         }
 
-        internal static bool HasScene(string scene)
-        {
-            return All().Exists(e => e.Kind == "scene" && string.Equals(e.Name, scene, StringComparison.OrdinalIgnoreCase));
-        }
-
         internal static IEnumerable<Entry> ForPrefab(string path)
         {
             foreach (Entry e in All())
