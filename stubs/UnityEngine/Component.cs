@@ -12,24 +12,14 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public Camera camera { get { return m_GameObject.GetComponent<Camera>(); } }
-        public BoxCollider collider { get { return (BoxCollider)m_GameObject.Find(typeof(BoxCollider)); } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value = null) { m_GameObject.BroadcastMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -68,13 +58,8 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
-
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -82,17 +67,12 @@ namespace UnityEngine
             IEnumerator e = EngineLoop.Invoke(this, methodName, value) as IEnumerator;
             return e == null ? null : EngineLoop.StartCoroutine(this, e, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { EngineLoop.ScheduleInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.ScheduleInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

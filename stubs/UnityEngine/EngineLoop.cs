@@ -277,10 +277,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
-        }
 
         // ---- destroy ---------------------------------------------------------------------------------
         internal static void ScheduleDestroy(Object obj, float delay) { destroys.Add(new KeyValuePair<Object, float>(obj, time + delay)); }

@@ -21,10 +21,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { EngineLoop.AddRoot(this); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool detached)
         {
             this.name = name;
@@ -46,8 +42,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic;
 
         public void SetActive(bool value)
         {
@@ -107,11 +101,6 @@ namespace UnityEngine
             if (c == null && !m_Destroyed && CanPlaceholder(type)) c = AddComponent(type);
             return c;
         }
-        public Component GetComponent(string type)
-        {
-            Type t = EngineLoop.FindType(type);
-            return t == null ? null : GetComponent(t);
-        }
 
         public T[] GetComponents<T>()
         {
@@ -159,17 +148,7 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Tree(false)) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
-        public bool CompareTag(string t) { return tag == t; }
         public Camera camera { get { return GetComponent<Camera>(); } }
 
         /// <summary>The active object with this name, or at this path from a root; null if none.</summary>
@@ -194,20 +173,6 @@ namespace UnityEngine
                 foreach (GameObject g in root.Tree(false))
                     if (g.name == name) return g;
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject root in EngineLoop.Roots())
-                foreach (GameObject g in root.Tree(false))
-                    if (g.tag == tag) list.Add(g);
-            return list.ToArray();
         }
     }
 }

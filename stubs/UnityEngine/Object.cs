@@ -15,8 +15,6 @@ namespace UnityEngine
         readonly int m_Id = nextId++;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public HideFlags hideFlags;
-        public int GetInstanceID() { return m_Id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -44,13 +42,6 @@ namespace UnityEngine
             Object o = (Object)original.MemberwiseClone();
             return o;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original);
-            Transform t = o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : null;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -73,13 +64,6 @@ namespace UnityEngine
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> list = new List<Object>();
-            foreach (Component c in EngineLoop.AllComponents(false))
-                if (type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> list = new List<T>();
@@ -88,8 +72,6 @@ namespace UnityEngine
             return list.ToArray();
         }
     }
-
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
     /// <summary>Copies a game object's tree as Unity does: new components whose serialized fields
     /// are copied, references into the copied tree pointing at the copies.</summary>
