@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal byte[] m_Bytes;
         public string text { get { return new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return m_Bytes; } }
     }
     public class Texture : Object { public int width = 1, height = 1; }
     public class Texture2D : Texture
@@ -21,11 +20,8 @@ namespace UnityEngine
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
-    public class Material : Object { public Texture mainTexture; public Color color = Color.white; }
-    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-    public class Font : Object { }
-    public class AudioClip : Object { public float length; }
-    public class AsyncOperation : YieldInstruction { public bool isDone = true; public float progress = 1f; }
+    public class AudioClip : Object { }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class Resources
     {
@@ -94,7 +90,6 @@ namespace UnityEngine
             return go;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object
         {
             Object[] all = LoadAll(path, typeof(T));
@@ -115,6 +110,5 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object o) { }
     }
 }

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform m_Parent;
@@ -32,11 +30,7 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -44,12 +38,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public void Translate(Vector3 d) { Translate(d, Space.Self); }
-        public void Translate(Vector3 d, Space space) { if (space == Space.Self) d = rotation * d; position = position + d; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -59,7 +47,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_Parent) return;
@@ -88,12 +75,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-        public void SetSiblingIndex(int i) { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(Math.Min(i, m_Parent.m_Children.Count), this); } }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         /// <summary>The child at this path, made (blank) where it is missing (null for a numbered item under a grid).</summary>

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public byte[] data { get { return Encoding.UTF8.GetBytes(Encoded()); } }
         internal string Encoded()
         {
             StringBuilder sb = new StringBuilder();
@@ -33,7 +31,6 @@ namespace UnityEngine
         byte[] m_Bytes = new byte[0];
         string m_Error;
 
-        public WWW(string url) { this.url = url; Send(new HttpRequestMessage(HttpMethod.Get, url)); }
         public WWW(string url, WWWForm form)
         {
             this.url = url;
@@ -76,13 +73,8 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get { return m_Error; } }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-        public byte[] bytes { get { return m_Bytes; } }
-        public Texture2D texture { get { return new Texture2D(); } }
         public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
     }
 }

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    public static float soundVolume = 1f;
-
     public static GameObject AddChild(GameObject parent)
     {
         GameObject go = new GameObject("GameObject");
@@ -22,13 +20,6 @@ public static class NGUITools
         return go;
     }
 
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        GameObject go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
-    }
-
     static void Attach(GameObject parent, GameObject go)
     {
         Transform t = go.transform;
@@ -39,14 +30,7 @@ public static class NGUITools
         go.layer = parent.layer;
     }
 
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-    public static void SetActiveChildren(GameObject go, bool state) { foreach (Transform t in go.transform) t.gameObject.SetActive(state); }
-    public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-    public static void SetActiveSelf(GameObject go, bool state) { go.SetActive(state); }
-
     public static T FindInParents<T>(GameObject go) where T : Component { return go == null ? null : go.GetComponentInParent<T>(); }
-    public static T FindInParents<T>(Transform t) where T : Component { return t == null ? null : t.gameObject.GetComponentInParent<T>(); }
-    public static GameObject GetRoot(GameObject go) { return go.transform.root.gameObject; }
 
     public static void Destroy(Object obj)
     {
@@ -54,11 +38,6 @@ public static class NGUITools
         if (obj is GameObject) ((GameObject)obj).transform.parent = null;
         Object.Destroy(obj);
     }
-    public static void DestroyImmediate(Object obj) { if (obj != null) Object.DestroyImmediate(obj); }
-    public static AudioSource PlaySound(AudioClip clip) { return null; }
-    public static AudioSource PlaySound(AudioClip clip, float volume) { return null; }
-    public static void MarkParentAsChanged(GameObject go) { }
-    public static BoxCollider AddWidgetCollider(GameObject go) { return go.GetComponent<BoxCollider>(); }
 }
 
 public static class NGUIText
@@ -74,10 +53,5 @@ public static class NGUIText
             else sb.Append(c);
         }
         return sb.ToString();
-    }
-    public static string EncodeColor(Color c)
-    {
-        Color32 c32 = c;
-        return c32.r.ToString("X2") + c32.g.ToString("X2") + c32.b.ToString("X2");
     }
 }

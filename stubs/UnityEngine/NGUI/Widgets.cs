@@ -66,7 +66,6 @@ public class UITexture : UIWidget
     Texture mTexture;
     public Flip flip;
     public Rect uvRect = new Rect(0, 0, 1, 1);
-    public Shader shader;
     public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 }
 
