@@ -15,8 +15,7 @@ namespace UnityEngine
         public static readonly List<string> Calls = new List<string>();
         static int sessions;
 
-        readonly string className;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         static void Answer(object target, string method, string value)
         {

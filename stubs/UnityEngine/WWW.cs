@@ -27,20 +27,17 @@ namespace UnityEngine
     public class WWW : YieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        public readonly string url;
         byte[] m_Bytes = new byte[0];
         string m_Error;
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, url);
             req.Content = new StringContent(form.Encoded(), Encoding.UTF8, "application/x-www-form-urlencoded");
             Send(req);
         }
         public WWW(string url, byte[] postData, Hashtable headers)
         {
-            this.url = url;
             HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (postData != null) req.Content = new ByteArrayContent(postData);
             if (headers != null)

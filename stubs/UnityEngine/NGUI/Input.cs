@@ -13,15 +13,9 @@ public struct LayerMask
 
 public class UICamera : MonoBehaviour
 {
-    public class MouseOrTouch { public Vector2 pos, delta, totalDelta; public GameObject current, pressed; }
     public LayerMask eventReceiverMask = -1;
-    public static MouseOrTouch currentTouch = new MouseOrTouch();
-    public static Vector2 lastTouchPosition;
-    public static GameObject hoveredObject, selectedObject;
-    public static int currentTouchID = -1;
-    public static bool isDragging;
+    public static GameObject hoveredObject;
     public static Camera mainCamera { get { return Camera.main; } }
-    public static UICamera current { get { return Camera.main.GetComponent<UICamera>(); } }
 }
 
 public class EventDelegate
@@ -34,8 +28,6 @@ public class EventDelegate
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
-    public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
-    public bool isValid { get { return mCallback != null || (target != null && !string.IsNullOrEmpty(methodName)); } }
 
     public bool Execute()
     {
@@ -60,41 +52,23 @@ public class EventDelegate
         list.Add(d);
         return d;
     }
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { list.Add(ev); }
     public static void Set(List<EventDelegate> list, Callback callback) { list.Clear(); list.Add(new EventDelegate(callback)); }
-    public static void Set(List<EventDelegate> list, EventDelegate ev) { list.Clear(); list.Add(ev); }
-    public static bool Remove(List<EventDelegate> list, Callback callback) { return list.RemoveAll(d => d.mCallback == callback) > 0; }
 }
 
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void FloatDelegate(GameObject go, float delta);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
-    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
 
-    public object parameter;
-    public VoidDelegate onSubmit, onClick, onDoubleClick, onDragStart, onDragEnd, onDragOver, onDragOut;
-    public BoolDelegate onHover, onPress, onSelect;
-    public FloatDelegate onScroll;
+    public VoidDelegate onClick, onDragStart, onDragEnd;
+    public BoolDelegate onSelect;
     public VectorDelegate onDrag;
-    public ObjectDelegate onDrop;
-    public KeyCodeDelegate onKey;
 
-    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-    void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
     void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
     void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
-    void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
-    void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -105,32 +79,22 @@ public class UIEventListener : MonoBehaviour
 
 public class UIButtonColor : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public Color hover = Color.white, pressed = Color.gray, disabledColor = Color.gray;
     public Color defaultColor = Color.white;
-    public float duration = 0.2f;
     public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
 }
 
 public class UIButton : UIButtonColor
 {
-    public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string normalSprite;
     void OnClick()
     {
         if (!isEnabled) return;
-        current = this;
         EventDelegate.Execute(onClick);
-        current = null;
     }
 }
 
 public class UIButtonScale : MonoBehaviour
 {
-    public Transform tweenTarget;
-    public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f), pressed = new Vector3(1.05f, 1.05f, 1.05f);
-    public float duration = 0.2f;
 }
 
 public class UIToggle : MonoBehaviour
@@ -244,7 +208,4 @@ public class UIPopupList : MonoBehaviour
             current = previous;
         }
     }
-    public string selection { get { return value; } set { this.value = value; } }
-    public void AddItem(string text) { items.Add(text); }
-    public void Clear() { items.Clear(); }
 }

@@ -7,14 +7,13 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Alphabetic }
     public delegate void OnReposition();
     public Arrangement arrangement;
     public Sorting sorting;
     public int maxPerLine;
     public float cellWidth = 200f, cellHeight = 200f;
     public bool hideInactive = true;
-    public bool sorted { get { return sorting == Sorting.Alphabetic; } set { sorting = value ? Sorting.Alphabetic : Sorting.None; } }
     public bool repositionNow { get { return false; } set { if (value) Reposition(); } }
     public OnReposition onReposition;
 
@@ -47,11 +46,8 @@ public class UITable : MonoBehaviour
 {
     public enum Direction { Down, Up }
     public Direction direction = Direction.Down;
-    public int columns;
     public Vector2 padding;
     public bool hideInactive = true;
-    public bool sorted;
-    public bool repositionNow { get { return false; } set { if (value) Reposition(); } }
     public void Reposition()
     {
         float y = 0;
@@ -67,14 +63,11 @@ public class UITable : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+    public enum Movement { Horizontal, Vertical }
     public delegate void OnDragNotification();
     public Movement movement;
-    public bool restrictWithinPanel = true;
-    public bool disableDragIfFits;
     public Vector3 currentMomentum;
-    public OnDragNotification onDragStarted, onDragFinished, onStoppedMoving;
-    public UIScrollBar horizontalScrollBar, verticalScrollBar;
+    public OnDragNotification onDragFinished;
     public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
     /// <summary>Moves the content back to its start.</summary>
@@ -92,20 +85,14 @@ public class UIScrollView : MonoBehaviour
         p.clipOffset = p.clipOffset - new Vector2(relative.x, relative.y);
     }
     public void UpdateScrollbars() { }
-    public void UpdateScrollbars(bool recalculateBounds) { }
     /// <summary>A press on the view: while pressed it doesn't spring back.</summary>
     public void Press(bool pressed) { if (pressed) DisableSpring(); }
-    public void UpdatePosition() { }
-    public void InvalidateBounds() { }
     public void DisableSpring() { SpringPanel sp = (SpringPanel)gameObject.Find(typeof(SpringPanel)); if (sp != null) sp.enabled = false; }
-    public bool RestrictWithinBounds(bool instant) { return false; }
-    public void Scroll(float delta) { }
 }
 
 public class UIProgressBar : MonoBehaviour
 {
     public static UIProgressBar current;
-    public UIWidget foregroundWidget, backgroundWidget, thumb;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] float mValue = 1f;
     public float value
@@ -127,11 +114,7 @@ public class UIProgressBar : MonoBehaviour
 
 public class UIScrollBar : UIProgressBar
 {
-    public float barSize = 1f;
-    public float scrollValue { get { return value; } set { this.value = value; } }
 }
-
-public class UISlider : UIProgressBar { public float sliderValue { get { return value; } set { this.value = value; } } }
 
 public class UIDragScrollView : MonoBehaviour { public UIScrollView scrollView; }
 
@@ -142,7 +125,6 @@ public class UICenterOnChild : MonoBehaviour
     public SpringPanel.OnFinished onFinished;
     public OnCenterCallback onCenter;
     GameObject mCenteredObject;
-    public GameObject centeredObject { get { return mCenteredObject; } }
 
     /// <summary>Centres the first active child.</summary>
     public void Recenter()

@@ -6,25 +6,20 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
     public enum Style { Once, Loop, PingPong }
     public static UITweener current;
-    public Method method;
     public Style style;
     public float delay, duration = 1f;
     public bool ignoreTimeScale = true;
-    public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     public GameObject eventReceiver;
     public string callWhenFinished;
     [NonSerialized] float mFactor, mStartTime = -1f;
-    [NonSerialized] float mAmountPerDelta = 1000f;
     [NonSerialized] bool mForward = true;
 
     public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
     public float amountPerDelta { get { return duration > 0f ? (mForward ? 1f : -1f) / duration : (mForward ? 1000f : -1000f); } }
 
-    void Reset() { }
     protected virtual void Start() { Update(); }
 
     void Update()
@@ -54,11 +49,7 @@ public abstract class UITweener : MonoBehaviour
         else Sample(mFactor, false);
     }
 
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
     public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
     public void PlayForward() { Play(true); }
@@ -70,7 +61,6 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
     public void Play() { Play(true); }
-    public void Toggle() { mForward = !mForward; enabled = true; }
     public void ResetToBeginning() { mStartTime = -1f; mFactor = mForward ? 0f : 1f; Sample(mFactor, false); }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
@@ -172,12 +162,4 @@ public class TweenColor : UITweener
         set { UIWidget w = Widget; if (w != null) w.color = value; }
     }
     protected override void OnUpdate(float f, bool isFinished) { value = Color.Lerp(from, to, f); }
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        TweenColor comp = Begin<TweenColor>(go, duration);
-        comp.from = comp.value;
-        comp.to = color;
-        if (duration <= 0f) comp.value = color;
-        return comp;
-    }
 }
