@@ -13,6 +13,7 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public Camera camera { get { return m_GameObject.GetComponent<Camera>(); } }
+        public BoxCollider collider { get { return (BoxCollider)m_GameObject.Find(typeof(BoxCollider)); } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }

@@ -24,8 +24,8 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ResizeFreely }
-    public enum Effect { Outline }
+    public enum Overflow { ShrinkContent, ResizeFreely }
+    public enum Effect { None, Outline }
     [SerializeField] string mText = "";
     public int fontSize = 20;
     public Overflow overflowMethod;
@@ -48,7 +48,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
-    public enum Flip { Horizontally, Vertically }
+    public enum Flip { Nothing, Horizontally, Vertically }
     Texture mTexture;
     public Flip flip;
     public Rect uvRect = new Rect(0, 0, 1, 1);
