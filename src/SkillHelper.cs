@@ -160,26 +160,10 @@ public class SkillHelper
         }
     }
 
-    // The skill's base attribute: ATT, DEF, MAG or STR as its BuffType "1" to "4" says; "0" for
-    // any other type.
+    // The skill's base attribute as Utils reads it from its BuffType; "0" for any other type.
     private static string getBaseAttribute(SkillInfo info)
     {
-        string str = null;
-        switch (info.BuffType)
-        {
-            case "1":
-                str = info.ATT;
-                break;
-            case "2":
-                str = info.DEF;
-                break;
-            case "3":
-                str = info.MAG;
-                break;
-            case "4":
-                str = info.STR;
-                break;
-        }
+        string str = Utils.getSkillAttribute(info);
         return string.IsNullOrEmpty(str) ? "0" : str;
     }
 }

@@ -1019,7 +1019,7 @@ public class Utils
         return dizi;
     }
 
-    private static string getSkillAttribute(SkillInfo info)
+    public static string getSkillAttribute(SkillInfo info)
     {
         string str = string.Empty;
         switch (info.BuffType)
