@@ -173,18 +173,6 @@ public class LoopScrollView : MonoBehaviour
             UIGrid[] grids = GetComponents<UIGrid>();
             mGrid = grids.Length > 0 ? grids[0] : null;
         }
-        if (mScrollView == null)
-        {
-            mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-            // The grid sits right under its scroll view.
-            if (mScrollView == null && transform.parent != null)
-            {
-                mScrollView = transform.parent.GetComponent<UIScrollView>();
-            }
-        }
-        if (mPanel == null)
-        {
-            mPanel = mScrollView != null ? mScrollView.panel : NGUITools.FindInParents<UIPanel>(gameObject);
-        }
+        UIBetterGrid.FindView(transform, ref mScrollView, ref mPanel);
     }
 }

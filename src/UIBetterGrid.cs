@@ -272,18 +272,24 @@ public class UIBetterGrid : UIGrid
 
     private void findView()
     {
-        if (mScrollView == null)
+        FindView(transform, ref mScrollView, ref mPanel);
+    }
+
+    /// <summary>The scroll view and panel that a grid at t sits in, where they aren't known yet.</summary>
+    internal static void FindView(Transform t, ref UIScrollView scrollView, ref UIPanel panel)
+    {
+        if (scrollView == null)
         {
-            mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+            scrollView = NGUITools.FindInParents<UIScrollView>(t.gameObject);
             // The grid sits right under its scroll view.
-            if (mScrollView == null && transform.parent != null)
+            if (scrollView == null && t.parent != null)
             {
-                mScrollView = transform.parent.GetComponent<UIScrollView>();
+                scrollView = t.parent.GetComponent<UIScrollView>();
             }
         }
-        if (mPanel == null)
+        if (panel == null)
         {
-            mPanel = mScrollView != null ? mScrollView.panel : NGUITools.FindInParents<UIPanel>(gameObject);
+            panel = scrollView != null ? scrollView.panel : NGUITools.FindInParents<UIPanel>(t.gameObject);
         }
     }
 }
