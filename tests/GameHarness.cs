@@ -91,6 +91,13 @@ public sealed class GameHarness : IDisposable
     {
         GameObject go = Find(path);
         if (go == null) throw new Exception("no object at " + path);
+        Tap(go);
+    }
+
+    /// <summary>A tap on an object, refused as the player refuses it where the object's collider is off.</summary>
+    public static void Tap(GameObject go)
+    {
+        if (go.transform.collider != null && !go.transform.collider.enabled) throw new Exception(go.name + "'s collider is off");
         go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
     }
 

@@ -19,7 +19,7 @@ public class GoodsTests
             Transform grid = list.transform.Find("middle/panel/Grid");
             Assert.Equal(new[] { "体力丹", "洗练石" }, grid.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.Equal("zi_gxhd", list.zi_sp.spriteName);
-            grid.GetChild(1).gameObject.SendMessage("OnClick");
+            GameHarness.Tap(grid.GetChild(1).gameObject);
             Assert.Equal("洗练石", game.CamText(Daily.Dlg + "3/icon/lb_name"));
             Assert.Equal("洗练法宝属性时消耗。", game.CamText(Daily.Dlg + "3/lb_desc"));
         }

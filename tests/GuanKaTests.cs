@@ -110,15 +110,18 @@ static class Campaign
 
     public static void Tap(GameHarness game, GameObject go, string path, float wait = 0.5f)
     {
-        Under(go, path).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        GameHarness.Tap(Under(go, path));
         game.Run(wait);
     }
 
-    /// <summary>Taps a stage on the chapter's map, then the dialog's fight button and the
-    /// formation's challenge button.</summary>
+    /// <summary>Under the selected stage, the battle marker that takes its taps (the stage's own collider is off).</summary>
+    public const string Marker = "/pkImage/animation";
+
+    /// <summary>Taps the selected stage's marker on the chapter's map, then the dialog's fight
+    /// button and the formation's challenge button.</summary>
     public static void Fight(GameHarness game, string stage, float wait = 4f)
     {
-        game.Click(Gk + "Small/Center/anchor/gk/" + stage);
+        game.Click(Gk + "Small/Center/anchor/gk/" + stage + Marker);
         game.Run(0.2f);
         Tap(game, Dialog(game, "DQ_GuanKaFightDialog"), "Auto/pk_btn");
         GameObject buzhen = Campaign.Newest<ZENRIDEXBuZhenBehaviour>();
@@ -229,7 +232,7 @@ public class GuanKaTests
         using (GameHarness game = Campaign.Chapter(""))
         {
             ApplicationData.MenPaiInfo.groupTili = "5";
-            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6003");
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6003" + Campaign.Marker);
             game.Run(0.2f);
             Campaign.Tap(game, Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/pk_btn");
             Assert.NotNull(Object.FindObjectOfType<TiLiBuZuBehaviour>());
@@ -237,7 +240,7 @@ public class GuanKaTests
         }
     }
 
-    /// <summary>Taps a stage's sweep button (saoDan_1 or saoDan_10) in its dialog.</summary>
+    /// <summary>Taps a stage (or the selected one's marker) and its dialog's sweep button (saoDan_1 or saoDan_10).</summary>
     static void Sweep(GameHarness game, string stage, string button)
     {
         game.Click(Campaign.Gk + "Small/Center/anchor/gk/" + stage);
@@ -272,7 +275,7 @@ public class GuanKaTests
         {
             Sweep(game, "6001", "saoDan_1");
             Assert.Equal("扫荡1次功能30级开放,vip1及以上用户直接开放", Campaign.Toast(game));
-            Sweep(game, "6001", "saoDan_10");
+            Sweep(game, "6001" + Campaign.Marker, "saoDan_10");
             Assert.Equal("扫荡10次功能vip4开放", Campaign.Toast(game));
             ApplicationData.MenPaiInfo.groupVip = "1";
             Sweep(game, "6003", "saoDan_1");

@@ -25,16 +25,16 @@ public class MenuTests
             Transform grid = game.At(Menu + "Grid").transform;
             Assert.Equal(new[] { "xitong_3", "userCenter", "xitong_9", "CDKduihuan" }, grid.Cast<Transform>().Select(b => b.Find("btn_image").GetComponent<UISprite>().spriteName));
             Transform[] buttons = grid.Cast<Transform>().ToArray();
-            buttons[0].SendMessage("OnClick");
+            GameHarness.Tap(buttons[0].gameObject);
             game.Run(0.2f);
             Assert.EndsWith("[]", game.LastSent("3,17"));
             Assert.Equal("[00FFFC]新服", game.CamText(Daily.Dlg + "2/LKL_gonggao/scrollview/Table/LKL_gonggaoItem/content2"));
             game.Tap(Daily.Dlg + "2/LKL_gonggao/stretch/btn_close");
-            buttons[1].SendMessage("OnClick");
+            GameHarness.Tap(buttons[1].gameObject);
             Assert.Contains("ucSdkEnterUserCenter", AndroidJavaObject.Calls);
-            buttons[3].SendMessage("OnClick");
+            GameHarness.Tap(buttons[3].gameObject);
             Assert.Equal(2, game.At(Daily.Dlg).transform.childCount);
-            buttons[2].SendMessage("OnClick");
+            GameHarness.Tap(buttons[2].gameObject);
             game.Run(0.2f);
             Assert.True(game.CamShown("Public_UI/DM_TuJianUI"));
         }
