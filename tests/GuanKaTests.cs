@@ -141,6 +141,7 @@ public class GuanKaTests
             Assert.Equal(new[] { "5006", "5007", "5008", "5009", "5010" }, page.transform.Cast<Transform>().Select(t => t.name));
             Assert.Equal("苍龙岭", Campaign.Text(page, "5006/name1"));
             Assert.Equal("FZ_61", game.Find(Campaign.Gk + "Map/Panel/0000/5001").GetComponent<UISprite>().spriteName);
+            Assert.Throws<System.Exception>(() => game.Click(Campaign.Gk + "Map/Panel/0000/5003"));
             Assert.Contains("DoCommand 6,2 id=7 key= [5001]", game.Requests);
             GameObject gk = game.Find(Campaign.Gk + "Small/Center/anchor/gk");
             Assert.Equal("山道遇袭", Campaign.Text(gk, "6001/name"));
