@@ -452,8 +452,8 @@ public class AniManager : MonoBehaviour {
 					
 					// The centre shift is rotated by the skin rotation before adding it to the
 					// skin position.
-					dispData.pos0.x = p.x+px1*sin0+py1*cos0;
-					dispData.pos0.y = p.y+px1*cos0-py1*sin0;
+					dispData.pos0.x = p.x+px1*cos0+py1*sin0;
+					dispData.pos0.y = p.y-px1*sin0+py1*cos0;
 					
 					dispData.width = (int)wi;
 					dispData.height = (int)he;
