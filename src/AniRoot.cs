@@ -26,6 +26,7 @@ public class AniRoot : BaseMonoBehaviour {
 	private Vector3 posFrom;
 	public float moveTime;
 	private bool onMove;
+	private bool withMove;
 	private float timerA;
 
 	public bool isEffect = false;
@@ -55,6 +56,7 @@ public class AniRoot : BaseMonoBehaviour {
 	
 	public void Play(string aN, Vector3 posTo, float fps = 60f, float moveTime = 0f, int loopTimes = 1, Dictionary<string,string> replaceDic = null) {
 		MovData movData = jsonMeta.aniDic[aN];
+		withMove = false;
 		totalFrames = movData.dr;
 
 		// fps is relative to 60, e.g. fps 30 halves the exported speed.
@@ -144,6 +146,7 @@ public class AniRoot : BaseMonoBehaviour {
 		}
 		
 		MovData movData = jsonMeta.aniDic[curAniName];
+		withMove = false;
 		
 		float fpsScale = 1f;
 		if( IsFight )
@@ -163,12 +166,11 @@ public class AniRoot : BaseMonoBehaviour {
 			loopTimes = 1;
 			moveTime = movData.dr/jsonfps;
 			
-			// Turns the root so its up axis points to the target; the result is undefined when the
-			// target has the same y as the root.
-			float tan = -Mathf.Atan( (posTo.x-this.transform.position.x)/
+			// Sets the root's z rotation so its up axis points to the target.
+			float tan = -Mathf.Atan2( (posTo.x-this.transform.position.x),
 			                        (posTo.y-this.transform.position.y) );
 			float ang = tan*180/Mathf.PI;
-			this.transform.localEulerAngles += new Vector3(0,0,ang);
+			this.transform.localEulerAngles = new Vector3(this.transform.localEulerAngles.x,this.transform.localEulerAngles.y,ang);
 			
 			MoveTo(posTo,moveTime);
 		}else{
@@ -234,7 +236,7 @@ public class AniRoot : BaseMonoBehaviour {
 			
 			if(loopTimes == 0){
 				// Moving effects end through MoveEnd instead, so endFunc is not called twice.
-				if(!onMove){
+				if(!withMove){
 					
 					if(endFunc!=null){
 						endFunc(this.gameObject);//动画播放结束
@@ -264,6 +266,7 @@ public class AniRoot : BaseMonoBehaviour {
 		this.posTo = posTo;
 		this.moveTime = moveTime;
 		posFrom = new Vector3(this.transform.position.x,this.transform.position.y,this.transform.position.z);
+		withMove = true;
 		onMove = true;
 	}
 	
