@@ -373,8 +373,9 @@ public class BaseMonoBehaviour : MonoBehaviour
     IEnumerator _sendWCFMultiRequest(MultiRequestModel[] models)
     {
         // Requests run one after another, each awaited before the next, and results are keyed by
-        // result_key. A duplicate result_key makes Dictionary.Add throw and ends the batch. This
-        // path never sets IshaveBusiFinish, unlocks input or closes the progress dialog.
+        // result_key. A duplicate result_key makes Dictionary.Add throw and ends the batch. When
+        // the batch ends or fails, IshaveBusiFinish is set and, in auto-close mode, input is
+        // unlocked and the progress dialog closed, as in the single request.
         Dictionary<string, List<string>> dic = new Dictionary<string, List<string>>();
         foreach (MultiRequestModel model in models)
         {
@@ -384,6 +385,11 @@ public class BaseMonoBehaviour : MonoBehaviour
             yield return www;
             if (www == null || www.error!=null)
             {
+                IshaveBusiFinish = true;
+                if (isAutoCloseProcess)
+                {
+                    unlockEvent();
+                }
                 closeProcess();
                 GameObject dialog = showDialog("DQ_NetFailed_dialog");
                 NetFailedBehaviour nfb = dialog.GetComponent<NetFailedBehaviour>();
@@ -400,6 +406,11 @@ public class BaseMonoBehaviour : MonoBehaviour
             List<string> result = WEBUtils.getRequestResult(www.text);
             dic.Add(model.result_key, result);
         }
+        IshaveBusiFinish = true;
+        if (isAutoCloseProcess)
+        {
+            unlockEvent();
+        }
         if (dic.Count == 0)
         {
             Debug.Log("获取网络数据失败!");
@@ -415,6 +426,10 @@ public class BaseMonoBehaviour : MonoBehaviour
                 // Exceptions from the subclass handler are shown as a toast for 10 seconds.
                 showToast(e.ToString(),10f);
             }
+        }
+        if (isAutoCloseProcess)
+        {
+            closeProcess();
         }
        
     }
