@@ -138,11 +138,11 @@ public class ChongZhiBehaviour : BaseMonoBehaviour
     {
         // The grid is built only once per instance. Later enables only refresh state and do not
         // add duplicate items.
+        // This runs after the account query fills leiJiMoney, so the VIP bar shows current
+        // progress.
+        setVipValue();
         if (!IsInitFinish)
         {
-            // This runs after the account query fills leiJiMoney, so the VIP bar shows current
-            // progress.
-            setVipValue();
 
             uisv = mTransform.GetComponentInChildren<UIScrollView>();
             mGrid = uisv.transform.Find("scroll").GetComponent<UIGrid>();
@@ -153,6 +153,20 @@ public class ChongZhiBehaviour : BaseMonoBehaviour
             doThenLogic();
 
             IsInitFinish = true;
+        }
+        else
+        {
+            for (int i = 0; i < moneyaerrs.Length; i++)
+            {
+                Transform item = mGrid.transform.Find("item_" + i);
+                bool tehui = TeHuiList.Contains(moneyaerrs[i]) && getIsTehui(moneyaerrs[i]);
+                item.Find("kuang/yuan").GetComponent<UISprite>().spriteName = tehui ? "qian_2" : "qian_1";
+                item.Find("xianzhi").gameObject.SetActive(tehui);
+                if (i > 0)
+                {
+                    item.Find("zengsong_lbl").GetComponent<UILabel>().text = "赠送" + getZengSongMoney(moneyaerrs[i] * 10, tehui);
+                }
+            }
         }
         yield return 0;
     }
