@@ -322,8 +322,15 @@ public class ChooseServerBehaviour : BaseMonoBehaviour
         string[] vstrs = item.Split(',');
         areanamelbl.text = vstrs[1];
         sel_areaID = vstrs[0];
-        serverType = Utils.str2Int(vstrs[2]);
-        areasp.spriteName = fuwuarrs[serverType];
+        if (vstrs.Length > 2)
+        {
+            serverType = Utils.str2Int(vstrs[2]);
+            areasp.spriteName = fuwuarrs[serverType];
+        }
+        else
+        {
+            areasp.spriteName = "";
+        }
 
         xq_dialog.SetActive(false);
     }

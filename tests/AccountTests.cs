@@ -102,10 +102,15 @@ public class AccountTests
     {
         using (GameHarness game = new GameHarness(""))
         {
-            game.Server.SetReplies(("GetServer => 1,一区,0|1,一区,0;2,二区,2\nChooseServer => -2\nChooseServer => " + game.Server.Url + "\n" + PlayerReply("1,1", "1001")).Replace(" => ", "\t"));
+            game.Server.SetReplies(("GetServer => 1,一区,0|1,一区,0;2,二区;3,三区,2\nChooseServer => -2\nChooseServer => " + game.Server.Url + "\n" + PlayerReply("1,1", "1001")).Replace(" => ", "\t"));
             ApplicationData.UName = "UC_player1";
             game.Load("ChooseServer");
             game.Run(0.2f);
+            Assert.Equal("三区", game.Find("ChooseServer/part/xuanqu/area_lbl").GetComponent<UILabel>().text);
+            game.Click("ChooseServer/part/xuanqu");
+            game.Click("ChooseServer/dialog/dialog/Scroll View/top_2/Grid/itembottom_1");
+            game.Click("ChooseServer/dialog/dialog/btns/btn_sure");
+            Assert.False(game.Find("ChooseServer/dialog").activeSelf);
             Assert.Equal("二区", game.Find("ChooseServer/part/xuanqu/area_lbl").GetComponent<UILabel>().text);
             game.Click("ChooseServer/part/xuanqu");
             game.Click("ChooseServer/dialog/dialog/Scroll View/top_1/Grid/itemtop_0");
