@@ -130,10 +130,12 @@ public class FabaoInfoBehaviour : BaseMonoBehaviour
 			{
 			case "FH_zhuangbei":
 				EquInfo_second_btn.transform.localPosition = Vector3.zero;
+				EquInfo_second_btn.SetActive(true);
 				EquInfo_third_btn.SetActive(false);
 				break;
 			case "DQ_ZhenRong_UI":
 				EquInfo_second_btn.transform.localPosition = new Vector3(140f, 0f, 0f);
+				EquInfo_second_btn.SetActive(true);
 				EquInfo_third_btn.transform.localPosition = new Vector3(-140f, 0f, 0f);
 				EquInfo_third_btn.SetActive(true);
 				break;
