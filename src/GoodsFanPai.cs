@@ -240,7 +240,9 @@ public class GoodsFanPai : BaseMonoBehaviour
 	//开始
 	private void OnButtonClick(GameObject go)
 	{
-		// Stops the pulse loop and any running reveal before starting the flips.
+		// Only the first click counts; it stops the pulse loop before starting the flips.
+		if (isTweenOneOver)
+			return;
 		isTweenOneOver = true;
 		StopAllCoroutines();
 		seleckTf = go.transform;
