@@ -2859,10 +2859,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				bool isWin = this.isWin;
 				if (isWin)
 				{
-					// Progress is advanced after the result dialog closes. Difficulty is then set
-					// to the tab just won, so sweeping unlocks.
+					// Progress is advanced after the result dialog closes. Difficulty is then raised
+					// to at least the tab just won, so sweeping unlocks.
 					this.moveNext();
-					this.mNowPkInfo.Difficulty = ((int)this.mGkDifficulty + 1).ToString();
+					this.mNowPkInfo.Difficulty = Mathf.Max(Utils.str2Int(this.mNowPkInfo.Difficulty), (int)this.mGkDifficulty + 1).ToString();
 					bool isMoveNect = this.isMoveNect;
 					if (isMoveNect)
 					{
@@ -2883,7 +2883,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			if (isWin)
 			{
 				this.moveNext();
-				this.mNowPkInfo.Difficulty = ((int)this.mGkDifficulty + 1).ToString();
+				this.mNowPkInfo.Difficulty = Mathf.Max(Utils.str2Int(this.mNowPkInfo.Difficulty), (int)this.mGkDifficulty + 1).ToString();
 				bool isMoveNect = this.isMoveNect;
 				if (isMoveNect)
 				{
@@ -2941,8 +2941,11 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				this.mGuanKaInfo.setCiShu(this.mNowPkInfo.LyPkCount, "3");
 			}
 		}
-		// Stamina is deducted on a loss as well as on a win. Only a win uses up an attempt.
-		this.setTili(((int)this.mGkDifficulty + 1) * 6, false);
+		// Outside team raid, stamina is deducted on a loss as well as on a win. Only a win uses up an attempt.
+		if (this.mGkDifficulty != GuanKaDifficulty.TuanDui)
+		{
+			this.setTili(((int)this.mGkDifficulty + 1) * 6, false);
+		}
 		this.setYinliang(Utils.str2Int(this.mNowPkInfo.GetSilver), true);
 	}
 

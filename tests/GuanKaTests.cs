@@ -171,11 +171,18 @@ public class GuanKaTests
             Assert.Equal("上一个难度没有通关!", Campaign.Toast(game));
         }
         string allCleared = Campaign.SmallData.Replace(";0;0;0;0;0;0;0", ";1;0;0;0;0;2;1");
-        using (GameHarness game = Campaign.Home(Campaign.BigData + "\n" + allCleared))
+        using (GameHarness game = Campaign.Home(Campaign.BigData + "\n" + allCleared + "\n" + Pk + "1;0;520;55;null;0 => null => t => tac"))
         {
             GameObject dlg = Campaign.EliteStageDialog(game);
             Assert.Equal("消耗体力: 12", Campaign.Text(dlg, "Auto/saodang_left/tili"));
             Assert.Equal("挑战次数: 1/3", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
+            game.Click(Campaign.Gk + "Small/Top/0");
+            Campaign.Fight(game, "6005");
+            Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
+            game.Click(Campaign.Gk + "Small/Top/1");
+            game.Click(Campaign.Gk + "Small/Center/anchor/gk/6005");
+            game.Run(0.2f);
+            Assert.True(Campaign.Under(Campaign.Dialog(game, "DQ_GuanKaFightDialog"), "Auto/bg_saodang").activeSelf);
         }
     }
 
@@ -335,6 +342,7 @@ public class GuanKaTests
             Assert.Equal("贡献伤害: 800", Campaign.Text(td, "gongxianshanghai"));
             Assert.Equal("56.0%", Campaign.Text(td, "processBar_lbl"));
             Assert.Equal("2500", ApplicationData.MenPaiInfo.groupYinliang);
+            Assert.Equal("60", ApplicationData.MenPaiInfo.groupTili);
             Assert.Equal("4036", Campaign.Under(Campaign.Dialog(game, "DQ_ZongPaiGetGoodDialog"), "Item/icon").GetComponent<UISprite>().spriteName);
             Campaign.Tap(game, Campaign.Newest<BattleBehaviour>(), "button");
             Assert.Equal(2, game.Requests.Count(r => r.StartsWith("DoCommand 22,20 ")));
