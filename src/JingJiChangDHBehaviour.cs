@@ -144,6 +144,8 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 		GameObject gameObject = tf.Find("suipian").gameObject;
 		UISprite component3 = tf.Find("vip_kuang").GetComponent<UISprite>();
 		UISprite component4 = tf.Find("kuang").GetComponent<UISprite>();
+		gameObject.SetActive(false);
+		component3.gameObject.SetActive(false);
 		// Only forged items turn on the "dzt_bg" overlay, so it is hidden first for items reusing
 		// this slot.
 		Transform transform = tf.Find("icon/dzt_bg");
