@@ -83,6 +83,7 @@ public class LoopCameraScrollView : MonoBehaviour {
         mPosParam = new Vector4(mGrid.cellWidth, mGrid.cellHeight, grid.arrangement == UIGrid.Arrangement.Horizontal ? 1 : 0, grid.arrangement == UIGrid.Arrangement.Vertical ? 1 : 0);
         mMaxPerLine = mGrid.maxPerLine;
 
+        mCache.Clear();
         for (int i = 0; i < gridTf.childCount; ++i)
         {
             mCache.Add(gridTf.GetChild(i));
@@ -93,8 +94,9 @@ public class LoopCameraScrollView : MonoBehaviour {
 
     public void ResetOffset()
     {
-        // Adds up the local offsets from the grid up to the camera's parent. The sum is added to
+        // Adds up the local offsets from the grid up to the camera's parent. The sum replaces
         // any earlier value of parentOffset.
+        parentOffset = Vector3.zero;
         for (Transform tempTf = mGrid.transform; tempTf != transform.parent; tempTf = tempTf.parent)
         {
             parentOffset += tempTf.localPosition;
@@ -120,7 +122,7 @@ public class LoopCameraScrollView : MonoBehaviour {
             curPosition = mCache[i].localPosition;
             mCache[i].localPosition = new Vector3(curPosition.x, posOffset, curPosition.z);
             // Moves down one row after each mMaxPerLine views.
-            if ((i + 1) % mMaxPerLine == 0) { posOffset -= mPosParam.y; }
+            if ((i + 1) % (mMaxPerLine == 0 ? 1 : mMaxPerLine) == 0) { posOffset -= mPosParam.y; }
             goList.Add(mCache[i].gameObject);
             mCache[i].gameObject.SetActive(i < mMaxCount);
         }
@@ -135,20 +137,21 @@ public class LoopCameraScrollView : MonoBehaviour {
     {
         // Gives the row index of the last data item. For 10 items at 3 per line this is 3. For 9
         // items it is 2.
-        int mCurMax = mMaxCount / mMaxPerLine + (mMaxCount % mMaxPerLine == 0 ? -1 : 0);
+        int lineMax = mMaxPerLine == 0 ? 1 : mMaxPerLine;
+        int mCurMax = mMaxCount / lineMax + (mMaxCount % lineMax == 0 ? -1 : 0);
         float scaleH = mGrid.transform.localScale.y * mPosParam.y;
         float topY = mCurMax * scaleH;
         topY -= (parentOffset.y * 2 - scaleH - offsetLine * scaleH);
 
         // Gives the first data index for the pool, so that the pool ends on the last row. A pool
         // of 12 at 3 per line spans 4 rows. With mCurMax 3, this gives (3+1-4)*3 = 0.
-        int topIndex = (mCurMax + 1 - (mCache.Count / mMaxPerLine + (mCache.Count % mMaxPerLine == 0 ? 0 : 1))) * mMaxPerLine;
+        int topIndex = (mCurMax + 1 - (mCache.Count / lineMax + (mCache.Count % lineMax == 0 ? 0 : 1))) * lineMax;
 
         if (topIndex < 0) { topIndex = 0; }
 
         List<GameObject> goList = new List<GameObject>();
 
-        float posOffset = (topIndex) / mMaxPerLine * -mPosParam.y;
+        float posOffset = (topIndex) / lineMax * -mPosParam.y;
         Vector3 curPosition = Vector3.zero;
 
         for (int i = 0; i < mCache.Count; ++i)
@@ -156,7 +159,7 @@ public class LoopCameraScrollView : MonoBehaviour {
             mCache[i].name = Utils.getFourStrByZero(topIndex);
             curPosition = mCache[i].localPosition;
             mCache[i].localPosition = new Vector3(curPosition.x, posOffset, curPosition.z);
-            if ((i + 1) % mMaxPerLine == 0) { posOffset -= mPosParam.y; }
+            if ((i + 1) % lineMax == 0) { posOffset -= mPosParam.y; }
 
             if (topIndex < mMaxCount) { goList.Add(mCache[i].gameObject); }
             mCache[i].gameObject.SetActive(topIndex < mMaxCount);
