@@ -281,9 +281,8 @@ public class NeiDanBehaviour : BaseMonoBehaviour
         }
         if (mNDUpdate.activeSelf)
         {
-            mNdControlGo.SetActive(true);
-            mNDUpdate.SetActive(false);
-            StartCoroutine(InitNdUpdate(false));
+            mlistTemp.Clear();
+            ndUpdateVisible(false);
         }
         StartCoroutine(WaitOneFrame());
     }
@@ -1376,9 +1375,9 @@ public class NeiDanBehaviour : BaseMonoBehaviour
 
         mlistUpdate.Clear();
         ResetLdGrid();
-        // The upgraded item sits in mlistTemp while the upgrade screen is open, so the visible
-        // list is one short of the real count; the +1 adds it back.
-        mNowNum = mlistMingGe.Count + 1;
+        // The upgraded item and the other set-aside items sit in mlistTemp while the upgrade
+        // screen is open, so they are added back to get the real count.
+        mNowNum = mlistMingGe.Count + mlistTemp.Count;
         UpdateDanYaoNumber();
     }
 

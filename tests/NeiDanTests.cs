@@ -44,6 +44,7 @@ public class NeiDanTests
             Assert.EndsWith("[M2,M3]", game.Sent("10,6").Single());
             Assert.Equal("2", DBData.Mingge_Data_Dics["M2"].Kismetgrade);
             Assert.False(DBData.Mingge_Data_Dics.ContainsKey("M3"));
+            Assert.Equal("您所拥有内丹(4/100)", game.Text(Nd + "neiDanShow/neiDang/ndNum"));
         }
     }
 
