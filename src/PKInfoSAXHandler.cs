@@ -15,8 +15,8 @@ public class PKInfoSAXHandler {
     public static PKInfo getPKInfo(List<string> result)
     {
         PKInfo info = null;
-        // Count >= 2 does not cover indices up to 9, which must be present or the call throws.
-        if (result!=null && result.Count>=2 && result[0].Equals("1"))
+        // Count >= 10 covers indices up to 9, which must be present or the call throws.
+        if (result!=null && result.Count>=10 && result[0].Equals("1"))
         {
             info = new PKInfo();
             info.VIG = result[2];

@@ -781,6 +781,10 @@ public class TransView1Behaviour : FightControlorBehaviour
 	}
 	void enterXuezhanPKView(PKInfo pkInfo)
 	{		
+		if (pkInfo == null) {
+			showToast ("数据错误！");
+			return;
+		}
 		enterFightView(string.Empty,pkInfo, FightType.ISTONGTIANTA,false,false,false);
 		
 		// The challenge sub-view is hidden once the fight view is entered, so it does not stay
