@@ -132,6 +132,8 @@ public class PlundeBehaviour : FightControlorBehaviour
     {
         yield return StartCoroutine(UpdateView());
         yield return StartCoroutine(UpdateView2());
+        if (select_index >= CzNum && CzNum > 0)
+            select_index = CzNum - 1;
         if (mGird2.transform.childCount > 0)
         {
             // The top strip's child names match the middle list's, so the same four-digit name
@@ -352,9 +354,9 @@ public class PlundeBehaviour : FightControlorBehaviour
         GameObject prefb = tf.transform.FindChild("prefb").gameObject;
         // Child 0 is the hidden "prefb" template, so items item_1..item_(count-1) are cleared.
         // This relies on every other child being named item_n.
-        for (int i = 1; i < tf.childCount; i++)
+        for (int i = tf.childCount - 1; i >= 1; i--)
         {
-            Destroy(tf.transform.Find("item_" + i).gameObject);
+            DestroyImmediate(tf.transform.Find("item_" + i).gameObject);
         }
         // The template is switched on only while it is cloned, so the copies come out active, and
         // then it is hidden again.
@@ -607,10 +609,13 @@ public class PlundeBehaviour : FightControlorBehaviour
                 }
             }
             // Once every count reaches zero the item is gone, so the list is fetched again rather
-            // than redrawn.
+            // than redrawn; HcAnimation fetches it instead when IsDelte_item is set.
             if (number == num.Length)
             {
-                CzInfoFunc();
+                if (!IsDelte_item)
+                {
+                    CzInfoFunc();
+                }
                 Store.Remove(Tween_pos.transform.parent.name);
             }
             else
@@ -781,6 +786,7 @@ public class PlundeBehaviour : FightControlorBehaviour
         temp.transform.Find("mid").GetComponent<TweenRotation>().enabled = false;
         temp.transform.Find("mid").GetComponent<TweenScale>().enabled = false;
         temp.transform.Find("bg_tween").gameObject.SetActive(false);
+        while (Tween_pos != null) yield return null;
         yield return null;
         // When the last full set was used up, the list is refreshed here after the animation.
         if (IsDelte_item)
@@ -866,9 +872,9 @@ public class PlundeBehaviour : FightControlorBehaviour
                     Utils.GetOrAddCommonInfo(hechengId, "1", true, result[2]);
                     Tween_pos = (GameObject)Instantiate(hecobj.transform.Find("suipian").gameObject);
                     addChildToParent(hecobj, Tween_pos);
-                    // Strips the number and the icon from the five slots so the copy shows only
-                    // the flying fragments. This assumes there are always slots 1..5.
-                    for (int i = 1; i <= 5; i++)
+                    // Strips the number and the icon from each slot so the copy shows only
+                    // the flying fragments.
+                    for (int i = 1; i < Tween_pos.transform.childCount; i++)
                     {
                         Destroy(Tween_pos.transform.Find("item_" + i + "/Num").gameObject);
                         Destroy(Tween_pos.transform.Find("item_" + i + "/Sprite").gameObject);

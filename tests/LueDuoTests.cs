@@ -46,8 +46,23 @@ public class LueDuoTests
             Assert.Equal(had + 1, GoodsHelper.GetGoodNumByID("4008"));
             game.Click(JingJiChangTests.Ui + "dialog/1/button");
             game.Run(0.5f);
-            Assert.Equal(4, game.Requests.Count(r => r.Contains(" 13,1 ")));
+            Assert.Equal(3, game.Requests.Count(r => r.Contains(" 13,1 ")));
             Assert.True(game.Find(Ld + "canzhang/hc_ui").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void CombiningAwayTheLastSkillSelectsTheOneBeforeIt()
+    {
+        using (GameHarness game = JingJiChangTests.Open("lueduo", "13,1 => 1 => 0 => 3003;0;2;1;1;1;0;0;0 => 3001;1;1;1;1;1;0;0;0\n"
+            + "13,1 => 1 => 0 => 3003;0;2;1;1;1;0;0;0\n13,3 => 1 => 0 => S101\n"))
+        {
+            game.Click(Top + "0001");
+            game.Click(Ld + "canzhang/hc_ui/midview/hecheng");
+            game.Run(3f);
+            Campaign.NoErrorIn("PlundeBehaviour");
+            Assert.True(game.Find(Top + "0000/title_kk").activeSelf);
+            Assert.False(game.Find(Ld + "canzhang/keepout").activeSelf);
         }
     }
 
