@@ -293,7 +293,7 @@ public class ShouYeBehaviour : BaseMonoBehaviour
 	}
 	/// <summary>
 	/// Each key is handled on its own, so a missing or failed part skips only that data. Any
-	/// exception is shown as a long toast, and then the overlay close and guide start are skipped.
+	/// exception is shown as a long toast, and the overlay is still closed and the guide started.
 	/// </summary>
 	public override void busiWCFMultiFinish (Dictionary<string, List<string>> dic){
 		try{
@@ -431,10 +431,13 @@ public class ShouYeBehaviour : BaseMonoBehaviour
 				}
 				if(dic.ContainsKey("qiridenglu")){
 					local_result=dic["qiridenglu"];
+					qiri_result=new List<string>();
 					// Removes the two header entries, so qiri_result[0] becomes the first payload
-					// item. It throws if the list is missing or has fewer than two items.
-					local_result.RemoveRange(0,2);
-					qiri_result=local_result;
+					// item. A missing, failed or short reply leaves it empty.
+					if (local_result!=null && local_result.Count>=2 && local_result[0].Equals ("1")) {
+						local_result.RemoveRange(0,2);
+						qiri_result=local_result;
+					}
 				}
 				setTishiStaus();
 			}
@@ -444,6 +447,8 @@ public class ShouYeBehaviour : BaseMonoBehaviour
 			StartCoroutine (startXsyd ());
 		}catch(System.Exception ex){
 			showToast(ex.ToString(),10f);
+			closeProcess ();
+			StartCoroutine (startXsyd ());
 		}
 	}
 	/// <summary>

@@ -141,6 +141,12 @@ public class DailyRewardTests
             Assert.Equal(new[] { "体力丹", "洗练石" }, list.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
             Assert.EndsWith("#1", ApplicationData.MenPaiInfo.QiRiLoginStr);
         }
+        using (GameHarness game = Daily.Open("3,17 => 1 => 0 => a;b|c\n14,61 => 1", "0", true))
+        {
+            Assert.Null(GameObject.Find("DQ_processDialog(Clone)"));
+            game.Tap(Daily.Dlg + "1/LKL_gonggao/stretch/btn_close");
+            Assert.Empty(EngineLoop.Errors);
+        }
     }
 
     const string Home = "Public_UI/DQ_Shouye_UI/", Yueka = "Public_UI/Zyx_huodong/Scroll View/Grid/Yueka_UI/", Items = Yueka + "Matter/ScrollView/Grid/";
