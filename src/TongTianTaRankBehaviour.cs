@@ -11,6 +11,7 @@ public class TongTianTaRankBehaviour : BaseMonoBehaviour {
 	private GameObject noLabel;
 
 	private int now_LineupType;
+	private int pending_LineupType = 0;//请求中的阵型，0表示无请求
 	private int paiming;
 	private int self_up_Num;//阵型当前显示的阵行数
 	private UIScrollView usv;
@@ -77,6 +78,12 @@ public class TongTianTaRankBehaviour : BaseMonoBehaviour {
 			busiRankInfo(dics[now_LineupType]);
 			return;
 		}
+		// Only one ranking request waits for its reply at a time; that reply fetches the current
+		// tab if it changed.
+		if (pending_LineupType != 0 && !IshaveBusiFinish) {
+			return;
+		}
+		pending_LineupType = now_LineupType;
 		//请求com.test.core.XzPaiHangInfo排行
 		type = GETRANK;
 		showProcess();
@@ -87,6 +94,8 @@ public class TongTianTaRankBehaviour : BaseMonoBehaviour {
 		// An error reply of exactly two fields starting with "0" is treated as an empty ranking.
 		if (result[0].Equals("0") && result.Count == 2) {
 			busiFinish(result);
+		} else {
+			pending_LineupType = 0;
 		}
 	}
 	
@@ -97,10 +106,12 @@ public class TongTianTaRankBehaviour : BaseMonoBehaviour {
 		{
 		case GETRANK:
 			// Guards against a reply that arrives after the same tab was already cached.
-			if (!dics.ContainsKey(now_LineupType)) {
-				dics.Add(now_LineupType, this.SaxXzPaiHangInfo(result));
+			int reqType = pending_LineupType;
+			pending_LineupType = 0;
+			if (reqType != 0 && !dics.ContainsKey(reqType)) {
+				dics.Add(reqType, this.SaxXzPaiHangInfo(result));
 			}
-			busiRankInfo(dics[now_LineupType]);
+			this.getRank ();
 			break;
 		}
 	}

@@ -265,7 +265,7 @@ public class FuBenTests
     {
         ((System.Collections.IDictionary)typeof(TongTianTaRankBehaviour).GetField("dics",
             System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
-        string replies = Begin + "\n9,9 => 1 => ok => 9;甲;50;30;88 => 7;侠客;45;20;60\n9,9 => 0 => 无数据";
+        string replies = Begin + "\n9,9 => 1 => ok => 9;甲;50;30;88 => 7;侠客;45;20;60\n9,9 => 0 => 无数据\n9,9 => 1 => ok => 8;乙;48;25;70";
         using (GameHarness game = TowerOf(replies))
         {
             Tap(game, Tower + "startview1/buttom/rankbtn");
@@ -274,11 +274,14 @@ public class FuBenTests
             Assert.Equal("2", Campaign.Text(rank, "rankview/Grid/item_1/Ranking"));
             Assert.Equal("88", Campaign.Text(rank, "rankview/Grid/item_0/Sprite/star_lbl/lbl"));
             Assert.Equal("您的排名：2", Campaign.Text(rank, "title_back/lbls/rank_lbl"));
+            GameHarness.Tap(Campaign.Under(rank, "title_back/tab_obj/Tab_4"));
+            Campaign.Tap(game, rank, "title_back/tab_obj/Tab_5");
+            Assert.Equal("乙", Campaign.Text(rank, "rankview/Grid/item_0/name"));
             Campaign.Tap(game, rank, "title_back/tab_obj/Tab_4");
             Assert.Contains("DoCommand 9,9 id=7 key= [4]", game.Requests);
             Assert.True(Campaign.Under(rank, "rankview/noLabel").activeSelf);
             Campaign.Tap(game, rank, "title_back/tab_obj/Tab_6");
-            Assert.Equal(2, game.Requests.Count(r => r.StartsWith("DoCommand 9,9 ")));
+            Assert.Equal(3, game.Requests.Count(r => r.StartsWith("DoCommand 9,9 ")));
             Assert.True(Campaign.Under(rank, "rankview/Grid/item_1").activeSelf);
             Campaign.NoErrorIn("TongTianTaRankBehaviour");
         }
