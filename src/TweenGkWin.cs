@@ -44,6 +44,7 @@ public class TweenGkWin : UITweener
     static public TweenGkWin Begin(UISprite sprite, float lto, int flabel, int tlabel, int max, float duration)
     {
         TweenGkWin comp = UITweener.Begin<TweenGkWin>(sprite.gameObject, duration);
+        comp.mSprite = sprite;
         // The fill starts from wherever the sprite is now, so a restarted tween continues without
         // a jump.
         comp.from = sprite.fillAmount;
