@@ -160,6 +160,7 @@ public class TweenUtils
         TweenAlpha twAlpht = TweenAlpha.Begin(obj, duration, 1);
         twAlpht.from = from;
         twAlpht.to = to;
+        twAlpht.delay = delay_time;
         twAlpht.style = style;
         twAlpht.PlayForward();
     }
