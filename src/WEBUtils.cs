@@ -75,16 +75,16 @@ public class WEBUtils{
 	    strbuilder.Append("<_cmd1>" + _cmd1.ToString () + "</_cmd1>");
 	    strbuilder.Append("<_cmd2>" + _cmd2 + "</_cmd2>");
 	    strbuilder.Append ("<_id>" + _id.ToString () + "</_id>");
-	    // _key and each param are inserted unescaped, so a value holding '<' or '&' breaks the
-	    // envelope.
-	    strbuilder.Append("<_key>" + _key + "</_key>");
+	    // _key and each param are XML-escaped before insertion, so a value holding '<' or '&'
+	    // stays text inside the envelope.
+	    strbuilder.Append("<_key>" + System.Security.SecurityElement.Escape(_key) + "</_key>");
 	    strbuilder.Append("<_params xmlns:d4p1=\"http://schemas.microsoft.com/2003/10/Serialization/Arrays\" xmlns:i=\"http://www.w3.org/2001/XMLSchema-instance\">");
 	    if (_params != null) {
             foreach (string param in _params)
             {
                 // Each param is sent as a typed string inside the serialization arrays namespace
                 // declared on _params.
-                strbuilder.Append("<d4p1:anyType xmlns:d5p1=\"http://www.w3.org/2001/XMLSchema\" i:type=\"d5p1:string\">" + param + "</d4p1:anyType>");
+                strbuilder.Append("<d4p1:anyType xmlns:d5p1=\"http://www.w3.org/2001/XMLSchema\" i:type=\"d5p1:string\">" + System.Security.SecurityElement.Escape(param) + "</d4p1:anyType>");
             }
 		}
 		// A null _params still sends an empty _params element.

@@ -115,7 +115,7 @@ namespace GameServerStandIn
                 try { ctx = l.GetContext(); }
                 catch (Exception) { break; }
                 try { Handle(ctx); }
-                catch (Exception e) { Console.WriteLine("[server] error: " + e.Message); }
+                catch (Exception e) { Console.WriteLine("[server] error: " + e.Message); try { ctx.Response.StatusCode = 400; } catch (Exception) { } }
                 finally { try { ctx.Response.Close(); } catch (Exception) { } }
             }
         }
@@ -167,25 +167,10 @@ namespace GameServerStandIn
 
         static void ParseSoap(string body, out string cmd1, out string cmd2, out string id, out string key, out List<string> ps)
         {
-            try
-            {
-                var doc = XDocument.Parse(body);
-                string Get(string name) => doc.Descendants().FirstOrDefault(e => e.Name.LocalName == name)?.Value ?? "";
-                cmd1 = Get("_cmd1"); cmd2 = Get("_cmd2"); id = Get("_id"); key = Get("_key");
-                ps = doc.Descendants().Where(e => e.Name.LocalName == "anyType").Select(e => e.Value).ToList();
-            }
-            catch (Exception)
-            {
-                // The client inserts values unescaped, so a broken envelope is read with regexes.
-                string Get(string name)
-                {
-                    var m = Regex.Match(body, "<" + name + ">(.*?)</" + name + ">", RegexOptions.Singleline);
-                    return m.Success ? m.Groups[1].Value : "";
-                }
-                cmd1 = Get("_cmd1"); cmd2 = Get("_cmd2"); id = Get("_id"); key = Get("_key");
-                ps = Regex.Matches(body, @"<(?:\w+:)?anyType\b[^>]*>(.*?)</(?:\w+:)?anyType>", RegexOptions.Singleline)
-                    .Select(m => m.Groups[1].Value).ToList();
-            }
+            var doc = XDocument.Parse(body);
+            string Get(string name) => doc.Descendants().FirstOrDefault(e => e.Name.LocalName == name)?.Value ?? "";
+            cmd1 = Get("_cmd1"); cmd2 = Get("_cmd2"); id = Get("_id"); key = Get("_key");
+            ps = doc.Descendants().Where(e => e.Name.LocalName == "anyType").Select(e => e.Value).ToList();
             cmd1 = cmd1.Trim(); cmd2 = cmd2.Trim();
         }
 
