@@ -107,9 +107,14 @@ public class Yueka_UI : BaseMonoBehaviour {
 				Sub_busiFinish(WEBUtils.getRequestResult(result));
 			} else { 
 				showToast("网络连接失败!");
+				closeProcess();
+				if (type == YueKa_Buy) {
+					ResetBuyButtons();
+				}
 			} 
 		} catch (Exception ex) { 
 			print(ex);
+			closeProcess();
 		} 
 		
 	}
@@ -195,6 +200,19 @@ public class Yueka_UI : BaseMonoBehaviour {
 
     }
 
+	/// <summary>
+	/// 恢复所有购买按钮
+	/// </summary>
+	private void ResetBuyButtons()
+	{
+		for (int j = 0; j < items.Length; j++)
+		{
+			items[j].transform.Find("btn_lq").GetComponent<UISprite>().spriteName = "button_on2";
+			items[j].transform.Find("btn_lq/Sprite").GetComponent<UISprite>().spriteName = "goumai";
+			items[j].transform.Find("btn_lq").GetComponent<BoxCollider>().enabled = true;
+		}
+	}
+
 	#region 子界面返回
 	/// <summary>
 	/// 子界面返回.
@@ -244,6 +262,7 @@ public class Yueka_UI : BaseMonoBehaviour {
 			else 
 			{
 				showToast(result[1]);
+				ResetBuyButtons();
 			}
 			break;
 		case YueKa_Get:
@@ -263,8 +282,8 @@ public class Yueka_UI : BaseMonoBehaviour {
 			}
 			break;
 		}
-		// The progress indicator is closed only on a parsed reply; a network error or an exception
-		// leaves it open.
+		// The progress indicator is closed here on a parsed reply; SendWCFRequest closes it on a
+		// network error or an exception.
 		closeProcess();
 
 	}

@@ -155,13 +155,16 @@ public class DailyRewardTests
     public void MonthCardShowsTheCardsBuysOneAndClaimsIt()
     {
         const string Cards = " => 101;月卡;10 => 102;季卡;30 => 103;年卡;50";
-        using (GameHarness game = Daily.Open("14,20 => 1 => 0 => 0 => 0 => 0 => 0" + Cards + "\n14,28 => 1 => 0\n14,21 => 1 => 0 => 4037*30"))
+        using (GameHarness game = Daily.Open("14,20 => 1 => 0 => 0 => 0 => 0 => 0" + Cards + "\n14,28 => 0 => 灵石不足\n14,28 => 1 => 0\n14,21 => 1 => 0 => 4037*30"))
         {
             game.Tap(Home + "huodong", 0.5f);
             Assert.NotNull(game.LastSent("14,20"));
             Assert.All(new[] { "1", "2", "3" }, i => Assert.Equal("goumai", game.At(Items + "item_" + i + "/btn_lq/Sprite").GetComponent<UISprite>().spriteName));
             Assert.Equal(1f, game.At(Yueka).GetComponent<UIWidget>().alpha);
             Assert.NotNull(game.At(Yueka + "Matter/Container").GetComponent<ScrollControl>().parentScroll);
+            game.Tap(Items + "item_3/btn_lq");
+            Assert.Equal("灵石不足", game.Toasts().Last());
+            Assert.True(game.At(Items + "item_1/btn_lq").GetComponent<BoxCollider>().enabled);
             game.Tap(Items + "item_2/btn_lq");
             Assert.EndsWith("[0,0,102,0]", game.LastSent("14,28"));
             Assert.Equal("购买成功!", game.Toasts().Last());
