@@ -209,6 +209,7 @@ public class ZENRIDEXZongPaiInfoBehaviour : BaseMonoBehaviour {
         else
         {
             Debug.Log("未知错误");
+            showToast("未知错误");
         }
     }
     void backToShouye()
