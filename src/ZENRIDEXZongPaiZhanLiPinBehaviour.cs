@@ -570,6 +570,8 @@ public class ZENRIDEXZongPaiZhanLiPinBehaviour : BaseMonoBehaviour
                 case "quxiao_btn":
                     {
                         closeDlgDialog(null);
+
+                        IsShowQueRenDialog = false;
                     }
 
                     break;
@@ -949,6 +951,7 @@ public class ZENRIDEXZongPaiZhanLiPinBehaviour : BaseMonoBehaviour
             {
                 sq_obj.SetActive(true);
                 sqdl_obj.SetActive(false);
+                IsShenQingDLBtnClick = false;
                 isNeedAnim = false;
                 StartCoroutine(UpdateListView());
             }
