@@ -433,6 +433,7 @@ public class ZhenRongLookBehaviour : BaseMonoBehaviour
 		{
 			info = list_dizi[i];
 			child = GetAddTransform(top_grid.gameObject,mTemplate_top,"top_item_",i);
+			child.gameObject.SetActive(true);
 			
 			UISprite icon_sp = child.FindChild("icon").GetComponent<UISprite>();
 			UISprite kuang_sp = child.FindChild("kuang").GetComponent<UISprite>();
@@ -451,6 +452,10 @@ public class ZhenRongLookBehaviour : BaseMonoBehaviour
 			}
 			kuang_sp.MakePixelPerfect();
 		}
+		for(int i = list_dizi.Count; top_grid.transform.Find("top_item_"+i) != null; i++)
+		{
+			top_grid.transform.Find("top_item_"+i).gameObject.SetActive(false);
+		}
 		topChildCount = list_dizi.Count;
 		top_grid.Reposition();
 	}
@@ -463,6 +468,7 @@ public class ZhenRongLookBehaviour : BaseMonoBehaviour
 		{
 			info = list_dizi[i];
 			child = GetAddTransform(center_grid.gameObject,mTemplate_center,"center_item_",i); 
+			child.gameObject.SetActive(true);
 
 			UITexture tx = child.Find("DQ_zr_item_center").GetComponent<UITexture>();
 			
@@ -471,6 +477,10 @@ public class ZhenRongLookBehaviour : BaseMonoBehaviour
 			tx.transform.Find("Label").gameObject.SetActive(false);
 		}
 		
+		for(int i = list_dizi.Count; center_grid.transform.Find("center_item_"+i) != null; i++)
+		{
+			center_grid.transform.Find("center_item_"+i).gameObject.SetActive(false);
+		}
 		center_grid.Reposition();
 	}
 	
