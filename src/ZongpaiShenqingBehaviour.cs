@@ -58,8 +58,8 @@ public class ZongpaiShenqingBehaviour : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Re-queries on every enable. Query replies are appended to shenqingList without clearing it
-    /// first, so entries from an earlier enable stay in the list.
+    /// Re-queries on every enable. A query reply that carries requests replaces the contents of
+    /// shenqingList.
     /// </summary>
     void OnEnable()
     {
@@ -211,6 +211,7 @@ public class ZongpaiShenqingBehaviour : BaseMonoBehaviour
                     _mTrans_noShenqing.gameObject.SetActive(true);
                     return;
                 }
+                shenqingList.Clear();
                 for (int t = 2; t < result.Count; t++)
                 {
                   
