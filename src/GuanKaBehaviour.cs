@@ -437,8 +437,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			yield return base.StartCoroutine(this.anchorRemove());
 			// Without cached server data the map is built in DisposeBigData once the response
 			// arrives. Otherwise it is built here straight from the cache.
-			bool flag = !GuanKaBehaviour.IsGetGuanKaInfo;
-			if (flag)
+			if (!GuanKaBehaviour.IsGetGuanKaInfo)
 			{
 				this.mTitleInfo.SetActive(false);
 				this.DemandGetBigData();
@@ -459,8 +458,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void Play()
 	{
-		bool activeSelf = this.mSmallPanel.gameObject.activeSelf;
-		if (activeSelf)
+		if (this.mSmallPanel.gameObject.activeSelf)
 		{
 			UISprite component = this.mPkImage.transform.FindChild("animation").GetComponent<UISprite>();
 			// Cycles sprites jh_ani1 .. jh_ani15. InvokeRepeating in InitControl calls it every
@@ -516,8 +514,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void JumpShowPanel(bool flag)
 	{
-		bool isNeedJumpGuanka = GuanKaBehaviour.IsNeedJumpGuanka;
-		if (isNeedJumpGuanka)
+		if (GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			// During a jump the map and stage list are hidden (alpha 0) until setSmallDifficulty
 			// has picked the target, so the default position never flashes.
@@ -571,8 +568,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		this.TabUI.SetActive(!isVisible);
 		this.mGrayTexture.gameObject.SetActive(isVisible);
 		this.mIsBigControl = !isVisible;
-		bool flag = isVisible;
-		if (flag)
+		if (isVisible)
 		{
 			this.mGrayTexture.alpha = 1f;
 		}
@@ -581,8 +577,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// Puts the tab highlight back on the first tab each time the panel opens or closes.
 		// OnCloseClick resets the difficulty to Easy to match.
 		this.addChildToParent(this.mTabSprite[0].gameObject, this.mSelectTab.gameObject);
-		bool flag2 = !isVisible;
-		if (flag2)
+		if (!isVisible)
 		{
 			this.mPkImage.SetActive(false);
 			this.Tdfb_bottom.SetActive(false);
@@ -592,8 +587,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			// Press(true)/Press(false) wrap the repositioning so the scroll view treats it as a
 			// drag and does not spring back at once.
 			this.mSmallCenterView.Press(true);
-			bool isNeedJumpGuanka = GuanKaBehaviour.IsNeedJumpGuanka;
-			if (isNeedJumpGuanka)
+			if (GuanKaBehaviour.IsNeedJumpGuanka)
 			{
 				this.jumpToSmallGuanKa();
 			}
@@ -652,8 +646,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			Transform parent = null;
 			// The chapter prefab is loaded only once, on the first build.
-			bool flag2 = this.bigItem == null;
-			if (flag2)
+			if (this.bigItem == null)
 			{
 				parent = this.mMapPanel.transform.Find("map/mapTexture");
 				this.bigItem = (Resources.Load("Prefabs/CXL_BigGk") as GameObject);
@@ -677,8 +670,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				string bigID = (j + this.bigStartID).ToString();
 				this.mMaplistBigGunaKa[j].transform.FindChild("name1").GetComponent<UILabel>().text = GuanKaBehaviour.bigBarrierData[bigID].BigBarrierName;
 				this.mMaplistBigGunaKa[j].gameObject.name = bigID;
-				bool flag3 = GuanKaBehaviour.bigBarrierData[bigID].IsPK.Equals("1");
-				if (flag3)
+				if (GuanKaBehaviour.bigBarrierData[bigID].IsPK.Equals("1"))
 				{
 					this.activateItem(this.mMaplistBigGunaKa[j].transform);
 					// The last unlocked chapter in ID order becomes the selected chapter, so the
@@ -707,8 +699,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			GuanKaBehaviour.bigBarrierData[array[0]].IsOpenTuanDuiFuben = (array[3] == "1");
 			this.mMaplistBigGunaKa[i].transform.FindChild("name1").GetComponent<UILabel>().text = GuanKaBehaviour.bigBarrierData[array[0]].BigBarrierName;
 			this.mMaplistBigGunaKa[i].gameObject.name = array[0];
-			bool flag = array[1].Equals("1");
-			if (flag)
+			if (array[1].Equals("1"))
 			{
 				this.activateItem(this.mMaplistBigGunaKa[i].transform);
 				this.mBigSlelectPkID = array[0];
@@ -766,8 +757,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		// Turns the collider of the previously selected node back on. The initial parent is the
 		// "Center" panel, which is not a node.
-		bool flag = !this.mPkParent.name.Equals("Center");
-		if (flag)
+		if (!this.mPkParent.name.Equals("Center"))
 		{
 			this.mPkParent.GetComponent<BoxCollider>().enabled = true;
 		}
@@ -777,8 +767,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// placed on it instead.
 		go.GetComponent<BoxCollider>().enabled = false;
 		this.addChildToParent(go, this.mPkImage);
-		bool flag2 = IsfreshData;
-		if (flag2)
+		if (IsfreshData)
 		{
 			base.StartCoroutine(this.setSmallInfo(this.getInfoByID(go.name)));
 		}
@@ -794,15 +783,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			FoeInSmallInfo info = item;
 			// Wave key from the order number, for example "23" -> 2.
 			int key = Utils.str2Int(info.OrderNum) / 10;
-			bool flag = !GuanKaBehaviour.foeinSmallDics.ContainsKey(key);
-			if (flag)
+			if (!GuanKaBehaviour.foeinSmallDics.ContainsKey(key))
 			{
 				GuanKaBehaviour.foeinSmallDics.Add(key, new List<FoeInSmallInfo>());
 			}
 			GuanKaBehaviour.foeinSmallDics[key].Add(info);
 			// Each foe ID is kept once for the preview, at its first occurrence.
-			bool flag2 = list2.Find((FoeInSmallInfo _info) => info.foeId.Equals(_info.foeId)) == null;
-			if (flag2)
+			if (list2.Find((FoeInSmallInfo _info) => info.foeId.Equals(_info.foeId)) == null)
 			{
 				list2.Add(info);
 			}
@@ -831,12 +818,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		this.mGuanKaInfo.close_btn.SetActive(ApplicationData.MenPaiInfo.isNeedYindao == -1);
 		// Difficulty holds the highest difficulty cleared as 1-based text, so this is true when
 		// the stage was already cleared at the current tab's level. Only then is sweeping offered.
-		bool flag = Utils.str2Int(info.Difficulty) >= (int)this.mGkDifficulty + 1;
-		if (flag)
+		if (Utils.str2Int(info.Difficulty) >= (int)this.mGkDifficulty + 1)
 		{
 			UISprite component = this.mGuanKaInfo.SaoDan10.transform.Find("Sprite").GetComponent<UISprite>();
-			bool flag2 = this.mGkDifficulty == GuanKaDifficulty.Easy;
-			if (flag2)
+			if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 			{
 				// Normal stages have no attempt limit. Elite stages allow 3 per reset.
 				this.mGuanKaInfo.setCiShu(info.PKCount, "无限");
@@ -851,8 +836,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		}
 		else
 		{
-			bool flag3 = this.mGkDifficulty == GuanKaDifficulty.Easy;
-			if (flag3)
+			if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 			{
 				this.mGuanKaInfo.setCiShu(info.PKCount, "无限");
 			}
@@ -893,8 +877,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			// The first foe reuses the template item and marks it as boss. The rest are cloned
 			// into the grid.
-			bool flag4 = i == 0;
-			if (flag4)
+			if (i == 0)
 			{
 				Item = this.mGuanKaInfo.boss_item;
 			}
@@ -920,8 +903,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			string num = null;
 			// Entries are "id*count,...", and only the part before the first ',' is used as the
 			// count. Bare IDs count as one.
-			bool flag5 = goodsID[i].Contains("*");
-			if (flag5)
+			if (goodsID[i].Contains("*"))
 			{
 				id = goodsID[i].Split(new char[]
 				{
@@ -956,8 +938,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	private void setDiziImage(UISprite sp, string id)
 	{
 		object obj = Utils.GetOrAddCommonInfo(id, "1", false, null, null);
-		bool flag = obj is Dizi;
-		if (flag)
+		if (obj is Dizi)
 		{
 			Dizi dizi = obj as Dizi;
 			this.SetImage(sp, this.Gen_IconAtlas, dizi.ImageID, false);
@@ -993,8 +974,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		SmallBarrierInfo showInfo = null;
 		// On normal difficulty the view opens at the stage recorded as the next one. On higher
 		// difficulties it opens at the chapter's last stage.
-		bool flag = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == GuanKaDifficulty.Easy;
-		if (flag)
+		if (GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == GuanKaDifficulty.Easy)
 		{
 			showInfo = GuanKaBehaviour.smallBarrierData[bigID][this.getIndexByID(GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID)];
 		}
@@ -1007,8 +987,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// Chapters cycle through 11 background images, for example 5012 -> (11 % 11) + 1 = gk_bg1.
 		this.mGrayTexture.mainTexture = Resources.Load<Texture2D>("S_Images/gk_bg/gk_bg" + ((Utils.str2Int(bigID) - this.bigStartID) % 11 + 1));
 		// Nodes are created once and then reused for every chapter.
-		bool flag2 = this.mSmallGuanKa.childCount < this.mlistSmallPosition.Length;
-		if (flag2)
+		if (this.mSmallGuanKa.childCount < this.mlistSmallPosition.Length)
 		{
 			this.addSmallItem();
 		}
@@ -1026,8 +1005,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			child.FindChild("name").GetComponent<UILabel>().text = info.SmallBarrierName;
 			// A stage node is usable once it has been cleared or when it is the record's next
 			// stage.
-			bool flag3 = info.IsPK.Equals("1") || GuanKaBehaviour.guanKaRecord[bigID].smallID.Equals(info.SmallBarrierID);
-			if (flag3)
+			if (info.IsPK.Equals("1") || GuanKaBehaviour.guanKaRecord[bigID].smallID.Equals(info.SmallBarrierID))
 			{
 				this.activateSmallItem(child);
 			}
@@ -1050,8 +1028,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// Resets the tab memory so the next OnFiltrate call runs even for the tab that was last
 		// selected.
 		this.nowDiff = -1;
-		bool flag4 = !GuanKaBehaviour.IsNeedJumpGuanka;
-		if (flag4)
+		if (!GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			this.setDingWei(showInfo.OrderNumber);
 		}
@@ -1067,8 +1044,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// 3 gives 1 - 0.3 + 0.1 - 0 = 0.8. Order 8 gives 1 - 0.8 + 0.1 - 0.08 = 0.22.
 		float num3 = 1f - (float)num / (float)GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count + num2 - this.dyOffset[num - 1];
 		// The last stage scrolls to the very top (0), whatever the formula gives.
-		bool flag = num == GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count;
-		if (flag)
+		if (num == GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count)
 		{
 			num3 = 0f;
 		}
@@ -1085,8 +1061,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		for (int i = 0; i < GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count; i++)
 		{
 			SmallBarrierInfo smallBarrierInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][i];
-			bool flag = smallBarrierInfo.jinduValue < 1f;
-			if (flag)
+			if (smallBarrierInfo.jinduValue < 1f)
 			{
 				return smallBarrierInfo.SmallBarrierID;
 			}
@@ -1100,14 +1075,12 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		string text = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1].SmallBarrierID;
 		// Record smallID "0" means the chapter is fully cleared. The record's stage is used only
 		// when the record sits on the tab being shown.
-		bool flag = !GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID.Equals("0") && (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == num - 1;
-		if (flag)
+		if (!GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID.Equals("0") && (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == num - 1)
 		{
 			text = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID;
 		}
 		string text2 = text;
-		bool isNeedJumpGuanka = GuanKaBehaviour.IsNeedJumpGuanka;
-		if (isNeedJumpGuanka)
+		if (GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			this.JumpShowPanel(true);
 			text = GuanKaBehaviour.jumpSmallGuanKaID;
@@ -1115,8 +1088,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			// After a jump, the higher of the record's stage and the target stage stays unlocked.
 			text2 = Mathf.Max(Utils.str2Int(text2), Utils.str2Int(text)).ToString();
 		}
-		bool flag2 = this.mGkDifficulty == GuanKaDifficulty.TuanDui;
-		if (flag2)
+		if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 		{
 			text = this.getTuanDuiFuBenselectID();
 		}
@@ -1126,11 +1098,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			SmallBarrierInfo smallBarrierInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][i];
 			Transform transform = this.mSmallGuanKa.FindChild(smallBarrierInfo.SmallBarrierID);
 			transform.FindChild("processBar").gameObject.SetActive(this.mGkDifficulty == GuanKaDifficulty.TuanDui);
-			bool flag3 = this.mGkDifficulty == GuanKaDifficulty.TuanDui;
-			if (flag3)
+			if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 			{
-				bool flag4 = smallBarrierInfo.SmallBarrierID.Equals(text);
-				if (flag4)
+				if (smallBarrierInfo.SmallBarrierID.Equals(text))
 				{
 					this.setPkSelectItem(transform.gameObject, false);
 					this.setDingWei(smallBarrierInfo.OrderNumber);
@@ -1140,8 +1110,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				{
 					// In team raid, every stage before the current one counts as done. Later
 					// stages stay locked.
-					bool flag5 = Utils.str2Int(smallBarrierInfo.SmallBarrierID) < Utils.str2Int(text);
-					if (flag5)
+					if (Utils.str2Int(smallBarrierInfo.SmallBarrierID) < Utils.str2Int(text))
 					{
 						this.activateSmallItem(transform);
 					}
@@ -1155,8 +1124,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			}
 			else
 			{
-				bool flag6 = smallBarrierInfo.SmallBarrierID.Equals(text);
-				if (flag6)
+				if (smallBarrierInfo.SmallBarrierID.Equals(text))
 				{
 					this.setPkSelectItem(transform.gameObject, false);
 					this.setDingWei(smallBarrierInfo.OrderNumber);
@@ -1166,8 +1134,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				{
 					// Ordinal string comparison. It matches numeric order only while difficulty
 					// values are single digits.
-					bool flag7 = smallBarrierInfo.Difficulty.CompareTo(num.ToString()) < 0;
-					if (flag7)
+					if (smallBarrierInfo.Difficulty.CompareTo(num.ToString()) < 0)
 					{
 						this.disableSmallItem(transform);
 					}
@@ -1175,8 +1142,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 					{
 						this.activateSmallItem(transform);
 					}
-					bool flag8 = smallBarrierInfo.SmallBarrierID.Equals(text2);
-					if (flag8)
+					if (smallBarrierInfo.SmallBarrierID.Equals(text2))
 					{
 						this.activateSmallItem(transform);
 					}
@@ -1191,11 +1157,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		List<SmallBarrierInfo> list = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID];
 		// After the last stage, the record moves on to the first stage of the next difficulty.
 		// After the last stage of elite (Trouble) it becomes "0", fully done.
-		bool flag = guanKaRecord.smallID.Equals(list[list.Count - 1].SmallBarrierID);
-		if (flag)
+		if (guanKaRecord.smallID.Equals(list[list.Count - 1].SmallBarrierID))
 		{
-			bool flag2 = guanKaRecord.Difficulty != GuanKaDifficulty.Trouble;
-			if (flag2)
+			if (guanKaRecord.Difficulty != GuanKaDifficulty.Trouble)
 			{
 				guanKaRecord.Difficulty++;
 				guanKaRecord.smallID = list[0].SmallBarrierID;
@@ -1226,16 +1190,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			this.mBigSlelectPkID = go.name;
 			BigBarrierInfo bigInfo = GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID];
-			bool flag2 = BaseMonoBehaviour.getLevel() < bigInfo.NeedLevel;
-			if (flag2)
+			if (BaseMonoBehaviour.getLevel() < bigInfo.NeedLevel)
 			{
 				this.showToast("该关卡" + bigInfo.NeedLevel + "级开放", null);
 			}
 			else
 			{
 				// IsInit "1" means this chapter's stage data was already fetched in this session.
-				bool flag3 = bigInfo.IsInit.Equals("1");
-				if (flag3)
+				if (bigInfo.IsInit.Equals("1"))
 				{
 					yield return base.StartCoroutine(this.UpdateSmallData(this.mBigSlelectPkID));
 					this.setSmallGuanKaVisible(true);
@@ -1253,50 +1215,43 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		// Stage nodes are named by their numeric ID, so an all-digit name means a node was
 		// clicked. An empty name also matches.
-		bool flag = Regex.IsMatch(go.name, "^[+-]?\\d*$");
-		if (flag)
+		if (Regex.IsMatch(go.name, "^[+-]?\\d*$"))
 		{
 			this.setPkSelectItem(go, true);
 		}
 		else
 		{
-			bool flag2 = go.name.Equals("animation");
-			if (flag2)
+			if (go.name.Equals("animation"))
 			{
 				this.mSmallSelectPkID = go.transform.parent.parent.name;
 				base.StartCoroutine(this.setSmallInfo(this.getInfoByID(this.mSmallSelectPkID)));
 			}
 			else
 			{
-				bool flag3 = go.name.Equals("pk_btn");
-				if (flag3)
+				if (go.name.Equals("pk_btn"))
 				{
 					this.mNowPkInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][this.getIndexByID(this.mSmallSelectPkID)];
 					int num = 0;
 					int num2 = 0;
-					bool flag4 = this.mGkDifficulty == GuanKaDifficulty.Easy;
-					if (flag4)
+					if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 					{
 						num = Utils.str2Int(this.mNowPkInfo.PKCount);
 						num2 = int.MaxValue;
 					}
 					else
 					{
-						bool flag5 = this.mGkDifficulty == GuanKaDifficulty.Trouble;
-						if (flag5)
+						if (this.mGkDifficulty == GuanKaDifficulty.Trouble)
 						{
 							num = Utils.str2Int(this.mNowPkInfo.LyPkCount);
 							num2 = 3;
 						}
 						else
 						{
-							bool flag6 = this.mGkDifficulty == GuanKaDifficulty.TuanDui;
-							if (flag6)
+							if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 							{
 								// Team raid allows two attacks per day. This path skips the
 								// attempt and stamina checks below.
-								bool flag7 = this.today_havePkCount >= 2;
-								if (flag7)
+								if (this.today_havePkCount >= 2)
 								{
 									this.showToast("今日团队副本攻打次数已用完！", null);
 								}
@@ -1309,16 +1264,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						}
 					}
 					// Normal stages use int.MaxValue as the limit, so this can only trip on elite.
-					bool flag8 = num >= num2;
-					if (flag8)
+					if (num >= num2)
 					{
 						TiLiBuZuBehaviour component = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
 						component.init(BuZuType.CiShu, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
 					}
 					else
 					{
-						bool flag9 = this.getTili() < ((int)this.mGkDifficulty + 1) * 6;
-						if (flag9)
+						if (this.getTili() < ((int)this.mGkDifficulty + 1) * 6)
 						{
 							TiLiBuZuBehaviour component2 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
 							component2.init(BuZuType.Tili, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
@@ -1331,15 +1284,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				}
 				else
 				{
-					bool flag10 = go.name.Equals("close_btn");
-					if (flag10)
+					if (go.name.Equals("close_btn"))
 					{
 						this.closeDlgDialog(null);
 					}
 					else
 					{
-						bool flag11 = go.name.Contains("saoDan_");
-						if (flag11)
+						if (go.name.Contains("saoDan_"))
 						{
 							// The sweep count comes from the button sprite name, for example
 							// "saodang_10" -> 10 or "saodang_3" -> 3.
@@ -1349,11 +1300,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							})[1]);
 							this.mSmallSelectPkID = this.mPkImage.transform.parent.name;
 							this.mNowPkInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][this.getIndexByID(this.mSmallSelectPkID)];
-							bool flag12 = num3 == 1;
-							if (flag12)
+							if (num3 == 1)
 							{
-								bool flag13 = BaseMonoBehaviour.getLevel() < 30 && this.getVip() == 0;
-								if (flag13)
+								if (BaseMonoBehaviour.getLevel() < 30 && this.getVip() == 0)
 								{
 									this.showToast("扫荡" + num3 + "次功能30级开放,vip1及以上用户直接开放", null);
 									return;
@@ -1361,8 +1310,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							}
 							else
 							{
-								bool flag14 = this.getVip() < 4;
-								if (flag14)
+								if (this.getVip() < 4)
 								{
 									this.showToast("扫荡" + num3 + "次功能vip4开放", null);
 									return;
@@ -1370,8 +1318,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							}
 							int num4 = 0;
 							int num5 = 0;
-							bool flag15 = this.mGkDifficulty == GuanKaDifficulty.Easy;
-							if (flag15)
+							if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 							{
 								num4 = Utils.str2Int(this.mNowPkInfo.PKCount);
 								num5 = int.MaxValue;
@@ -1384,30 +1331,26 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							// Total stamina for the sweep. For example, a 3-run sweep on elite
 							// costs 3 * 12 = 36.
 							int num6 = num3 * (((int)this.mGkDifficulty + 1) * 6);
-							bool flag16 = Utils.str2Int(this.mNowPkInfo.Difficulty) < (int)this.mGkDifficulty + 1;
-							if (flag16)
+							if (Utils.str2Int(this.mNowPkInfo.Difficulty) < (int)this.mGkDifficulty + 1)
 							{
 								this.showToast("该关卡没有通过,不能进行扫荡", null);
 							}
 							else
 							{
-								bool flag17 = num5 == num4;
-								if (flag17)
+								if (num5 == num4)
 								{
 									TiLiBuZuBehaviour component3 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
 									component3.init(BuZuType.CiShu, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
 								}
 								else
 								{
-									bool flag18 = num3 > num5 - num4;
-									if (flag18)
+									if (num3 > num5 - num4)
 									{
 										this.showToast("大于剩余挑战次数!", null);
 									}
 									else
 									{
-										bool flag19 = num6 > this.getTili();
-										if (flag19)
+										if (num6 > this.getTili())
 										{
 											TiLiBuZuBehaviour component4 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
 											component4.init(BuZuType.Tili, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
@@ -1487,12 +1430,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	public void OnCloseClick(GameObject go)
 	{
-		bool activeSelf = this.mSmallPanel.gameObject.activeSelf;
-		if (activeSelf)
+		if (this.mSmallPanel.gameObject.activeSelf)
 		{
 			SpringPanel component = this.mSmallCenterView.GetComponent<SpringPanel>();
-			bool flag = component != null;
-			if (flag)
+			if (component != null)
 			{
 				component.enabled = false;
 			}
@@ -1511,8 +1452,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		int select = Utils.str2Int(go.name);
 		int num = (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty;
 		// Elite stays locked until normal progress has passed stage 6028.
-		bool flag = select == 1 && ApplicationData.MenPaiInfo.putongGuankaJindu <= 6028;
-		if (flag)
+		if (select == 1 && ApplicationData.MenPaiInfo.putongGuankaJindu <= 6028)
 		{
 			this.showToast("精英关卡通过 第三章 " + GuanKaBehaviour.SmallBarrierDics[6028.ToString()].SmallBarrierName + " 关卡后 开启！", null);
 		}
@@ -1524,8 +1464,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				this.nowDiff = select;
 				// A tab at or below the recorded difficulty opens at once. The team-raid tab first
 				// fetches raid data, and td_Call applies the switch when that data arrives.
-				bool flag3 = select <= num;
-				if (flag3)
+				if (select <= num)
 				{
 					this.mGkDifficulty = (GuanKaDifficulty)select;
 					this.mSmallCenterView.ResetPosition();
@@ -1535,8 +1474,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				}
 				else
 				{
-					bool flag4 = select == 2;
-					if (flag4)
+					if (select == 2)
 					{
 						this.td_Call = delegate()
 						{
@@ -1562,8 +1500,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// Same build as in initBigWidget, used here on the first visit because the layout must
 		// exist before the server result is applied.
 		Transform parent = null;
-		bool flag = this.bigItem == null;
-		if (flag)
+		if (this.bigItem == null)
 		{
 			parent = this.mMapPanel.transform.Find("map/mapTexture");
 			this.bigItem = (Resources.Load("Prefabs/CXL_BigGk") as GameObject);
@@ -1640,8 +1577,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		}
 		// td_Call is set only by OnFiltrate, so a refresh after a raid battle only updates the
 		// data.
-		bool flag = this.td_Call != null;
-		if (flag)
+		if (this.td_Call != null)
 		{
 			this.td_Call();
 		}
@@ -1670,8 +1606,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			info.IsPK = array[1];
 			info.PKCount = array[2];
 			info.Record = array[3];
-			bool flag = array[6] == "2" && maxGuankaNanDu < 1;
-			if (flag)
+			if (array[6] == "2" && maxGuankaNanDu < 1)
 			{
 				info.Difficulty = "1";
 			}
@@ -1709,8 +1644,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			{
 				'*'
 			});
-			bool flag = !text.Contains(array2[0]);
-			if (flag)
+			if (!text.Contains(array2[0]))
 			{
 				text = text + array[i] + ",";
 			}
@@ -1728,8 +1662,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// "2".
 		GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Find(delegate(SmallBarrierInfo info)
 		{
-			bool flag = info.Difficulty.CompareTo(lv) > 0;
-			if (flag)
+			if (info.Difficulty.CompareTo(lv) > 0)
 			{
 				lv = info.Difficulty;
 			}
@@ -1741,18 +1674,15 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		lv = (lv.Equals("0") ? lv : (Utils.str2Int(lv) - 1).ToString());
 		guanKaRecord.Difficulty = (GuanKaDifficulty)Utils.str2Int(lv);
 		SmallBarrierInfo smallBarrierInfo2 = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Find((SmallBarrierInfo info) => info.Difficulty.Equals(lv));
-		bool flag = smallBarrierInfo2 == null;
-		if (flag)
+		if (smallBarrierInfo2 == null)
 		{
 			smallBarrierInfo2 = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0];
 			// Always true, since both sides are the first stage. A chapter with no stage at that
 			// difficulty opens on its first stage at the highest difficulty seen. At elite it is
 			// marked fully cleared with "0".
-			bool flag2 = smallBarrierInfo2.SmallBarrierID.Equals(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0].SmallBarrierID);
-			if (flag2)
+			if (smallBarrierInfo2.SmallBarrierID.Equals(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0].SmallBarrierID))
 			{
-				bool flag3 = guanKaRecord.Difficulty != GuanKaDifficulty.Trouble;
-				if (flag3)
+				if (guanKaRecord.Difficulty != GuanKaDifficulty.Trouble)
 				{
 					guanKaRecord.Difficulty = (GuanKaDifficulty)Utils.str2Int(text);
 					guanKaRecord.smallID = smallBarrierInfo2.SmallBarrierID;
@@ -1817,8 +1747,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			{
 				','
 			});
-			bool flag = array2[0].Equals("null");
-			if (flag)
+			if (array2[0].Equals("null"))
 			{
 				this.addChildToParent(component3.gameObject, gameObject4);
 			}
@@ -1829,8 +1758,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				Dictionary<string, int> dictionary = new Dictionary<string, int>();
 				for (int j = 0; j < array2.Length; j++)
 				{
-					bool flag2 = dictionary.ContainsKey(array2[j]);
-					if (flag2)
+					if (dictionary.ContainsKey(array2[j]))
 					{
 						dictionary[array2[j]] = dictionary[array2[j]] + 1;
 					}
@@ -1862,8 +1790,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		this.IsHuaDong = true;
 		base.StartCoroutine(this.BarGunDong(component2, component));
 		this.GetEventListener(transform.Find("Panel/Auto/button/close_bt").gameObject).onClick = new UIEventListener.VoidDelegate(this.OnSaoDanOver);
-		bool flag3 = this.mGkDifficulty == GuanKaDifficulty.Easy;
-		if (flag3)
+		if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 		{
 			// Attempts and stamina are counted locally per run returned, so the UI matches without
 			// fetching again.
@@ -1880,8 +1807,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		GoodsHelper.UpDateGoodsByChangeNum(PublicFuntion.SDQ_ID, result.Count, false);
 		this.setsdNum();
 		Utils.addMenpaiExp(num, true);
-		bool flag4 = !text.Equals("null") && text.Contains(";");
-		if (flag4)
+		if (!text.Equals("null") && text.Contains(";"))
 		{
 			this.IsUpLevel = true;
 			string[] array4 = text.Split(new char[]
@@ -1898,8 +1824,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		UIPanel ui = view.gameObject.GetComponent<UIPanel>();
 		// With two or fewer result rows the table fits, so there is no auto-scroll.
-		bool flag = view.transform.FindChild("Table").childCount > 2;
-		if (flag)
+		if (view.transform.FindChild("Table").childCount > 2)
 		{
 			while (bar.value < 1f && this.IsHuaDong)
 			{
@@ -1909,8 +1834,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				ui.clipOffset = new Vector2(ui.clipOffset.x, ui.clipOffset.y - 5f);
 				ui.transform.localPosition = new Vector3(ui.transform.localPosition.x, ui.transform.localPosition.y + 5f, 0f);
 				view.UpdateScrollbars();
-				bool mouseButtonDown = Input.GetMouseButtonDown(0);
-				if (mouseButtonDown)
+				if (Input.GetMouseButtonDown(0))
 				{
 					this.IsHuaDong = false;
 				}
@@ -1922,8 +1846,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	private void OnSaoDanOver(GameObject go)
 	{
 		this.closeDlgDialog(null);
-		bool isUpLevel = this.IsUpLevel;
-		if (isUpLevel)
+		if (this.IsUpLevel)
 		{
 			this.ShowQianWangDialog(BaseMonoBehaviour.getLevel());
 			this.IsUpLevel = false;
@@ -1932,8 +1855,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void DisposeResetNum(List<string> result)
 	{
-		bool flag = this.mGkDifficulty == GuanKaDifficulty.Easy;
-		if (flag)
+		if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 		{
 			this.mNowPkInfo.PKCount = "0";
 			this.mGuanKaInfo.setCiShu(this.mNowPkInfo.PKCount, "无限");
@@ -1954,8 +1876,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			// A full equipment bag sends the player to the equipment screen to sell. Other errors
 			// on these calls are ignored here.
-			bool flag = result[1].Equals("装备包裹数量不足");
-			if (flag)
+			if (result[1].Equals("装备包裹数量不足"))
 			{
 				this.closeDlgDialog(null);
 				TiLiBuZuBehaviour component = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
@@ -1979,11 +1900,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		// Replies start with a status ("1" means success) and a message. The battle reply keeps
 		// this header because PKInfoSAXHandler parses the whole list.
-		bool flag = result[0].Equals("1");
-		if (flag)
+		if (result[0].Equals("1"))
 		{
-			bool flag2 = this.mType != GuanKaDemand.SmallPk;
-			if (flag2)
+			if (this.mType != GuanKaDemand.SmallPk)
 			{
 				result.RemoveRange(0, 2);
 			}
@@ -2054,8 +1973,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	private void DemandGetTuanDuiFuBenSmallData(string bigID, bool IsNeedShow = true)
 	{
 		this.mType = GuanKaDemand.GetTuanDuiFuBenSmallData;
-		bool flag = IsNeedShow;
-		if (flag)
+		if (IsNeedShow)
 		{
 			this.showProcess(true, null);
 		}
@@ -2082,14 +2000,12 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			this.mType = GuanKaDemand.SmallPk;
 			this.showProcess(true, null);
-			bool flag = this.mGkDifficulty == GuanKaDifficulty.TuanDui;
-			if (flag)
+			if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 			{
 				string text = string.Empty;
 				// In team raid the part after '#' in the formation result is sent as its own
 				// field.
-				bool flag2 = result.Contains("#");
-				if (flag2)
+				if (result.Contains("#"))
 				{
 					text = result.Split(new char[]
 					{
@@ -2126,8 +2042,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// formation always has six entries.
 		foreach (Dizi dizi in DBData.Dizi_Data_Dics.Values)
 		{
-			bool flag = goodsList.Count >= 6;
-			if (flag)
+			if (goodsList.Count >= 6)
 			{
 				break;
 			}
@@ -2154,19 +2069,16 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						this.buzhen_str
 					});
 					yield return wwwtemp;
-					bool flag3 = wwwtemp == null || wwwtemp.error != null;
-					if (flag3)
+					if (wwwtemp == null || wwwtemp.error != null)
 					{
 						this.showToast("网络连接失败！", null);
 						this.closeProcess();
 						yield break;
 					}
 					List<string> result = WEBUtils.getRequestResult(wwwtemp.text);
-					bool flag4 = result.Count >= 2;
-					if (flag4)
+					if (result.Count >= 2)
 					{
-						bool flag5 = !result[0].Equals("1");
-						if (flag5)
+						if (!result[0].Equals("1"))
 						{
 							this.showToast(result[1], null);
 							this.closeProcess();
@@ -2178,8 +2090,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							';'
 						});
 						bool isWin = !getInfo[0].Equals("0");
-						bool flag6 = !isWin;
-						if (flag6)
+						if (!isWin)
 						{
 							this.showToast("大关卡ID:" + smallinfo.BigBarrierID + ",小关卡ID:" + smallinfo.SmallBarrierID + " 挑战失败!", null);
 							this.closeProcess();
@@ -2240,8 +2151,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	public override void busiPKFinshData(PKInfo pkinfo)
 	{
 		this.myPkInfo = pkinfo;
-		bool flag = this.mGkDifficulty == GuanKaDifficulty.TuanDui;
-		if (flag)
+		if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 		{
 			base.StartCoroutine(this.getGoodsDialogtdFuben());
 		}
@@ -2260,15 +2170,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			this.getInfoByID(GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID).IsPK = "1";
 			string a = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1].SmallBarrierID;
-			bool flag2 = this.mSmallSelectPkID.Equals(a);
-			if (flag2)
+			if (this.mSmallSelectPkID.Equals(a))
 			{
 				// Clearing the last stage of the final chapter unlocks nothing further.
 				bool flag3 = this.mBigSlelectPkID.Equals(GuanKaBehaviour.mMaxBigID);
 				if (!flag3)
 				{
-					bool flag4 = this.mGkDifficulty != GuanKaDifficulty.Trouble;
-					if (flag4)
+					if (this.mGkDifficulty != GuanKaDifficulty.Trouble)
 					{
 						string nextBigID = (Utils.str2Int(this.mBigSlelectPkID) + 1).ToString();
 						this.activateItem(this.mMaplistBigGunaKa.Find((UISprite sp) => sp.name.Equals(nextBigID)).transform);
@@ -2276,16 +2184,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						nextbigInfo.IsPK = "1";
 						// Only a normal clear offers to move to the next chapter. That chapter's
 						// level requirement is checked when the player confirms.
-						bool flag5 = (int)this.mGkDifficulty == 0;
-						if (flag5)
+						if ((int)this.mGkDifficulty == 0)
 						{
 							GameObject dialog = this.showDialog("DQ_GuanKaJiXu_dialog", "Prefabs/", true);
 							UILabel component = dialog.transform.Find("Add/context").GetComponent<UILabel>();
 							component.text = string.Format(component.text, GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].BigBarrierName);
 							this.GetEventListener(dialog.transform.Find("Add/btns/Button_sure").gameObject).onClick = delegate(GameObject go)
 							{
-								bool flag12 = BaseMonoBehaviour.getLevel() < nextbigInfo.NeedLevel;
-								if (flag12)
+								if (BaseMonoBehaviour.getLevel() < nextbigInfo.NeedLevel)
 								{
 									this.showToast("下一章节" + nextbigInfo.NeedLevel + "级开放", null);
 									this.closeDlgDialog(null);
@@ -2293,8 +2199,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 								else
 								{
 									this.mBigSlelectPkID = nextBigID;
-									bool flag13 = !GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].IsInit.Equals("1");
-									if (flag13)
+									if (!GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].IsInit.Equals("1"))
 									{
 										this.DemandGetSmallData(this.mBigSlelectPkID);
 									}
@@ -2321,8 +2226,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				// after a chapter's last stage.
 				this.isMoveNect = true;
 			}
-			bool flag6 = (int)this.mGkDifficulty == 0;
-			if (flag6)
+			if ((int)this.mGkDifficulty == 0)
 			{
 				this.ShowQianWangDialog(ApplicationData.MenPaiInfo.putongGuankaJindu);
 				// Shown with the old value, then increased by one for the stage just cleared.
@@ -2330,33 +2234,28 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			}
 			else
 			{
-				bool flag7 = this.mGkDifficulty == GuanKaDifficulty.Trouble;
-				if (flag7)
+				if (this.mGkDifficulty == GuanKaDifficulty.Trouble)
 				{
-					bool flag8 = !ApplicationData.MenPaiInfo.JingYingJinDuDics.ContainsKey(this.mBigSlelectPkID);
-					if (flag8)
+					if (!ApplicationData.MenPaiInfo.JingYingJinDuDics.ContainsKey(this.mBigSlelectPkID))
 					{
 						// Elite progress starts as "1" + stage ID and is then increased as an
 						// integer, for example "16005" -> 16006.
 						ApplicationData.MenPaiInfo.JingYingJinDuDics.Add(this.mBigSlelectPkID, "1" + this.mSmallSelectPkID);
 					}
-					bool flag9 = !this.mSmallSelectPkID.Equals(a);
-					if (flag9)
+					if (!this.mSmallSelectPkID.Equals(a))
 					{
 						ApplicationData.MenPaiInfo.JingYingJinDuDics[this.mBigSlelectPkID] = (Utils.str2Int(ApplicationData.MenPaiInfo.JingYingJinDuDics[this.mBigSlelectPkID]) + 1).ToString();
 					}
 					else
 					{
-						bool flag10 = !this.mBigSlelectPkID.Equals(GuanKaBehaviour.mMaxBigID);
-						if (flag10)
+						if (!this.mBigSlelectPkID.Equals(GuanKaBehaviour.mMaxBigID))
 						{
 							string text = (Utils.str2Int(this.mBigSlelectPkID) + 1).ToString();
 							string a2 = GuanKaBehaviour.smallBarrierData[text][GuanKaBehaviour.smallBarrierData[text].Count - 1].SmallBarrierID;
 							// When the chapter's last elite stage is cleared, the next chapter's
 							// elite entry is created only if normal progress has already passed
 							// that chapter's last stage.
-							bool flag11 = !ApplicationData.MenPaiInfo.JingYingJinDuDics.ContainsKey(text) && ApplicationData.MenPaiInfo.putongGuankaJindu > Utils.str2Int(a2);
-							if (flag11)
+							if (!ApplicationData.MenPaiInfo.JingYingJinDuDics.ContainsKey(text) && ApplicationData.MenPaiInfo.putongGuankaJindu > Utils.str2Int(a2))
 							{
 								string smallBarrierID = GuanKaBehaviour.smallBarrierData[text][0].SmallBarrierID;
 								ApplicationData.MenPaiInfo.JingYingJinDuDics.Add(text, "1" + smallBarrierID);
@@ -2382,8 +2281,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// GetInfo fields: 0 win flag ("0" means loss), 2 silver, 3 exp, 4 items or "null", 5 timer
 		// value.
 		this.isWin = !getInfo[0].Equals("0");
-		bool _isWin = !this.isWin;
-		if (_isWin)
+		if (!this.isWin)
 		{
 			SoundBehaviour.PlayOneShotMusic(MusicState.FIGHTLOSE);
 			this.isMoveNect = false;
@@ -2410,8 +2308,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			bgl.playerData.setAddExp(curExp, curExp + addExp, maxExp, 0.3f);
 			bgl.playerData.animationOver = delegate(GameObject go)
 			{
-				bool flag = !this.myPkInfo.UpgradeMsg.Equals("null") && this.myPkInfo.UpgradeMsg.Contains(";");
-				if (flag)
+				if (!this.myPkInfo.UpgradeMsg.Equals("null") && this.myPkInfo.UpgradeMsg.Contains(";"))
 				{
 					this.IsUpLevel = true;
 					string[] array = this.myPkInfo.UpgradeMsg.Split(new char[]
@@ -2448,8 +2345,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			bgw.playerData.setSpriteExp(curExp, maxExp);
 			bgw.playerData.setAddExp(curExp, curExp + addExp, maxExp, 0.3f);
 			bgw.playerData.animationOver = new UIEventListener.VoidDelegate(this.OnJieShuDialog);
-			bool flag2 = !getInfo[4].Equals("null");
-			if (flag2)
+			if (!getInfo[4].Equals("null"))
 			{
 				this.setGoods(bgw, getInfo[4]);
 			}
@@ -2467,8 +2363,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 					XinShouYinDao.Instance.show(XinShouYinDao.Instance.SelectIndex, 0f, true);
 					break;
 				}
-				bool flag = !this.myPkInfo.UpgradeMsg.Equals("null") && this.myPkInfo.UpgradeMsg.Contains(";");
-				if (flag)
+				if (!this.myPkInfo.UpgradeMsg.Equals("null") && this.myPkInfo.UpgradeMsg.Contains(";"))
 				{
 					this.IsUpLevel = true;
 					string[] array = this.myPkInfo.UpgradeMsg.Split(new char[]
@@ -2509,8 +2404,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		string get_tdInfo = getInfo[6];
 		Utils.addMenpaiExp(addExp, false);
 		this.isWin = !getInfo[0].Equals("0");
-		bool _isWin = !this.isWin;
-		if (_isWin)
+		if (!this.isWin)
 		{
 			SoundBehaviour.PlayOneShotMusic(MusicState.FIGHTLOSE);
 			this.isMoveNect = false;
@@ -2533,8 +2427,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		}
 		UIGrid grid = _afw.MyGetComponentByName<UIGrid>("Grid");
 		GameObject Item = grid.transform.Find("Item").gameObject;
-		bool flag = !get_selfInfo.Equals("null");
-		if (flag)
+		if (!get_selfInfo.Equals("null"))
 		{
 			string[] dataGoods = get_selfInfo.Split(new char[]
 			{
@@ -2544,8 +2437,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			while (i < dataGoods.Length)
 			{
 				Transform child = null;
-				bool flag2 = i != 0;
-				if (flag2)
+				if (i != 0)
 				{
 					child = NGUITools.AddChild(grid.gameObject, Item).transform;
 				}
@@ -2662,13 +2554,11 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// The forging badge is hidden first, so a reused item does not keep one from an earlier
 		// entry.
 		Transform transform2 = transform.Find("dzt_bg");
-		bool flag2 = transform2 != null;
-		if (flag2)
+		if (transform2 != null)
 		{
 			transform2.gameObject.SetActive(false);
 		}
-		bool flag3 = obj is GoodsInfo;
-		if (flag3)
+		if (obj is GoodsInfo)
 		{
 			gameObject2.SetActive(false);
 			gameObject.SetActive(true);
@@ -2677,16 +2567,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			GoodsInfo goodsInfo = obj as GoodsInfo;
 			this.SetImage(component, this.Good_IconAtlas, goodsInfo.ImageID, false);
 			this.setEquKuangSprite(component5, obj);
-			bool flag4 = isShowName;
-			if (flag4)
+			if (isShowName)
 			{
 				transform.FindChild("name_lbl").GetComponent<UILabel>().text = goodsInfo.name;
 			}
 		}
 		else
 		{
-			bool flag5 = obj is EquInfo;
-			if (flag5)
+			if (obj is EquInfo)
 			{
 				EquInfo equInfo = obj as EquInfo;
 				this.SetImage(component, this.Equ_IconAtlas, equInfo.EquID, false);
@@ -2695,16 +2583,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				component2.text = num;
 				component3.gameObject.SetActive(false);
 				this.setEquKuangSprite(component5, obj);
-				bool flag6 = isShowName;
-				if (flag6)
+				if (isShowName)
 				{
 					transform.FindChild("name_lbl").GetComponent<UILabel>().text = equInfo.EquName;
 				}
 			}
 			else
 			{
-				bool flag7 = obj is EquDuanZaoInfo;
-				if (flag7)
+				if (obj is EquDuanZaoInfo)
 				{
 					EquDuanZaoInfo equDuanZaoInfo = obj as EquDuanZaoInfo;
 					EquInfo equInfo2 = DBData.Equ_Base_Dics[equDuanZaoInfo.resultEquId];
@@ -2716,8 +2602,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 					this.setEquKuangSprite(component5, equInfo2);
 					// The forging badge is created only once per item. After that it is only
 					// switched on.
-					bool flag8 = transform2 == null;
-					if (flag8)
+					if (transform2 == null)
 					{
 						UISprite uisprite = NGUITools.AddChild(transform.gameObject, component.gameObject).GetComponent<UISprite>();
 						uisprite.name = "dzt_bg";
@@ -2731,16 +2616,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 					{
 						transform2.gameObject.SetActive(true);
 					}
-					bool flag9 = isShowName;
-					if (flag9)
+					if (isShowName)
 					{
 						transform.FindChild("name_lbl").GetComponent<UILabel>().text = equDuanZaoInfo.name;
 					}
 				}
 				else
 				{
-					bool flag10 = obj is Dizi;
-					if (flag10)
+					if (obj is Dizi)
 					{
 						Dizi dizi = obj as Dizi;
 						this.SetImage(component, this.Gen_IconAtlas, dizi.ImageID, false);
@@ -2749,15 +2632,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						component2.text = num;
 						component5.gameObject.SetActive(false);
 						component3.gameObject.SetActive(true);
-						bool flag11 = isShowName;
-						if (flag11)
+						if (isShowName)
 						{
 							transform.FindChild("name_lbl").GetComponent<UILabel>().text = dizi.GenName;
 						}
 						// VIP players get the VIP frame at 90 px. Others get the normal frame at
 						// 85 px.
-						bool flag12 = this.getVip() > 0;
-						if (flag12)
+						if (this.getVip() > 0)
 						{
 							component3.spriteName = "vip_kuang_rank_" + dizi.GenRank;
 							component3.width = (component5.height = 90);
@@ -2770,8 +2651,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 					}
 					else
 					{
-						bool flag13 = obj is HunPoInfo;
-						if (flag13)
+						if (obj is HunPoInfo)
 						{
 							HunPoInfo hunPoInfo = obj as HunPoInfo;
 							Dizi dizi2 = DBData.Dizi_Base_Dics[hunPoInfo.SoulGenID];
@@ -2781,13 +2661,11 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							component2.text = num;
 							component5.gameObject.SetActive(false);
 							component3.gameObject.SetActive(true);
-							bool flag14 = isShowName;
-							if (flag14)
+							if (isShowName)
 							{
 								transform.FindChild("name_lbl").GetComponent<UILabel>().text = dizi2.GenName;
 							}
-							bool flag15 = this.getVip() > 0;
-							if (flag15)
+							if (this.getVip() > 0)
 							{
 								component3.spriteName = "vip_kuang_rank_" + dizi2.GenRank;
 								component3.width = (component5.height = 90);
@@ -2800,8 +2678,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						}
 						else
 						{
-							bool flag16 = obj is QiangInfo;
-							if (flag16)
+							if (obj is QiangInfo)
 							{
 								QiangInfo qiangInfo = obj as QiangInfo;
 								EquInfo equInfo3 = DBData.Equ_Base_Dics[qiangInfo.id];
@@ -2811,8 +2688,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 								component2.text = num;
 								component3.gameObject.SetActive(false);
 								this.setEquKuangSprite(component5, equInfo3);
-								bool flag17 = isShowName;
-								if (flag17)
+								if (isShowName)
 								{
 									transform.FindChild("name_lbl").GetComponent<UILabel>().text = equInfo3.EquName;
 								}
@@ -2834,37 +2710,32 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		});
 		// Field 5 of GetInfo is in hours and is stored in seconds, for example 1.5 -> 5400. The
 		// dialog appears only once the tutorial is finished (isNeedYindao == -1).
-		bool flag = ApplicationData.MenPaiInfo.isNeedYindao == -1 && array.Length > 5 && !array[5].Equals("0");
-		if (flag)
+		if (ApplicationData.MenPaiInfo.isNeedYindao == -1 && array.Length > 5 && !array[5].Equals("0"))
 		{
 			ApplicationData.MenPaiInfo.HeiShiOpenLastTime = (int)(Utils.str2double(array[5]) * 60.0 * 60.0);
 			TiLiBuZuBehaviour component = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
 			component.init(BuZuType.HEISHIDIAOLUO, delegate(string str)
 			{
-				bool flag2 = str == "0";
-				if (flag2)
+				if (str == "0")
 				{
 					ShangHuiBehaviour.IsHeiShiTiaoZhuan = true;
 					TabControllerBehaviour.ToTabView(5);
 				}
 				else
 				{
-					bool isUpLevel = this.IsUpLevel;
-					if (isUpLevel)
+					if (this.IsUpLevel)
 					{
 						this.ShowQianWangDialog(BaseMonoBehaviour.getLevel());
 						this.IsUpLevel = false;
 					}
 				}
-				bool isWin = this.isWin;
-				if (isWin)
+				if (this.isWin)
 				{
 					// Progress is advanced after the result dialog closes. Difficulty is then raised
 					// to at least the tab just won, so sweeping unlocks.
 					this.moveNext();
 					this.mNowPkInfo.Difficulty = Mathf.Max(Utils.str2Int(this.mNowPkInfo.Difficulty), (int)this.mGkDifficulty + 1).ToString();
-					bool isMoveNect = this.isMoveNect;
-					if (isMoveNect)
+					if (this.isMoveNect)
 					{
 						base.StartCoroutine(this.moveNext(GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID));
 					}
@@ -2873,8 +2744,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		}
 		else
 		{
-			bool isUpLevel = this.IsUpLevel;
-			if (isUpLevel)
+			if (this.IsUpLevel)
 			{
 				this.ShowQianWangDialog(BaseMonoBehaviour.getLevel());
 				this.IsUpLevel = false;
@@ -2884,8 +2754,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			{
 				this.moveNext();
 				this.mNowPkInfo.Difficulty = Mathf.Max(Utils.str2Int(this.mNowPkInfo.Difficulty), (int)this.mGkDifficulty + 1).ToString();
-				bool isMoveNect = this.isMoveNect;
-				if (isMoveNect)
+				if (this.isMoveNect)
 				{
 					base.StartCoroutine(this.moveNext(GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID));
 				}
@@ -2900,8 +2769,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void OnTieShi(GameObject go)
 	{
-		bool flag = !TabControllerBehaviour.TabUI.activeInHierarchy;
-		if (flag)
+		if (!TabControllerBehaviour.TabUI.activeInHierarchy)
 		{
 			TabControllerBehaviour.TabUI.SetActive(true);
 		}
@@ -2926,11 +2794,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void DisposeFightOverData(bool isWin)
 	{
-		bool flag = isWin;
-		if (flag)
+		if (isWin)
 		{
-			bool flag2 = this.mGkDifficulty == GuanKaDifficulty.Easy;
-			if (flag2)
+			if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 			{
 				this.mNowPkInfo.PKCount = (Utils.str2Int(this.mNowPkInfo.PKCount) + 1).ToString();
 				this.mGuanKaInfo.setCiShu(this.mNowPkInfo.PKCount, "无限");
@@ -2951,8 +2817,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void enterFight(PKInfo pkinfo)
 	{
-		bool flag = pkinfo == null;
-		if (flag)
+		if (pkinfo == null)
 		{
 			this.showToast("数据错误！", null);
 		}
@@ -2967,13 +2832,11 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private IEnumerator ToSmallGuanKa(float time = 0f)
 	{
-		bool isNeedJumpGuanka = GuanKaBehaviour.IsNeedJumpGuanka;
-		if (isNeedJumpGuanka)
+		if (GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			// A jump replaces the selected chapter, whatever the map last selected.
 			this.mBigSlelectPkID = GuanKaBehaviour.jumpBigGuanKaID;
-			bool flag = !GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].IsInit.Equals("1");
-			if (flag)
+			if (!GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].IsInit.Equals("1"))
 			{
 				this.DemandGetSmallData(this.mBigSlelectPkID);
 				yield break;
@@ -2987,22 +2850,19 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void jumpToSmallGuanKa()
 	{
-		bool isNeedJumpGuanka = GuanKaBehaviour.IsNeedJumpGuanka;
-		if (isNeedJumpGuanka)
+		if (GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			this.nowDiff = -1;
 			// The offset is removed before OnFiltrate, so setSmallDifficulty later compares plain
 			// stage IDs. For example, 20016 -> 16 on the team-raid tab.
-			bool flag = Utils.str2Int(GuanKaBehaviour.jumpSmallGuanKaID) > 20000;
-			if (flag)
+			if (Utils.str2Int(GuanKaBehaviour.jumpSmallGuanKaID) > 20000)
 			{
 				GuanKaBehaviour.jumpSmallGuanKaID = (Utils.str2Int(GuanKaBehaviour.jumpSmallGuanKaID) - 20000).ToString();
 				this.OnFiltrate(this.mTabSprite[2].gameObject);
 			}
 			else
 			{
-				bool flag2 = Utils.str2Int(GuanKaBehaviour.jumpSmallGuanKaID) > 10000;
-				if (flag2)
+				if (Utils.str2Int(GuanKaBehaviour.jumpSmallGuanKaID) > 10000)
 				{
 					GuanKaBehaviour.jumpSmallGuanKaID = (Utils.str2Int(GuanKaBehaviour.jumpSmallGuanKaID) - 10000).ToString();
 					this.OnFiltrate(this.mTabSprite[1].gameObject);
