@@ -639,16 +639,16 @@ public class ShimenBehaviour : BaseMonoBehaviour
 					return;
 				}
 
-			string smallBarrierID = "0";
 			string bigbarrierID = "0";
-			// Jumps to the elite stage with the highest numeric id.
+			string smallBarrierID = "0";
+			// Jumps to the elite stage reached in the chapter with the highest numeric id.
 			foreach(KeyValuePair<string, string> pairString in ApplicationData.MenPaiInfo.JingYingJinDuDics){
-				if(Utils.str2Int(pairString.Key) > Utils.str2Int(smallBarrierID)){
-					smallBarrierID = pairString.Key;
-					bigbarrierID   = pairString.Value;
+				if(Utils.str2Int(pairString.Key) > Utils.str2Int(bigbarrierID)){
+					bigbarrierID = pairString.Key;
+					smallBarrierID = pairString.Value;
 				}
 			}
-			GuanKaBehaviour.JumpGuanKa(bigbarrierID,smallBarrierID);
+			GuanKaBehaviour.JumpGuanKa(smallBarrierID,bigbarrierID);
 				break;
 			case 2://参与竞技场
 				BaseMonoBehaviour.toSceneView ("CXL_jingjichang");
