@@ -280,57 +280,57 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// have a list. Otherwise the indexer throws, and a duplicate ID makes Add throw.
 		if (GuanKaBehaviour.bigBarrierData.Count == 0)
 		{
-			string text = Resources.Load<TextAsset>("S_Strings/BigBarrier").text;
-			StringReader stringReader = new StringReader(text);
-			string text2;
-			while ((text2 = stringReader.ReadLine()) != null)
+			string tableText = Resources.Load<TextAsset>("S_Strings/BigBarrier").text;
+			StringReader stringReader = new StringReader(tableText);
+			string line;
+			while ((line = stringReader.ReadLine()) != null)
 			{
 				BigBarrierInfo bigBarrierInfo = new BigBarrierInfo();
 				// Fields are separated by '_', so names and descriptions must not contain that
 				// character.
-				string[] array = text2.Split(new char[]
+				string[] fields = line.Split(new char[]
 				{
 					'_'
 				});
-				bigBarrierInfo.BigBarrierID = array[0];
-				bigBarrierInfo.BigBarrierName = array[1];
-				bigBarrierInfo.IsWinAddPHY = array[2];
-				bigBarrierInfo.NeedLevel = Utils.str2Int(array[3]);
+				bigBarrierInfo.BigBarrierID = fields[0];
+				bigBarrierInfo.BigBarrierName = fields[1];
+				bigBarrierInfo.IsWinAddPHY = fields[2];
+				bigBarrierInfo.NeedLevel = Utils.str2Int(fields[3]);
 				// Overwritten on every line, so the chapter on the last line of the file counts as
 				// the final chapter.
 				GuanKaBehaviour.mMaxBigID = bigBarrierInfo.BigBarrierID;
 				GuanKaBehaviour.bigBarrierData.Add(bigBarrierInfo.BigBarrierID, bigBarrierInfo);
 				GuanKaBehaviour.smallBarrierData.Add(bigBarrierInfo.BigBarrierID, new List<SmallBarrierInfo>());
 			}
-			text = Resources.Load<TextAsset>("S_Strings/SmallBarrier").text;
-			stringReader = new StringReader(text);
-			while ((text2 = stringReader.ReadLine()) != null)
+			tableText = Resources.Load<TextAsset>("S_Strings/SmallBarrier").text;
+			stringReader = new StringReader(tableText);
+			while ((line = stringReader.ReadLine()) != null)
 			{
 				SmallBarrierInfo smallBarrierInfo = new SmallBarrierInfo();
 				// Each SmallBarrier line needs at least 16 '_'-separated fields. Stages are
 				// appended to their chapter in file order, and later code assumes that order
 				// matches ascending stage IDs.
-				string[] array = text2.Split(new char[]
+				string[] fields = line.Split(new char[]
 				{
 					'_'
 				});
-				smallBarrierInfo.SmallBarrierID = array[0];
-				smallBarrierInfo.SmallBarrierName = array[1];
-				smallBarrierInfo.OrderNumber = array[2];
-				smallBarrierInfo.BigBarrierID = array[3];
-				smallBarrierInfo.NeedVIT = array[4];
-				smallBarrierInfo.SuggestLevel = array[5];
-				smallBarrierInfo.MaxPK = array[6];
-				smallBarrierInfo.GetEXP = array[7];
-				smallBarrierInfo.GetSilver = array[8];
-				smallBarrierInfo.IsBoss = array[9];
-				smallBarrierInfo.GetThing = array[10];
-				smallBarrierInfo.Description = array[11];
-				smallBarrierInfo.FirstFoeID = array[12];
-				smallBarrierInfo.GetThing2 = array[13];
-				smallBarrierInfo.td_all_GetThing = array[14];
-				smallBarrierInfo.td_self_GetThing = array[15];
-				GuanKaBehaviour.smallBarrierData[array[3]].Add(smallBarrierInfo);
+				smallBarrierInfo.SmallBarrierID = fields[0];
+				smallBarrierInfo.SmallBarrierName = fields[1];
+				smallBarrierInfo.OrderNumber = fields[2];
+				smallBarrierInfo.BigBarrierID = fields[3];
+				smallBarrierInfo.NeedVIT = fields[4];
+				smallBarrierInfo.SuggestLevel = fields[5];
+				smallBarrierInfo.MaxPK = fields[6];
+				smallBarrierInfo.GetEXP = fields[7];
+				smallBarrierInfo.GetSilver = fields[8];
+				smallBarrierInfo.IsBoss = fields[9];
+				smallBarrierInfo.GetThing = fields[10];
+				smallBarrierInfo.Description = fields[11];
+				smallBarrierInfo.FirstFoeID = fields[12];
+				smallBarrierInfo.GetThing2 = fields[13];
+				smallBarrierInfo.td_all_GetThing = fields[14];
+				smallBarrierInfo.td_self_GetThing = fields[15];
+				GuanKaBehaviour.smallBarrierData[fields[3]].Add(smallBarrierInfo);
 				GuanKaBehaviour.smallBarrierDics.Add(smallBarrierInfo.SmallBarrierID, smallBarrierInfo);
 			}
 		}
@@ -414,10 +414,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void setBigDingWei(string bigID)
 	{
-		int num = int.Parse(bigID) - this.bigStartID;
-		GunaKaChildManage component = this.mMapPanel.GetComponent<GunaKaChildManage>();
+		int bigIndex = int.Parse(bigID) - this.bigStartID;
+		GunaKaChildManage childManage = this.mMapPanel.GetComponent<GunaKaChildManage>();
 		// Five chapters per map page. For example, chapter 5012 gives 11 / 5 = page 2.
-		component.SetCenter(num / 5);
+		childManage.SetCenter(bigIndex / 5);
 	}
 
 	private IEnumerator Create()
@@ -460,15 +460,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		if (this.mSmallPanel.gameObject.activeSelf)
 		{
-			UISprite component = this.mPkImage.transform.FindChild("animation").GetComponent<UISprite>();
+			UISprite animSprite = this.mPkImage.transform.FindChild("animation").GetComponent<UISprite>();
 			// Cycles sprites jh_ani1 .. jh_ani15. InvokeRepeating in InitControl calls it every
 			// 0.1 s after a 0.5 s delay.
-			bool flag = ++this.animIndex > 15;
-			if (flag)
+			if (++this.animIndex > 15)
 			{
 				this.animIndex = 1;
 			}
-			component.spriteName = "jh_ani" + this.animIndex;
+			animSprite.spriteName = "jh_ani" + this.animIndex;
 			this.mCollideView.scrollView = this.mSmallCenterView;
 		}
 	}
@@ -512,14 +511,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		yield break;
 	}
 
-	private void JumpShowPanel(bool flag)
+	private void JumpShowPanel(bool isShow)
 	{
 		if (GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			// During a jump the map and stage list are hidden (alpha 0) until setSmallDifficulty
 			// has picked the target, so the default position never flashes.
-			this.mMapPanel.transform.parent.GetComponent<UIPanel>().alpha = ((!flag) ? 0f : 1f);
-			this.mSmallPanel.transform.Find("Center").GetComponent<UIPanel>().alpha = ((!flag) ? 0f : 1f);
+			this.mMapPanel.transform.parent.GetComponent<UIPanel>().alpha = ((!isShow) ? 0f : 1f);
+			this.mSmallPanel.transform.Find("Center").GetComponent<UIPanel>().alpha = ((!isShow) ? 0f : 1f);
 		}
 	}
 
@@ -542,9 +541,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		this.mMapPanel.alpha = 0f;
 	}
 
-	private IEnumerator gameShow(bool flag = true)
+	private IEnumerator gameShow(bool fadeIn = true)
 	{
-		if (flag)
+		if (fadeIn)
 		{
 			this.localityTransform.gameObject.SetActive(true);
 			PublicFuntion.BeginTweenAlpha(this.mMapPanel.gameObject, 0f, 1f, 0.5f, true);
@@ -555,8 +554,8 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		yield return new WaitForSeconds(0.5f);
 		int index = XinShouYinDao.Instance.SelectIndex;
 		// Tutorial step 10 is shown from here, 0.5 s after the screen appears.
-		bool flag2 = index != 10;
-		if (!flag2)
+		bool otherStep = index != 10;
+		if (!otherStep)
 		{
 			XinShouYinDao.Instance.show(10, 0f, true);
 		}
@@ -617,14 +616,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		item.GetComponent<BoxCollider>().enabled = true;
 		item.gameObject.AddComponent<UIButtonColor>();
 		item.FindChild("lock").gameObject.SetActive(false);
-		UISprite component = item.GetComponent<UISprite>();
-		string[] array = component.spriteName.Split(new char[]
+		UISprite itemSprite = item.GetComponent<UISprite>();
+		string[] nameParts = itemSprite.spriteName.Split(new char[]
 		{
 			'_'
 		});
 		// Drops the middle token of the sprite name, for example "a_lock_b" -> "a_b". The name
 		// needs at least three '_' parts.
-		component.spriteName = array[0] + "_" + array[2];
+		itemSprite.spriteName = nameParts[0] + "_" + nameParts[2];
 	}
 
 	private int maxBigNum
@@ -637,8 +636,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private IEnumerator initBigWidget(List<string> result = null)
 	{
-		bool flag = result != null;
-		if (flag)
+		if (result != null)
 		{
 			this.updateBigWidgetData(result);
 		}
@@ -691,20 +689,20 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		for (int i = 0; i < this.mMaplistBigGunaKa.Count; i++)
 		{
-			string[] array = result[i].Split(new char[]
+			string[] fields = result[i].Split(new char[]
 			{
 				';'
 			});
-			GuanKaBehaviour.bigBarrierData[array[0]].IsPK = array[1];
-			GuanKaBehaviour.bigBarrierData[array[0]].IsOpenTuanDuiFuben = (array[3] == "1");
-			this.mMaplistBigGunaKa[i].transform.FindChild("name1").GetComponent<UILabel>().text = GuanKaBehaviour.bigBarrierData[array[0]].BigBarrierName;
-			this.mMaplistBigGunaKa[i].gameObject.name = array[0];
-			if (array[1].Equals("1"))
+			GuanKaBehaviour.bigBarrierData[fields[0]].IsPK = fields[1];
+			GuanKaBehaviour.bigBarrierData[fields[0]].IsOpenTuanDuiFuben = (fields[3] == "1");
+			this.mMaplistBigGunaKa[i].transform.FindChild("name1").GetComponent<UILabel>().text = GuanKaBehaviour.bigBarrierData[fields[0]].BigBarrierName;
+			this.mMaplistBigGunaKa[i].gameObject.name = fields[0];
+			if (fields[1].Equals("1"))
 			{
 				this.activateItem(this.mMaplistBigGunaKa[i].transform);
-				this.mBigSlelectPkID = array[0];
+				this.mBigSlelectPkID = fields[0];
 			}
-			GuanKaBehaviour.bigBarrierData[array[0]].IsWinAddPHY = array[2];
+			GuanKaBehaviour.bigBarrierData[fields[0]].IsWinAddPHY = fields[2];
 		}
 	}
 
