@@ -728,10 +728,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		for (int i = 0; i < this.mlistSmallPosition.Length; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.mSmallPrefab) as GameObject;
-			this.addChildToParent(this.mSmallGuanKa.gameObject, gameObject);
-			this.GetEventListener(gameObject).onClick = new UIEventListener.VoidDelegate(this.OnSmallGuanKaClick);
-			gameObject.transform.position = this.mlistSmallPosition[i];
+			GameObject smallItem = UnityEngine.Object.Instantiate(this.mSmallPrefab) as GameObject;
+			this.addChildToParent(this.mSmallGuanKa.gameObject, smallItem);
+			this.GetEventListener(smallItem).onClick = new UIEventListener.VoidDelegate(this.OnSmallGuanKaClick);
+			smallItem.transform.position = this.mlistSmallPosition[i];
 		}
 	}
 
@@ -747,8 +747,8 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	/// </summary>
 	private int getIndexByID(string id)
 	{
-		int num = Utils.str2Int(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0].SmallBarrierID);
-		return Utils.str2Int(id) - num;
+		int firstID = Utils.str2Int(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0].SmallBarrierID);
+		return Utils.str2Int(id) - firstID;
 	}
 
 	private void setPkSelectItem(GameObject go, bool IsfreshData = false)
@@ -773,10 +773,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private List<FoeInSmallInfo> getFoeinSmallGuankaList(string smallID)
 	{
-		List<FoeInSmallInfo> list = FoeHelper.get_FoeInSmallDics()[smallID];
+		List<FoeInSmallInfo> allFoes = FoeHelper.get_FoeInSmallDics()[smallID];
 		GuanKaBehaviour.foeinSmallDics.Clear();
-		List<FoeInSmallInfo> list2 = new List<FoeInSmallInfo>();
-		foreach (FoeInSmallInfo item in list)
+		List<FoeInSmallInfo> previewFoes = new List<FoeInSmallInfo>();
+		foreach (FoeInSmallInfo item in allFoes)
 		{
 			FoeInSmallInfo info = item;
 			// Wave key from the order number, for example "23" -> 2.
@@ -787,15 +787,15 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			}
 			GuanKaBehaviour.foeinSmallDics[key].Add(info);
 			// Each foe ID is kept once for the preview, at its first occurrence.
-			if (list2.Find((FoeInSmallInfo _info) => info.foeId.Equals(_info.foeId)) == null)
+			if (previewFoes.Find((FoeInSmallInfo _info) => info.foeId.Equals(_info.foeId)) == null)
 			{
-				list2.Add(info);
+				previewFoes.Add(info);
 			}
 		}
 		// Bosses first, then by OrderNum. OrderNum is compared as a string, so "10" sorts before
 		// "9".
-		list2.Sort((FoeInSmallInfo f1, FoeInSmallInfo f2) => (f2.IsBoss.CompareTo(f1.IsBoss) != 0) ? f2.IsBoss.CompareTo(f1.IsBoss) : f1.OrderNum.CompareTo(f2.OrderNum));
-		return list2;
+		previewFoes.Sort((FoeInSmallInfo f1, FoeInSmallInfo f2) => (f2.IsBoss.CompareTo(f1.IsBoss) != 0) ? f2.IsBoss.CompareTo(f1.IsBoss) : f1.OrderNum.CompareTo(f2.OrderNum));
+		return previewFoes;
 	}
 
 	private IEnumerator setSmallInfo(SmallBarrierInfo info)
@@ -818,19 +818,19 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// the stage was already cleared at the current tab's level. Only then is sweeping offered.
 		if (Utils.str2Int(info.Difficulty) >= (int)this.mGkDifficulty + 1)
 		{
-			UISprite component = this.mGuanKaInfo.SaoDan10.transform.Find("Sprite").GetComponent<UISprite>();
+			UISprite saoDanSprite = this.mGuanKaInfo.SaoDan10.transform.Find("Sprite").GetComponent<UISprite>();
 			if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 			{
 				// Normal stages have no attempt limit. Elite stages allow 3 per reset.
 				this.mGuanKaInfo.setCiShu(info.PKCount, "无限");
-				component.spriteName = "saodang_10";
+				saoDanSprite.spriteName = "saodang_10";
 			}
 			else
 			{
 				this.mGuanKaInfo.setCiShu(info.LyPkCount, "3");
-				component.spriteName = "saodang_3";
+				saoDanSprite.spriteName = "saodang_3";
 			}
-			component.MakePixelPerfect();
+			saoDanSprite.MakePixelPerfect();
 		}
 		else
 		{
@@ -867,26 +867,26 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			';'
 		}));
-		List<FoeInSmallInfo> list = this.getFoeinSmallGuankaList(this.mSmallSelectPkID);
+		List<FoeInSmallInfo> foes = this.getFoeinSmallGuankaList(this.mSmallSelectPkID);
 		int i = 0;
-		GameObject Item = null;
-		int imax = list.Count;
+		GameObject foeItem = null;
+		int imax = foes.Count;
 		while (i < imax)
 		{
 			// The first foe reuses the template item and marks it as boss. The rest are cloned
 			// into the grid.
 			if (i == 0)
 			{
-				Item = this.mGuanKaInfo.boss_item;
+				foeItem = this.mGuanKaInfo.boss_item;
 			}
 			else
 			{
-				Item = NGUITools.AddChild(this.mGuanKaInfo.m_df_Grid.gameObject, this.mGuanKaInfo.boss_item);
-				Item.name = Utils.getFourStrByZero(i);
+				foeItem = NGUITools.AddChild(this.mGuanKaInfo.m_df_Grid.gameObject, this.mGuanKaInfo.boss_item);
+				foeItem.name = Utils.getFourStrByZero(i);
 			}
-			Item.transform.Find("boss").gameObject.SetActive(i == 0);
-			Item.transform.Find("icon").GetComponent<UISprite>().spriteName = DBData.Foe_Dics[list[i].foeId].ImageID;
-			Item.transform.Find("vip_kuang").GetComponent<UISprite>().spriteName = "vip_kuang_rank_" + DBData.Foe_Dics[list[i].foeId].rank;
+			foeItem.transform.Find("boss").gameObject.SetActive(i == 0);
+			foeItem.transform.Find("icon").GetComponent<UISprite>().spriteName = DBData.Foe_Dics[foes[i].foeId].ImageID;
+			foeItem.transform.Find("vip_kuang").GetComponent<UISprite>().spriteName = "vip_kuang_rank_" + DBData.Foe_Dics[foes[i].foeId].rank;
 			i++;
 		}
 		this.mGuanKaInfo.m_df_Grid.Reposition();
@@ -898,7 +898,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			GameObject item = NGUITools.AddChild(gridTrans.gameObject, this.mGuanKaInfo.prefabItem);
 			item.name = Utils.getFourStrByZero(i);
 			string id = null;
-			string num = null;
+			string count = null;
 			// Entries are "id*count,...", and only the part before the first ',' is used as the
 			// count. Bare IDs count as one.
 			if (goodsID[i].Contains("*"))
@@ -907,7 +907,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				{
 					'*'
 				})[0];
-				num = goodsID[i].Split(new char[]
+				count = goodsID[i].Split(new char[]
 				{
 					'*'
 				})[1].Split(new char[]
@@ -920,9 +920,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				// Bare IDs in 1000..1999 or 2030..3000 get a leading "-" before being looked up in
 				// the item tables.
 				id = ((Utils.str2Int(goodsID[i]) >= 1000 && Utils.str2Int(goodsID[i]) <= 1999 || (Utils.str2Int(goodsID[i]) >= 2030 && Utils.str2Int(goodsID[i]) <= 3000)) ? ("-" + goodsID[i]) : goodsID[i]);
-				num = "1";
+				count = "1";
 			}
-			this.addGetgoodsItemValue(item, id, num, false, null, null, true);
+			this.addGetgoodsItemValue(item, id, count, false, null, null, true);
 			i++;
 		}
 		// One frame passes so the new children exist before the grid sorts and the scroll view
@@ -935,10 +935,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void setDiziImage(UISprite sp, string id)
 	{
-		object obj = Utils.GetOrAddCommonInfo(id, "1", false, null, null);
-		if (obj is Dizi)
+		object info = Utils.GetOrAddCommonInfo(id, "1", false, null, null);
+		if (info is Dizi)
 		{
-			Dizi dizi = obj as Dizi;
+			Dizi dizi = info as Dizi;
 			this.SetImage(sp, this.Gen_IconAtlas, dizi.ImageID, false);
 		}
 	}
@@ -957,13 +957,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void setTabButton(GuanKaDifficulty diff)
 	{
-		int num = (int)diff;
+		int diffIndex = (int)diff;
 		for (int i = 0; i < this.mTabSprite.Length; i++)
 		{
 			// When the chapter's team raid is open, the third tab counts as tab 1 and unlocks
 			// together with elite. Otherwise tab i unlocks once the recorded difficulty reaches i.
-			bool flag = ((!GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].IsOpenTuanDuiFuben) ? i : ((i <= 1) ? i : 1)) <= num;
-			PublicFuntion.setStateSprite(this.mTabSprite[i], flag);
+			bool unlocked = ((!GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].IsOpenTuanDuiFuben) ? i : ((i <= 1) ? i : 1)) <= diffIndex;
+			PublicFuntion.setStateSprite(this.mTabSprite[i], unlocked);
 		}
 	}
 
@@ -1035,18 +1035,18 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void setDingWei(string OrderNumber)
 	{
-		int num = Utils.str2Int(OrderNumber);
+		int order = Utils.str2Int(OrderNumber);
 		PublicFuntion.getRote();
-		float num2 = 1f / (float)GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count;
+		float step = 1f / (float)GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count;
 		// Vertical drag amount that brings the stage into view. For example, with 10 stages, order
 		// 3 gives 1 - 0.3 + 0.1 - 0 = 0.8. Order 8 gives 1 - 0.8 + 0.1 - 0.08 = 0.22.
-		float num3 = 1f - (float)num / (float)GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count + num2 - this.dyOffset[num - 1];
+		float dragY = 1f - (float)order / (float)GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count + step - this.dyOffset[order - 1];
 		// The last stage scrolls to the very top (0), whatever the formula gives.
-		if (num == GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count)
+		if (order == GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count)
 		{
-			num3 = 0f;
+			dragY = 0f;
 		}
-		this.mSmallCenterView.SetDragAmount(0f, num3, false);
+		this.mSmallCenterView.SetDragAmount(0f, dragY, false);
 	}
 
 	/// <summary>
@@ -1069,80 +1069,80 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void setSmallDifficulty()
 	{
-		int num = (int)this.mGkDifficulty + 1;
-		string text = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1].SmallBarrierID;
+		int difficulty = (int)this.mGkDifficulty + 1;
+		string selectID = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1].SmallBarrierID;
 		// Record smallID "0" means the chapter is fully cleared. The record's stage is used only
 		// when the record sits on the tab being shown.
-		if (!GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID.Equals("0") && (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == num - 1)
+		if (!GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID.Equals("0") && (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == difficulty - 1)
 		{
-			text = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID;
+			selectID = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID;
 		}
-		string text2 = text;
+		string unlockedID = selectID;
 		if (GuanKaBehaviour.IsNeedJumpGuanka)
 		{
 			this.JumpShowPanel(true);
-			text = GuanKaBehaviour.jumpSmallGuanKaID;
+			selectID = GuanKaBehaviour.jumpSmallGuanKaID;
 			GuanKaBehaviour.IsNeedJumpGuanka = false;
 			// After a jump, the higher of the record's stage and the target stage stays unlocked.
-			text2 = Mathf.Max(Utils.str2Int(text2), Utils.str2Int(text)).ToString();
+			unlockedID = Mathf.Max(Utils.str2Int(unlockedID), Utils.str2Int(selectID)).ToString();
 		}
 		if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 		{
-			text = this.getTuanDuiFuBenselectID();
+			selectID = this.getTuanDuiFuBenselectID();
 		}
 		this.Tdfb_bottom.SetActive(this.mGkDifficulty == GuanKaDifficulty.TuanDui);
 		for (int i = 0; i < GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count; i++)
 		{
 			SmallBarrierInfo smallBarrierInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][i];
-			Transform transform = this.mSmallGuanKa.FindChild(smallBarrierInfo.SmallBarrierID);
-			transform.FindChild("processBar").gameObject.SetActive(this.mGkDifficulty == GuanKaDifficulty.TuanDui);
+			Transform node = this.mSmallGuanKa.FindChild(smallBarrierInfo.SmallBarrierID);
+			node.FindChild("processBar").gameObject.SetActive(this.mGkDifficulty == GuanKaDifficulty.TuanDui);
 			if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 			{
-				if (smallBarrierInfo.SmallBarrierID.Equals(text))
+				if (smallBarrierInfo.SmallBarrierID.Equals(selectID))
 				{
-					this.setPkSelectItem(transform.gameObject, false);
+					this.setPkSelectItem(node.gameObject, false);
 					this.setDingWei(smallBarrierInfo.OrderNumber);
-					this.activateSmallItem(transform);
+					this.activateSmallItem(node);
 				}
 				else
 				{
 					// In team raid, every stage before the current one counts as done. Later
 					// stages stay locked.
-					if (Utils.str2Int(smallBarrierInfo.SmallBarrierID) < Utils.str2Int(text))
+					if (Utils.str2Int(smallBarrierInfo.SmallBarrierID) < Utils.str2Int(selectID))
 					{
-						this.activateSmallItem(transform);
+						this.activateSmallItem(node);
 					}
 					else
 					{
-						this.disableSmallItem(transform);
+						this.disableSmallItem(node);
 					}
 				}
-				transform.FindChild("processBar").GetComponent<UIProgressBar>().value = smallBarrierInfo.jinduValue;
-				transform.FindChild("processBar/processBar_lbl").GetComponent<UILabel>().text = ((smallBarrierInfo.jinduValue != 1f) ? smallBarrierInfo.jinduValuePercent : "已完成");
+				node.FindChild("processBar").GetComponent<UIProgressBar>().value = smallBarrierInfo.jinduValue;
+				node.FindChild("processBar/processBar_lbl").GetComponent<UILabel>().text = ((smallBarrierInfo.jinduValue != 1f) ? smallBarrierInfo.jinduValuePercent : "已完成");
 			}
 			else
 			{
-				if (smallBarrierInfo.SmallBarrierID.Equals(text))
+				if (smallBarrierInfo.SmallBarrierID.Equals(selectID))
 				{
-					this.setPkSelectItem(transform.gameObject, false);
+					this.setPkSelectItem(node.gameObject, false);
 					this.setDingWei(smallBarrierInfo.OrderNumber);
-					this.activateSmallItem(transform);
+					this.activateSmallItem(node);
 				}
 				else
 				{
 					// Ordinal string comparison. It matches numeric order only while difficulty
 					// values are single digits.
-					if (smallBarrierInfo.Difficulty.CompareTo(num.ToString()) < 0)
+					if (smallBarrierInfo.Difficulty.CompareTo(difficulty.ToString()) < 0)
 					{
-						this.disableSmallItem(transform);
+						this.disableSmallItem(node);
 					}
 					else
 					{
-						this.activateSmallItem(transform);
+						this.activateSmallItem(node);
 					}
-					if (smallBarrierInfo.SmallBarrierID.Equals(text2))
+					if (smallBarrierInfo.SmallBarrierID.Equals(unlockedID))
 					{
-						this.activateSmallItem(transform);
+						this.activateSmallItem(node);
 					}
 				}
 			}
@@ -1151,27 +1151,27 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private void nextRecord()
 	{
-		GuanKaRecord guanKaRecord = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID];
-		List<SmallBarrierInfo> list = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID];
+		GuanKaRecord record = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID];
+		List<SmallBarrierInfo> stages = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID];
 		// After the last stage, the record moves on to the first stage of the next difficulty.
 		// After the last stage of elite (Trouble) it becomes "0", fully done.
-		if (guanKaRecord.smallID.Equals(list[list.Count - 1].SmallBarrierID))
+		if (record.smallID.Equals(stages[stages.Count - 1].SmallBarrierID))
 		{
-			if (guanKaRecord.Difficulty != GuanKaDifficulty.Trouble)
+			if (record.Difficulty != GuanKaDifficulty.Trouble)
 			{
-				guanKaRecord.Difficulty++;
-				guanKaRecord.smallID = list[0].SmallBarrierID;
+				record.Difficulty++;
+				record.smallID = stages[0].SmallBarrierID;
 			}
 			else
 			{
-				guanKaRecord.smallID = "0";
+				record.smallID = "0";
 			}
 		}
 		else
 		{
 			// Relies on consecutive stage IDs within a chapter.
-			guanKaRecord.smallID = (Utils.str2Int(guanKaRecord.smallID) + 1).ToString();
-			this.setDingWei(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][this.getIndexByID(guanKaRecord.smallID)].OrderNumber);
+			record.smallID = (Utils.str2Int(record.smallID) + 1).ToString();
+			this.setDingWei(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][this.getIndexByID(record.smallID)].OrderNumber);
 		}
 	}
 
@@ -1183,8 +1183,8 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	private IEnumerator DisposeBigClick(GameObject go)
 	{
 		// Map clicks are ignored while the stage panel is open.
-		bool flag = !this.mIsBigControl;
-		if (!flag)
+		bool panelOpen = !this.mIsBigControl;
+		if (!panelOpen)
 		{
 			this.mBigSlelectPkID = go.name;
 			BigBarrierInfo bigInfo = GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID];
@@ -1430,10 +1430,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		if (this.mSmallPanel.gameObject.activeSelf)
 		{
-			SpringPanel component = this.mSmallCenterView.GetComponent<SpringPanel>();
-			if (component != null)
+			SpringPanel spring = this.mSmallCenterView.GetComponent<SpringPanel>();
+			if (spring != null)
 			{
-				component.enabled = false;
+				spring.enabled = false;
 			}
 			this.mSmallCenterView.currentMomentum = new Vector3(0f, 0f, 0f);
 			this.setSmallGuanKaVisible(false);
@@ -1448,7 +1448,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	private void OnFiltrate(GameObject go)
 	{
 		int select = Utils.str2Int(go.name);
-		int num = (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty;
+		int recordDiff = (int)GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty;
 		// Elite stays locked until normal progress has passed stage 6028.
 		if (select == 1 && ApplicationData.MenPaiInfo.putongGuankaJindu <= 6028)
 		{
@@ -1456,13 +1456,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		}
 		else
 		{
-			bool flag2 = select == this.nowDiff;
-			if (!flag2)
+			bool sameTab = select == this.nowDiff;
+			if (!sameTab)
 			{
 				this.nowDiff = select;
 				// A tab at or below the recorded difficulty opens at once. The team-raid tab first
 				// fetches raid data, and td_Call applies the switch when that data arrives.
-				if (select <= num)
+				if (select <= recordDiff)
 				{
 					this.mGkDifficulty = (GuanKaDifficulty)select;
 					this.mSmallCenterView.ResetPosition();
@@ -1534,9 +1534,9 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		GunaKaChildManage gkc = this.mMapPanel.GetComponent<GunaKaChildManage>();
 		List<GameObject> bigGo = new List<GameObject>();
-		foreach (UISprite uISprite in this.mMaplistBigGunaKa)
+		foreach (UISprite bigSprite in this.mMaplistBigGunaKa)
 		{
-			bigGo.Add(uISprite.gameObject);
+			bigGo.Add(bigSprite.gameObject);
 		}
 		gkc.BackGround = this.mMapTexture;
 		// NGUI anchors were removed earlier, so the paging manager gets the background texture and
