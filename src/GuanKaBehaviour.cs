@@ -1229,19 +1229,19 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				if (go.name.Equals("pk_btn"))
 				{
 					this.mNowPkInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][this.getIndexByID(this.mSmallSelectPkID)];
-					int num = 0;
-					int num2 = 0;
+					int pkCount = 0;
+					int maxPkCount = 0;
 					if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 					{
-						num = Utils.str2Int(this.mNowPkInfo.PKCount);
-						num2 = int.MaxValue;
+						pkCount = Utils.str2Int(this.mNowPkInfo.PKCount);
+						maxPkCount = int.MaxValue;
 					}
 					else
 					{
 						if (this.mGkDifficulty == GuanKaDifficulty.Trouble)
 						{
-							num = Utils.str2Int(this.mNowPkInfo.LyPkCount);
-							num2 = 3;
+							pkCount = Utils.str2Int(this.mNowPkInfo.LyPkCount);
+							maxPkCount = 3;
 						}
 						else
 						{
@@ -1262,17 +1262,17 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						}
 					}
 					// Normal stages use int.MaxValue as the limit, so this can only trip on elite.
-					if (num >= num2)
+					if (pkCount >= maxPkCount)
 					{
-						TiLiBuZuBehaviour component = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
-						component.init(BuZuType.CiShu, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
+						TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+						buZuDialog.init(BuZuType.CiShu, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
 					}
 					else
 					{
 						if (this.getTili() < ((int)this.mGkDifficulty + 1) * 6)
 						{
-							TiLiBuZuBehaviour component2 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
-							component2.init(BuZuType.Tili, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
+							TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+							buZuDialog.init(BuZuType.Tili, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
 						}
 						else
 						{
@@ -1292,17 +1292,17 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						{
 							// The sweep count comes from the button sprite name, for example
 							// "saodang_10" -> 10 or "saodang_3" -> 3.
-							int num3 = Utils.str2Int(go.transform.Find("Sprite").GetComponent<UISprite>().spriteName.Split(new char[]
+							int saoDanCount = Utils.str2Int(go.transform.Find("Sprite").GetComponent<UISprite>().spriteName.Split(new char[]
 							{
 								'_'
 							})[1]);
 							this.mSmallSelectPkID = this.mPkImage.transform.parent.name;
 							this.mNowPkInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][this.getIndexByID(this.mSmallSelectPkID)];
-							if (num3 == 1)
+							if (saoDanCount == 1)
 							{
 								if (BaseMonoBehaviour.getLevel() < 30 && this.getVip() == 0)
 								{
-									this.showToast("扫荡" + num3 + "次功能30级开放,vip1及以上用户直接开放", null);
+									this.showToast("扫荡" + saoDanCount + "次功能30级开放,vip1及以上用户直接开放", null);
 									return;
 								}
 							}
@@ -1310,71 +1310,70 @@ public class GuanKaBehaviour : FightControlorBehaviour
 							{
 								if (this.getVip() < 4)
 								{
-									this.showToast("扫荡" + num3 + "次功能vip4开放", null);
+									this.showToast("扫荡" + saoDanCount + "次功能vip4开放", null);
 									return;
 								}
 							}
-							int num4 = 0;
-							int num5 = 0;
+							int pkCount = 0;
+							int maxPkCount = 0;
 							if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 							{
-								num4 = Utils.str2Int(this.mNowPkInfo.PKCount);
-								num5 = int.MaxValue;
+								pkCount = Utils.str2Int(this.mNowPkInfo.PKCount);
+								maxPkCount = int.MaxValue;
 							}
 							else
 							{
-								num4 = Utils.str2Int(this.mNowPkInfo.LyPkCount);
-								num5 = 3;
+								pkCount = Utils.str2Int(this.mNowPkInfo.LyPkCount);
+								maxPkCount = 3;
 							}
 							// Total stamina for the sweep. For example, a 3-run sweep on elite
 							// costs 3 * 12 = 36.
-							int num6 = num3 * (((int)this.mGkDifficulty + 1) * 6);
+							int needTili = saoDanCount * (((int)this.mGkDifficulty + 1) * 6);
 							if (Utils.str2Int(this.mNowPkInfo.Difficulty) < (int)this.mGkDifficulty + 1)
 							{
 								this.showToast("该关卡没有通过,不能进行扫荡", null);
 							}
 							else
 							{
-								if (num5 == num4)
+								if (maxPkCount == pkCount)
 								{
-									TiLiBuZuBehaviour component3 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
-									component3.init(BuZuType.CiShu, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
+									TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+									buZuDialog.init(BuZuType.CiShu, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
 								}
 								else
 								{
-									if (num3 > num5 - num4)
+									if (saoDanCount > maxPkCount - pkCount)
 									{
 										this.showToast("大于剩余挑战次数!", null);
 									}
 									else
 									{
-										if (num6 > this.getTili())
+										if (needTili > this.getTili())
 										{
-											TiLiBuZuBehaviour component4 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
-											component4.init(BuZuType.Tili, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
+											TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+											buZuDialog.init(BuZuType.Tili, new PublicFuntion.CallGetString(this.OnQuanShao), string.Empty);
 										}
 										else
 										{
 											// Ticket count parsed from the label that setsdNum
 											// writes as "...:N". That label format must keep
 											// exactly one ':'.
-											bool flag20 = Utils.str2Int(this.mGuanKaInfo.sdNum.text.Split(new char[]
+											if (Utils.str2Int(this.mGuanKaInfo.sdNum.text.Split(new char[]
 											{
 												':'
-											})[1]) < num3;
-											if (flag20)
+											})[1]) < saoDanCount)
 											{
-												TiLiBuZuBehaviour component5 = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+												TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
 												// Payload "runs;tickets owned" for the shortage
 												// dialog.
-												component5.init(BuZuType.SdQuang, new PublicFuntion.CallGetString(this.OnQuanShao), num3.ToString() + ";" + this.mGuanKaInfo.sdNum.text.Split(new char[]
+												buZuDialog.init(BuZuType.SdQuang, new PublicFuntion.CallGetString(this.OnQuanShao), saoDanCount.ToString() + ";" + this.mGuanKaInfo.sdNum.text.Split(new char[]
 												{
 													':'
 												})[1]);
 											}
 											else
 											{
-												this.DemandSaoDan(this.mSmallSelectPkID, num3.ToString(), "0");
+												this.DemandSaoDan(this.mSmallSelectPkID, saoDanCount.ToString(), "0");
 											}
 										}
 									}
@@ -1400,17 +1399,17 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	public void OnQuanShao(string data)
 	{
-		string[] array = data.Split(new char[]
+		string[] fields = data.Split(new char[]
 		{
 			';'
 		});
 		// Dialog results start with "Sd;runs" for paid sweeps or "Cs" for an attempt reset. The
 		// dialog is closed in every case.
-		switch (array[0])
+		switch (fields[0])
 		{
 		case "Sd":
 			// The trailing "1" marks the sweep as paid without tickets. Ticket sweeps send "0".
-			this.DemandSaoDan(this.mSmallSelectPkID, array[1], "1");
+			this.DemandSaoDan(this.mSmallSelectPkID, fields[1], "1");
 			break;
 		case "Cs":
 			if (Utils.str2Int(ApplicationData.MenPaiInfo.groupVip) < 2)
