@@ -1564,13 +1564,13 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		result.RemoveRange(0, 2);
 		for (int i = 0; i < result.Count; i++)
 		{
-			string[] array = result[i].Split(new char[]
+			string[] fields = result[i].Split(new char[]
 			{
 				'_'
 			});
 			info = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][i];
-			info.lastXueNum = array[1];
-			info.totalXueNum = array[2];
+			info.lastXueNum = fields[1];
+			info.totalXueNum = fields[2];
 		}
 		// td_Call is set only by OnFiltrate, so a refresh after a raid battle only updates the
 		// data.
@@ -1595,23 +1595,23 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		// normal attempts, 3 record, 6 difficulty, 7 elite attempts.
 		for (int i = 0; i < result.Count; i++)
 		{
-			string[] array = result[i].Split(new char[]
+			string[] fields = result[i].Split(new char[]
 			{
 				';'
 			});
 			info = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][i];
-			info.IsPK = array[1];
-			info.PKCount = array[2];
-			info.Record = array[3];
-			if (array[6] == "2" && maxGuankaNanDu < 1)
+			info.IsPK = fields[1];
+			info.PKCount = fields[2];
+			info.Record = fields[3];
+			if (fields[6] == "2" && maxGuankaNanDu < 1)
 			{
 				info.Difficulty = "1";
 			}
 			else
 			{
-				info.Difficulty = array[6];
+				info.Difficulty = fields[6];
 			}
-			info.LyPkCount = array[7];
+			info.LyPkCount = fields[7];
 		}
 		// The record must exist before UpdateSmallData, which reads it. Add throws if this chapter
 		// already has one.
@@ -1626,34 +1626,34 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	/// <summary>
 	/// Keeps the first entry for each item ID from a "id*n,..." list. The check is a substring test
-	/// on the text built so far. An empty input leaves text empty and Substring(0, -1) throws.
+	/// on the text built so far. An empty input leaves filtered empty and Substring(0, -1) throws.
 	/// </summary>
 	private string filterGoods(string goodsData)
 	{
-		string text = string.Empty;
-		string[] array = goodsData.Split(new char[]
+		string filtered = string.Empty;
+		string[] entries = goodsData.Split(new char[]
 		{
 			','
 		});
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < entries.Length; i++)
 		{
-			string[] array2 = array[i].Split(new char[]
+			string[] entryParts = entries[i].Split(new char[]
 			{
 				'*'
 			});
-			if (!text.Contains(array2[0]))
+			if (!filtered.Contains(entryParts[0]))
 			{
-				text = text + array[i] + ",";
+				filtered = filtered + entries[i] + ",";
 			}
 		}
-		text = text.Substring(0, text.Length - 1);
-		return text;
+		filtered = filtered.Substring(0, filtered.Length - 1);
+		return filtered;
 	}
 
 	private void setGkRecord()
 	{
-		GuanKaRecord guanKaRecord = new GuanKaRecord();
-		SmallBarrierInfo smallBarrierInfo = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1];
+		GuanKaRecord record = new GuanKaRecord();
+		SmallBarrierInfo lastStage = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1];
 		string lv = "0";
 		// Find is used only to scan: it tracks the highest Difficulty string and stops early at
 		// "2".
@@ -1665,36 +1665,36 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			}
 			return lv.Equals("2");
 		});
-		string text = lv;
+		string highestLv = lv;
 		// The record sits one level below the highest difficulty seen, so "2" gives elite (1) and
 		// "0" stays 0.
 		lv = (lv.Equals("0") ? lv : (Utils.str2Int(lv) - 1).ToString());
-		guanKaRecord.Difficulty = (GuanKaDifficulty)Utils.str2Int(lv);
-		SmallBarrierInfo smallBarrierInfo2 = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Find((SmallBarrierInfo info) => info.Difficulty.Equals(lv));
-		if (smallBarrierInfo2 == null)
+		record.Difficulty = (GuanKaDifficulty)Utils.str2Int(lv);
+		SmallBarrierInfo startStage = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Find((SmallBarrierInfo info) => info.Difficulty.Equals(lv));
+		if (startStage == null)
 		{
-			smallBarrierInfo2 = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0];
+			startStage = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0];
 			// Always true, since both sides are the first stage. A chapter with no stage at that
 			// difficulty opens on its first stage at the highest difficulty seen. At elite it is
 			// marked fully cleared with "0".
-			if (smallBarrierInfo2.SmallBarrierID.Equals(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0].SmallBarrierID))
+			if (startStage.SmallBarrierID.Equals(GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][0].SmallBarrierID))
 			{
-				if (guanKaRecord.Difficulty != GuanKaDifficulty.Trouble)
+				if (record.Difficulty != GuanKaDifficulty.Trouble)
 				{
-					guanKaRecord.Difficulty = (GuanKaDifficulty)Utils.str2Int(text);
-					guanKaRecord.smallID = smallBarrierInfo2.SmallBarrierID;
+					record.Difficulty = (GuanKaDifficulty)Utils.str2Int(highestLv);
+					record.smallID = startStage.SmallBarrierID;
 				}
 				else
 				{
-					guanKaRecord.smallID = "0";
+					record.smallID = "0";
 				}
 			}
 		}
 		else
 		{
-			guanKaRecord.smallID = smallBarrierInfo2.SmallBarrierID;
+			record.smallID = startStage.SmallBarrierID;
 		}
-		GuanKaBehaviour.guanKaRecord.Add(this.mBigSlelectPkID, guanKaRecord);
+		GuanKaBehaviour.guanKaRecord.Add(this.mBigSlelectPkID, record);
 	}
 
 	private void DisposePk(List<string> result)
@@ -1712,81 +1712,81 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		// The first element holds level-up data ("null" or "level;x;y"). The second is skipped,
 		// and one "…;silver;exp;items" line per run follows.
-		string text = result[0];
+		string upgradeMsg = result[0];
 		result.RemoveRange(0, 2);
-		GameObject gameObject = this.showDialog("CXL_SaoDangOver", "Prefabs/", true);
-		Transform transform = gameObject.transform;
-		UIScrollView component = transform.Find("Panel/Auto/Panel").GetComponent<UIScrollView>();
-		UIProgressBar component2 = transform.Find("Panel/Auto/Panel").GetComponent<UIProgressBar>();
-		UITable component3 = transform.Find("Panel/Auto/Panel/Table").GetComponent<UITable>();
-		GameObject gameObject2 = transform.FindChild("Table_item").gameObject;
-		GameObject gameObject3 = transform.FindChild("Grid_Item").gameObject;
-		int num = 0;
-		int num2 = 0;
+		GameObject saoDanDialog = this.showDialog("CXL_SaoDangOver", "Prefabs/", true);
+		Transform dialogTf = saoDanDialog.transform;
+		UIScrollView scrollView = dialogTf.Find("Panel/Auto/Panel").GetComponent<UIScrollView>();
+		UIProgressBar progressBar = dialogTf.Find("Panel/Auto/Panel").GetComponent<UIProgressBar>();
+		UITable table = dialogTf.Find("Panel/Auto/Panel/Table").GetComponent<UITable>();
+		GameObject tableItem = dialogTf.FindChild("Table_item").gameObject;
+		GameObject gridItem = dialogTf.FindChild("Grid_Item").gameObject;
+		int totalExp = 0;
+		int totalSilver = 0;
 		// A single result grows upward, several grow downward.
-		component3.direction = ((result.Count != 1) ? UITable.Direction.Down : UITable.Direction.Up);
+		table.direction = ((result.Count != 1) ? UITable.Direction.Down : UITable.Direction.Up);
 		for (int i = 0; i < result.Count; i++)
 		{
-			string[] array = result[i].Split(new char[]
+			string[] fields = result[i].Split(new char[]
 			{
 				';'
 			});
-			num2 += Utils.str2Int(array[2]);
-			num += Utils.str2Int(array[3]);
-			GameObject gameObject4 = UnityEngine.Object.Instantiate(gameObject2) as GameObject;
-			gameObject4.name = Utils.getFourStrByZero(i);
-			gameObject4.SetActive(true);
-			gameObject4.transform.Find("top/title_bg/title_lbl").GetComponent<UILabel>().text = string.Format("第[ffff00]{0}[-]场战斗", i + 1);
-			gameObject4.transform.Find("top/exp").GetComponent<UILabel>().text = "+" + array[3];
-			gameObject4.transform.Find("top/money").GetComponent<UILabel>().text = "+" + array[2];
-			UIGrid component4 = gameObject4.transform.Find("Grid").GetComponent<UIGrid>();
-			string[] array2 = array[4].Split(new char[]
+			totalSilver += Utils.str2Int(fields[2]);
+			totalExp += Utils.str2Int(fields[3]);
+			GameObject row = UnityEngine.Object.Instantiate(tableItem) as GameObject;
+			row.name = Utils.getFourStrByZero(i);
+			row.SetActive(true);
+			row.transform.Find("top/title_bg/title_lbl").GetComponent<UILabel>().text = string.Format("第[ffff00]{0}[-]场战斗", i + 1);
+			row.transform.Find("top/exp").GetComponent<UILabel>().text = "+" + fields[3];
+			row.transform.Find("top/money").GetComponent<UILabel>().text = "+" + fields[2];
+			UIGrid rowGrid = row.transform.Find("Grid").GetComponent<UIGrid>();
+			string[] drops = fields[4].Split(new char[]
 			{
 				','
 			});
-			if (array2[0].Equals("null"))
+			if (drops[0].Equals("null"))
 			{
-				this.addChildToParent(component3.gameObject, gameObject4);
+				this.addChildToParent(table.gameObject, row);
 			}
 			else
 			{
 				// Drops of the same item are merged into one icon with a count, for example
 				// "a,a,b" -> a x2 and b x1.
-				Dictionary<string, int> dictionary = new Dictionary<string, int>();
-				for (int j = 0; j < array2.Length; j++)
+				Dictionary<string, int> dropCounts = new Dictionary<string, int>();
+				for (int j = 0; j < drops.Length; j++)
 				{
-					if (dictionary.ContainsKey(array2[j]))
+					if (dropCounts.ContainsKey(drops[j]))
 					{
-						dictionary[array2[j]] = dictionary[array2[j]] + 1;
+						dropCounts[drops[j]] = dropCounts[drops[j]] + 1;
 					}
 					else
 					{
-						dictionary.Add(array2[j], 1);
+						dropCounts.Add(drops[j], 1);
 					}
 				}
-				gameObject4.transform.Find("Container").GetComponent<UIWidget>().height += (dictionary.Count - 1) / 5 * 0;
-				int num3 = 0;
-				foreach (KeyValuePair<string, int> keyValuePair in dictionary)
+				row.transform.Find("Container").GetComponent<UIWidget>().height += (dropCounts.Count - 1) / 5 * 0;
+				int itemIndex = 0;
+				foreach (KeyValuePair<string, int> drop in dropCounts)
 				{
-					GameObject gameObject5 = NGUITools.AddChild(component4.gameObject, gameObject3);
-					gameObject5.name = Utils.getFourStrByZero(++num3);
-					gameObject5.SetActive(true);
-					string[] array3 = keyValuePair.Key.Split(new char[]
+					GameObject goodsItem = NGUITools.AddChild(rowGrid.gameObject, gridItem);
+					goodsItem.name = Utils.getFourStrByZero(++itemIndex);
+					goodsItem.SetActive(true);
+					string[] dropParts = drop.Key.Split(new char[]
 					{
 						'*'
 					});
-					this.addGetgoodsItemValue(gameObject5, array3[0], keyValuePair.Value.ToString(), true, (array3.Length <= 2) ? null : array3[2], null, true);
+					this.addGetgoodsItemValue(goodsItem, dropParts[0], drop.Value.ToString(), true, (dropParts.Length <= 2) ? null : dropParts[2], null, true);
 				}
-				component4.Reposition();
-				this.addChildToParent(component3.gameObject, gameObject4);
+				rowGrid.Reposition();
+				this.addChildToParent(table.gameObject, row);
 			}
 		}
-		component3.Reposition();
-		component.ResetPosition();
+		table.Reposition();
+		scrollView.ResetPosition();
 		// Auto-scrolling starts again for each sweep. A click stops it in BarGunDong.
 		this.IsHuaDong = true;
-		base.StartCoroutine(this.BarGunDong(component2, component));
-		this.GetEventListener(transform.Find("Panel/Auto/button/close_bt").gameObject).onClick = new UIEventListener.VoidDelegate(this.OnSaoDanOver);
+		base.StartCoroutine(this.BarGunDong(progressBar, scrollView));
+		this.GetEventListener(dialogTf.Find("Panel/Auto/button/close_bt").gameObject).onClick = new UIEventListener.VoidDelegate(this.OnSaoDanOver);
 		if (this.mGkDifficulty == GuanKaDifficulty.Easy)
 		{
 			// Attempts and stamina are counted locally per run returned, so the UI matches without
@@ -1800,20 +1800,20 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			this.mGuanKaInfo.setCiShu(this.mNowPkInfo.LyPkCount, "3");
 		}
 		this.setTili(result.Count * (((int)this.mGkDifficulty + 1) * 6), false);
-		this.setYinliang(num2, true);
+		this.setYinliang(totalSilver, true);
 		GoodsHelper.UpDateGoodsByChangeNum(PublicFuntion.SDQ_ID, result.Count, false);
 		this.setsdNum();
-		Utils.addMenpaiExp(num, true);
-		if (!text.Equals("null") && text.Contains(";"))
+		Utils.addMenpaiExp(totalExp, true);
+		if (!upgradeMsg.Equals("null") && upgradeMsg.Contains(";"))
 		{
 			this.IsUpLevel = true;
-			string[] array4 = text.Split(new char[]
+			string[] levelParts = upgradeMsg.Split(new char[]
 			{
 				';'
 			});
-			TweenLevelUpAnim component5 = this.showDialog("DQ_LevelUp_dialog", "Prefabs/", true).GetComponent<TweenLevelUpAnim>();
-			component5.setDataValue(array4[0], array4[2], array4[1]);
-			component5.PlayLevelUpAnim();
+			TweenLevelUpAnim levelUpAnim = this.showDialog("DQ_LevelUp_dialog", "Prefabs/", true).GetComponent<TweenLevelUpAnim>();
+			levelUpAnim.setDataValue(levelParts[0], levelParts[2], levelParts[1]);
+			levelUpAnim.PlayLevelUpAnim();
 		}
 	}
 
@@ -1876,8 +1876,8 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			if (result[1].Equals("装备包裹数量不足"))
 			{
 				this.closeDlgDialog(null);
-				TiLiBuZuBehaviour component = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
-				component.init(BuZuType.EquSaleTishi, delegate(string data)
+				TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+				buZuDialog.init(BuZuType.EquSaleTishi, delegate(string data)
 				{
 					this.OnCloseClick(null);
 					ZhuangBeiBehaviour.IsEquBagCountEnough = false;
@@ -1999,12 +1999,12 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			this.showProcess(true, null);
 			if (this.mGkDifficulty == GuanKaDifficulty.TuanDui)
 			{
-				string text = string.Empty;
+				string afterHash = string.Empty;
 				// In team raid the part after '#' in the formation result is sent as its own
 				// field.
 				if (result.Contains("#"))
 				{
-					text = result.Split(new char[]
+					afterHash = result.Split(new char[]
 					{
 						'#'
 					})[1];
@@ -2013,19 +2013,19 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				{
 					this.mSmallSelectPkID,
 					result,
-					text
+					afterHash
 				};
 				this.SendWCFRequest(22, 21, Utils.str2Int(this.getGroupId()), this.getMacAddress(), requestArray);
 			}
 			else
 			{
-				string[] requestArray2 = new string[]
+				string[] requestArray = new string[]
 				{
 					this.mSmallSelectPkID,
 					((int)this.mGkDifficulty + 1).ToString(),
 					result
 				};
-				this.SendWCFRequest(6, 7, Utils.str2Int(this.getGroupId()), this.getMacAddress(), requestArray2);
+				this.SendWCFRequest(6, 7, Utils.str2Int(this.getGroupId()), this.getMacAddress(), requestArray);
 			}
 		};
 	}
@@ -2034,30 +2034,30 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		yield return null;
 		this.showProcess(false, null);
-		List<string> goodsList = new List<string>();
+		List<string> lineup = new List<string>();
 		// Uses the first six heroes in dictionary order and fills any empty slots with "", so the
 		// formation always has six entries.
 		foreach (Dizi dizi in DBData.Dizi_Data_Dics.Values)
 		{
-			if (goodsList.Count >= 6)
+			if (lineup.Count >= 6)
 			{
 				break;
 			}
-			goodsList.Add(dizi.ID);
+			lineup.Add(dizi.ID);
 		}
-		while (goodsList.Count < 6)
+		while (lineup.Count < 6)
 		{
-			goodsList.Add(string.Empty);
+			lineup.Add(string.Empty);
 		}
-		this.buzhen_str = string.Join(",", goodsList.ToArray());
-		foreach (KeyValuePair<string, List<SmallBarrierInfo>> pairs in GuanKaBehaviour.smallBarrierData)
+		this.buzhen_str = string.Join(",", lineup.ToArray());
+		foreach (KeyValuePair<string, List<SmallBarrierInfo>> chapter in GuanKaBehaviour.smallBarrierData)
 		{
-			foreach (SmallBarrierInfo smallinfo in pairs.Value)
+			foreach (SmallBarrierInfo smallinfo in chapter.Value)
 			{
 				// Fights every normal stage at or after the current progress, in order, one
 				// request at a time. It stops at the first network error, server error or loss.
-				bool flag2 = Utils.str2Int(smallinfo.SmallBarrierID) < ApplicationData.MenPaiInfo.putongGuankaJindu;
-				if (!flag2)
+				bool passed = Utils.str2Int(smallinfo.SmallBarrierID) < ApplicationData.MenPaiInfo.putongGuankaJindu;
+				if (!passed)
 				{
 					WWW wwwtemp = WEBUtils.GetWWW(6, 7, Utils.str2Int(this.getGroupId()), this.getMacAddress(), new string[]
 					{
