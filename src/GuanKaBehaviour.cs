@@ -2162,16 +2162,15 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		// Progress advances only when the won stage is the recorded next stage at the recorded
 		// difficulty. Replays of cleared stages change nothing.
-		bool flag = GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == this.mGkDifficulty && GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID.Equals(this.mSmallSelectPkID);
-		if (flag)
+		if (GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].Difficulty == this.mGkDifficulty && GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID.Equals(this.mSmallSelectPkID))
 		{
 			this.getInfoByID(GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID).IsPK = "1";
-			string a = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1].SmallBarrierID;
-			if (this.mSmallSelectPkID.Equals(a))
+			string lastID = GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID][GuanKaBehaviour.smallBarrierData[this.mBigSlelectPkID].Count - 1].SmallBarrierID;
+			if (this.mSmallSelectPkID.Equals(lastID))
 			{
 				// Clearing the last stage of the final chapter unlocks nothing further.
-				bool flag3 = this.mBigSlelectPkID.Equals(GuanKaBehaviour.mMaxBigID);
-				if (!flag3)
+				bool isLastBig = this.mBigSlelectPkID.Equals(GuanKaBehaviour.mMaxBigID);
+				if (!isLastBig)
 				{
 					if (this.mGkDifficulty != GuanKaDifficulty.Trouble)
 					{
@@ -2184,8 +2183,8 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						if ((int)this.mGkDifficulty == 0)
 						{
 							GameObject dialog = this.showDialog("DQ_GuanKaJiXu_dialog", "Prefabs/", true);
-							UILabel component = dialog.transform.Find("Add/context").GetComponent<UILabel>();
-							component.text = string.Format(component.text, GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].BigBarrierName);
+							UILabel contextLabel = dialog.transform.Find("Add/context").GetComponent<UILabel>();
+							contextLabel.text = string.Format(contextLabel.text, GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].BigBarrierName);
 							this.GetEventListener(dialog.transform.Find("Add/btns/Button_sure").gameObject).onClick = delegate(GameObject go)
 							{
 								if (BaseMonoBehaviour.getLevel() < nextbigInfo.NeedLevel)
@@ -2239,7 +2238,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						// integer, for example "16005" -> 16006.
 						ApplicationData.MenPaiInfo.JingYingJinDuDics.Add(this.mBigSlelectPkID, "1" + this.mSmallSelectPkID);
 					}
-					if (!this.mSmallSelectPkID.Equals(a))
+					if (!this.mSmallSelectPkID.Equals(lastID))
 					{
 						ApplicationData.MenPaiInfo.JingYingJinDuDics[this.mBigSlelectPkID] = (Utils.str2Int(ApplicationData.MenPaiInfo.JingYingJinDuDics[this.mBigSlelectPkID]) + 1).ToString();
 					}
@@ -2247,15 +2246,15 @@ public class GuanKaBehaviour : FightControlorBehaviour
 					{
 						if (!this.mBigSlelectPkID.Equals(GuanKaBehaviour.mMaxBigID))
 						{
-							string text = (Utils.str2Int(this.mBigSlelectPkID) + 1).ToString();
-							string a2 = GuanKaBehaviour.smallBarrierData[text][GuanKaBehaviour.smallBarrierData[text].Count - 1].SmallBarrierID;
+							string nextBigID = (Utils.str2Int(this.mBigSlelectPkID) + 1).ToString();
+							string nextLastID = GuanKaBehaviour.smallBarrierData[nextBigID][GuanKaBehaviour.smallBarrierData[nextBigID].Count - 1].SmallBarrierID;
 							// When the chapter's last elite stage is cleared, the next chapter's
 							// elite entry is created only if normal progress has already passed
 							// that chapter's last stage.
-							if (!ApplicationData.MenPaiInfo.JingYingJinDuDics.ContainsKey(text) && ApplicationData.MenPaiInfo.putongGuankaJindu > Utils.str2Int(a2))
+							if (!ApplicationData.MenPaiInfo.JingYingJinDuDics.ContainsKey(nextBigID) && ApplicationData.MenPaiInfo.putongGuankaJindu > Utils.str2Int(nextLastID))
 							{
-								string smallBarrierID = GuanKaBehaviour.smallBarrierData[text][0].SmallBarrierID;
-								ApplicationData.MenPaiInfo.JingYingJinDuDics.Add(text, "1" + smallBarrierID);
+								string smallBarrierID = GuanKaBehaviour.smallBarrierData[nextBigID][0].SmallBarrierID;
+								ApplicationData.MenPaiInfo.JingYingJinDuDics.Add(nextBigID, "1" + smallBarrierID);
 							}
 						}
 					}
@@ -2308,14 +2307,14 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				if (!this.myPkInfo.UpgradeMsg.Equals("null") && this.myPkInfo.UpgradeMsg.Contains(";"))
 				{
 					this.IsUpLevel = true;
-					string[] array = this.myPkInfo.UpgradeMsg.Split(new char[]
+					string[] levelParts = this.myPkInfo.UpgradeMsg.Split(new char[]
 					{
 						';'
 					});
-					bgl.playerData.lvText.text = array[0];
-					TweenLevelUpAnim component = this.showDialog("DQ_LevelUp_dialog", "Prefabs/", true).GetComponent<TweenLevelUpAnim>();
-					component.setDataValue(array[0], array[2], array[1]);
-					component.PlayLevelUpAnim();
+					bgl.playerData.lvText.text = levelParts[0];
+					TweenLevelUpAnim levelUpAnim = this.showDialog("DQ_LevelUp_dialog", "Prefabs/", true).GetComponent<TweenLevelUpAnim>();
+					levelUpAnim.setDataValue(levelParts[0], levelParts[2], levelParts[1]);
+					levelUpAnim.PlayLevelUpAnim();
 				}
 			};
 			// A loss also costs 2 stamina here, on top of the cost deducted in
@@ -2363,15 +2362,15 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				if (!this.myPkInfo.UpgradeMsg.Equals("null") && this.myPkInfo.UpgradeMsg.Contains(";"))
 				{
 					this.IsUpLevel = true;
-					string[] array = this.myPkInfo.UpgradeMsg.Split(new char[]
+					string[] levelParts = this.myPkInfo.UpgradeMsg.Split(new char[]
 					{
 						';'
 					});
-					bgw.playerData.lvText.text = array[0];
-					ApplicationData.MenPaiInfo.groupDegree = array[0];
-					TweenLevelUpAnim component = this.showDialog("DQ_LevelUp_dialog", "Prefabs/", true).GetComponent<TweenLevelUpAnim>();
-					component.setDataValue(array[0], array[2], array[1]);
-					component.PlayLevelUpAnim();
+					bgw.playerData.lvText.text = levelParts[0];
+					ApplicationData.MenPaiInfo.groupDegree = levelParts[0];
+					TweenLevelUpAnim levelUpAnim = this.showDialog("DQ_LevelUp_dialog", "Prefabs/", true).GetComponent<TweenLevelUpAnim>();
+					levelUpAnim.setDataValue(levelParts[0], levelParts[2], levelParts[1]);
+					levelUpAnim.PlayLevelUpAnim();
 				}
 			};
 			battleWinAnim.PlayBattleWinAnim();
@@ -2423,7 +2422,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			battleWinAnim.PlayBattleWinAnim();
 		}
 		UIGrid grid = _afw.MyGetComponentByName<UIGrid>("Grid");
-		GameObject Item = grid.transform.Find("Item").gameObject;
+		GameObject templateItem = grid.transform.Find("Item").gameObject;
 		if (!get_selfInfo.Equals("null"))
 		{
 			string[] dataGoods = get_selfInfo.Split(new char[]
@@ -2436,25 +2435,25 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				Transform child = null;
 				if (i != 0)
 				{
-					child = NGUITools.AddChild(grid.gameObject, Item).transform;
+					child = NGUITools.AddChild(grid.gameObject, templateItem).transform;
 				}
 				else
 				{
 					child = grid.transform.GetChild(0);
 				}
 				child.name = Utils.getFourStrByZero(i);
-				string[] data = dataGoods[i].Split(new char[]
+				string[] goodsParts = dataGoods[i].Split(new char[]
 				{
 					'*'
 				});
-				this.addGetgoodsItemValue(child.gameObject, data[0], data[1], true, (data.Length <= 2) ? null : data[2], null, true);
+				this.addGetgoodsItemValue(child.gameObject, goodsParts[0], goodsParts[1], true, (goodsParts.Length <= 2) ? null : goodsParts[2], null, true);
 				i++;
 			}
 			grid.Reposition();
 		}
 		else
 		{
-			UnityEngine.Object.Destroy(Item);
+			UnityEngine.Object.Destroy(templateItem);
 		}
 		SmallBarrierInfo sel_SmallInfo = this.getInfoByID(this.mSmallSelectPkID);
 		// Remaining boss health goes down locally by the damage dealt, so the bar shows the new
@@ -2479,11 +2478,11 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	private void showZongPaiGetGoodDialog(string get_tdInfo)
 	{
 		// "null" means there is no shared raid reward, so no dialog is shown.
-		bool flag = get_tdInfo == "null";
-		if (!flag)
+		bool noReward = get_tdInfo == "null";
+		if (!noReward)
 		{
-			GameObject gameObject = this.showDialog("DQ_ZongPaiGetGoodDialog", "Prefabs/", true);
-			AutoFindWidget autoFindWidget = AutoFindWidget.Get(gameObject);
+			GameObject getGoodDialog = this.showDialog("DQ_ZongPaiGetGoodDialog", "Prefabs/", true);
+			AutoFindWidget autoFindWidget = AutoFindWidget.Get(getGoodDialog);
 			autoFindWidget.setCallBack(delegate(GameObject go)
 			{
 				switch (go.name)
@@ -2494,11 +2493,11 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				}
 			});
 			GameObject item = autoFindWidget.MyGetComponentByName<Transform>("Item").gameObject;
-			string[] array = get_tdInfo.Split(new char[]
+			string[] goodsParts = get_tdInfo.Split(new char[]
 			{
 				'*'
 			});
-			this.addGetgoodsItemValue(item, array[0], array[1], false, (array.Length <= 2) ? null : array[2], null, true);
+			this.addGetgoodsItemValue(item, goodsParts[0], goodsParts[1], false, (goodsParts.Length <= 2) ? null : goodsParts[2], null, true);
 		}
 	}
 
@@ -2508,186 +2507,185 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	public void setGoods(BattleGkWin bgw, string goodsInfo)
 	{
-		string[] array = goodsInfo.Split(new char[]
+		string[] entries = goodsInfo.Split(new char[]
 		{
 			','
 		});
 		UIGrid goodsGrid = bgw.getGoodsData.goodsGrid;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < entries.Length; i++)
 		{
-			Transform transform = null;
-			bool flag = i != 0;
-			if (flag)
+			Transform child = null;
+			if (i != 0)
 			{
-				transform = NGUITools.AddChild(goodsGrid.gameObject, bgw.getGoodsData.Item).transform;
+				child = NGUITools.AddChild(goodsGrid.gameObject, bgw.getGoodsData.Item).transform;
 			}
 			else
 			{
 				// The first entry reuses the template child in the grid. Later entries are cloned
 				// from the item prefab.
-				transform = goodsGrid.transform.GetChild(0);
+				child = goodsGrid.transform.GetChild(0);
 			}
-			transform.name = Utils.getFourStrByZero(i);
-			string[] array2 = array[i].Split(new char[]
+			child.name = Utils.getFourStrByZero(i);
+			string[] goodsParts = entries[i].Split(new char[]
 			{
 				'*'
 			});
-			this.addGetgoodsItemValue(transform.gameObject, array2[0], array2[1], true, (array2.Length <= 2) ? null : array2[2], null, true);
+			this.addGetgoodsItemValue(child.gameObject, goodsParts[0], goodsParts[1], true, (goodsParts.Length <= 2) ? null : goodsParts[2], null, true);
 		}
 		goodsGrid.Reposition();
 	}
 
-	private void addGetgoodsItemValue(GameObject item, string id, string num, bool flag = false, string only_ID = null, string only_GenCodeID = null, bool isShowName = false)
+	private void addGetgoodsItemValue(GameObject item, string id, string num, bool isAdd = false, string only_ID = null, string only_GenCodeID = null, bool isShowName = false)
 	{
-		object obj = Utils.GetOrAddCommonInfo(id, num, flag, only_ID, only_GenCodeID);
-		Transform transform = item.transform;
-		UISprite component = transform.Find("icon").GetComponent<UISprite>();
-		UILabel component2 = transform.Find("num_bg/num_lbl").GetComponent<UILabel>();
-		GameObject gameObject = transform.Find("num_bg").gameObject;
-		GameObject gameObject2 = transform.Find("suipian").gameObject;
-		UISprite component3 = transform.Find("vip_kuang").GetComponent<UISprite>();
-		UISprite component4 = transform.Find("vip_kuang/black_bg").GetComponent<UISprite>();
-		UISprite component5 = transform.Find("kuang").GetComponent<UISprite>();
+		object info = Utils.GetOrAddCommonInfo(id, num, isAdd, only_ID, only_GenCodeID);
+		Transform itemTf = item.transform;
+		UISprite icon = itemTf.Find("icon").GetComponent<UISprite>();
+		UILabel numLbl = itemTf.Find("num_bg/num_lbl").GetComponent<UILabel>();
+		GameObject numBg = itemTf.Find("num_bg").gameObject;
+		GameObject suipian = itemTf.Find("suipian").gameObject;
+		UISprite vipKuang = itemTf.Find("vip_kuang").GetComponent<UISprite>();
+		UISprite blackBg = itemTf.Find("vip_kuang/black_bg").GetComponent<UISprite>();
+		UISprite kuang = itemTf.Find("kuang").GetComponent<UISprite>();
 		// The forging badge is hidden first, so a reused item does not keep one from an earlier
 		// entry.
-		Transform transform2 = transform.Find("dzt_bg");
-		if (transform2 != null)
+		Transform dztBg = itemTf.Find("dzt_bg");
+		if (dztBg != null)
 		{
-			transform2.gameObject.SetActive(false);
+			dztBg.gameObject.SetActive(false);
 		}
-		if (obj is GoodsInfo)
+		if (info is GoodsInfo)
 		{
-			gameObject2.SetActive(false);
-			gameObject.SetActive(true);
-			component2.text = num;
-			component3.gameObject.SetActive(false);
-			GoodsInfo goodsInfo = obj as GoodsInfo;
-			this.SetImage(component, this.Good_IconAtlas, goodsInfo.ImageID, false);
-			this.setEquKuangSprite(component5, obj);
+			suipian.SetActive(false);
+			numBg.SetActive(true);
+			numLbl.text = num;
+			vipKuang.gameObject.SetActive(false);
+			GoodsInfo goodsInfo = info as GoodsInfo;
+			this.SetImage(icon, this.Good_IconAtlas, goodsInfo.ImageID, false);
+			this.setEquKuangSprite(kuang, info);
 			if (isShowName)
 			{
-				transform.FindChild("name_lbl").GetComponent<UILabel>().text = goodsInfo.name;
+				itemTf.FindChild("name_lbl").GetComponent<UILabel>().text = goodsInfo.name;
 			}
 		}
 		else
 		{
-			if (obj is EquInfo)
+			if (info is EquInfo)
 			{
-				EquInfo equInfo = obj as EquInfo;
-				this.SetImage(component, this.Equ_IconAtlas, equInfo.EquID, false);
-				gameObject2.SetActive(false);
-				gameObject.SetActive(true);
-				component2.text = num;
-				component3.gameObject.SetActive(false);
-				this.setEquKuangSprite(component5, obj);
+				EquInfo equInfo = info as EquInfo;
+				this.SetImage(icon, this.Equ_IconAtlas, equInfo.EquID, false);
+				suipian.SetActive(false);
+				numBg.SetActive(true);
+				numLbl.text = num;
+				vipKuang.gameObject.SetActive(false);
+				this.setEquKuangSprite(kuang, info);
 				if (isShowName)
 				{
-					transform.FindChild("name_lbl").GetComponent<UILabel>().text = equInfo.EquName;
+					itemTf.FindChild("name_lbl").GetComponent<UILabel>().text = equInfo.EquName;
 				}
 			}
 			else
 			{
-				if (obj is EquDuanZaoInfo)
+				if (info is EquDuanZaoInfo)
 				{
-					EquDuanZaoInfo equDuanZaoInfo = obj as EquDuanZaoInfo;
+					EquDuanZaoInfo equDuanZaoInfo = info as EquDuanZaoInfo;
 					EquInfo equInfo2 = DBData.Equ_Base_Dics[equDuanZaoInfo.resultEquId];
-					this.SetImage(component, this.Equ_IconAtlas, equInfo2.EquID, false);
-					gameObject2.SetActive(false);
-					gameObject.SetActive(true);
-					component2.text = num;
-					component3.gameObject.SetActive(false);
-					this.setEquKuangSprite(component5, equInfo2);
+					this.SetImage(icon, this.Equ_IconAtlas, equInfo2.EquID, false);
+					suipian.SetActive(false);
+					numBg.SetActive(true);
+					numLbl.text = num;
+					vipKuang.gameObject.SetActive(false);
+					this.setEquKuangSprite(kuang, equInfo2);
 					// The forging badge is created only once per item. After that it is only
 					// switched on.
-					if (transform2 == null)
+					if (dztBg == null)
 					{
-						UISprite uisprite = NGUITools.AddChild(transform.gameObject, component.gameObject).GetComponent<UISprite>();
-						uisprite.name = "dzt_bg";
-						this.SetImage(uisprite, Resources.Load<UIAtlas>("S_Atlases/Atlas_DuanZao/Atlas_Duanzao"), "dzt_bg", false);
-						uisprite.width = (uisprite.height = 75);
+						UISprite dztBgSprite = NGUITools.AddChild(itemTf.gameObject, icon.gameObject).GetComponent<UISprite>();
+						dztBgSprite.name = "dzt_bg";
+						this.SetImage(dztBgSprite, Resources.Load<UIAtlas>("S_Atlases/Atlas_DuanZao/Atlas_Duanzao"), "dzt_bg", false);
+						dztBgSprite.width = (dztBgSprite.height = 75);
 						// The depth is raised so the icon draws above the new badge, which was
 						// cloned from it.
-						component.depth += 3;
+						icon.depth += 3;
 					}
 					else
 					{
-						transform2.gameObject.SetActive(true);
+						dztBg.gameObject.SetActive(true);
 					}
 					if (isShowName)
 					{
-						transform.FindChild("name_lbl").GetComponent<UILabel>().text = equDuanZaoInfo.name;
+						itemTf.FindChild("name_lbl").GetComponent<UILabel>().text = equDuanZaoInfo.name;
 					}
 				}
 				else
 				{
-					if (obj is Dizi)
+					if (info is Dizi)
 					{
-						Dizi dizi = obj as Dizi;
-						this.SetImage(component, this.Gen_IconAtlas, dizi.ImageID, false);
-						gameObject2.SetActive(false);
-						gameObject.SetActive(true);
-						component2.text = num;
-						component5.gameObject.SetActive(false);
-						component3.gameObject.SetActive(true);
+						Dizi dizi = info as Dizi;
+						this.SetImage(icon, this.Gen_IconAtlas, dizi.ImageID, false);
+						suipian.SetActive(false);
+						numBg.SetActive(true);
+						numLbl.text = num;
+						kuang.gameObject.SetActive(false);
+						vipKuang.gameObject.SetActive(true);
 						if (isShowName)
 						{
-							transform.FindChild("name_lbl").GetComponent<UILabel>().text = dizi.GenName;
+							itemTf.FindChild("name_lbl").GetComponent<UILabel>().text = dizi.GenName;
 						}
 						// VIP players get the VIP frame at 90 px. Others get the normal frame at
 						// 85 px.
 						if (this.getVip() > 0)
 						{
-							component3.spriteName = "vip_kuang_rank_" + dizi.GenRank;
-							component3.width = (component5.height = 90);
+							vipKuang.spriteName = "vip_kuang_rank_" + dizi.GenRank;
+							vipKuang.width = (kuang.height = 90);
 						}
 						else
 						{
-							component3.spriteName = "kuang_rank_" + dizi.GenRank;
-							component3.width = (component5.height = 85);
+							vipKuang.spriteName = "kuang_rank_" + dizi.GenRank;
+							vipKuang.width = (kuang.height = 85);
 						}
 					}
 					else
 					{
-						if (obj is HunPoInfo)
+						if (info is HunPoInfo)
 						{
-							HunPoInfo hunPoInfo = obj as HunPoInfo;
+							HunPoInfo hunPoInfo = info as HunPoInfo;
 							Dizi dizi2 = DBData.Dizi_Base_Dics[hunPoInfo.SoulGenID];
-							this.SetImage(component, this.Gen_IconAtlas, dizi2.ImageID, false);
-							gameObject2.SetActive(true);
-							gameObject.SetActive(true);
-							component2.text = num;
-							component5.gameObject.SetActive(false);
-							component3.gameObject.SetActive(true);
+							this.SetImage(icon, this.Gen_IconAtlas, dizi2.ImageID, false);
+							suipian.SetActive(true);
+							numBg.SetActive(true);
+							numLbl.text = num;
+							kuang.gameObject.SetActive(false);
+							vipKuang.gameObject.SetActive(true);
 							if (isShowName)
 							{
-								transform.FindChild("name_lbl").GetComponent<UILabel>().text = dizi2.GenName;
+								itemTf.FindChild("name_lbl").GetComponent<UILabel>().text = dizi2.GenName;
 							}
 							if (this.getVip() > 0)
 							{
-								component3.spriteName = "vip_kuang_rank_" + dizi2.GenRank;
-								component3.width = (component5.height = 90);
+								vipKuang.spriteName = "vip_kuang_rank_" + dizi2.GenRank;
+								vipKuang.width = (kuang.height = 90);
 							}
 							else
 							{
-								component3.spriteName = "kuang_rank_" + dizi2.GenRank;
-								component3.width = (component5.height = 85);
+								vipKuang.spriteName = "kuang_rank_" + dizi2.GenRank;
+								vipKuang.width = (kuang.height = 85);
 							}
 						}
 						else
 						{
-							if (obj is QiangInfo)
+							if (info is QiangInfo)
 							{
-								QiangInfo qiangInfo = obj as QiangInfo;
+								QiangInfo qiangInfo = info as QiangInfo;
 								EquInfo equInfo3 = DBData.Equ_Base_Dics[qiangInfo.id];
-								this.SetImage(component, this.Equ_IconAtlas, equInfo3.EquID, false);
-								gameObject2.SetActive(true);
-								gameObject.SetActive(true);
-								component2.text = num;
-								component3.gameObject.SetActive(false);
-								this.setEquKuangSprite(component5, equInfo3);
+								this.SetImage(icon, this.Equ_IconAtlas, equInfo3.EquID, false);
+								suipian.SetActive(true);
+								numBg.SetActive(true);
+								numLbl.text = num;
+								vipKuang.gameObject.SetActive(false);
+								this.setEquKuangSprite(kuang, equInfo3);
 								if (isShowName)
 								{
-									transform.FindChild("name_lbl").GetComponent<UILabel>().text = equInfo3.EquName;
+									itemTf.FindChild("name_lbl").GetComponent<UILabel>().text = equInfo3.EquName;
 								}
 							}
 						}
@@ -2701,17 +2699,17 @@ public class GuanKaBehaviour : FightControlorBehaviour
 	{
 		SoundBehaviour.PlayFightMusic(MusicState.RENWU);
 		this.closeDlgDialog(null);
-		string[] array = this.myPkInfo.GetInfo.Split(new char[]
+		string[] fields = this.myPkInfo.GetInfo.Split(new char[]
 		{
 			';'
 		});
 		// Field 5 of GetInfo is in hours and is stored in seconds, for example 1.5 -> 5400. The
 		// dialog appears only once the tutorial is finished (isNeedYindao == -1).
-		if (ApplicationData.MenPaiInfo.isNeedYindao == -1 && array.Length > 5 && !array[5].Equals("0"))
+		if (ApplicationData.MenPaiInfo.isNeedYindao == -1 && fields.Length > 5 && !fields[5].Equals("0"))
 		{
-			ApplicationData.MenPaiInfo.HeiShiOpenLastTime = (int)(Utils.str2double(array[5]) * 60.0 * 60.0);
-			TiLiBuZuBehaviour component = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
-			component.init(BuZuType.HEISHIDIAOLUO, delegate(string str)
+			ApplicationData.MenPaiInfo.HeiShiOpenLastTime = (int)(Utils.str2double(fields[5]) * 60.0 * 60.0);
+			TiLiBuZuBehaviour buZuDialog = this.showDialog("CXL_TiLiBuZu", "Prefabs/", true).GetComponent<TiLiBuZuBehaviour>();
+			buZuDialog.init(BuZuType.HEISHIDIAOLUO, delegate(string str)
 			{
 				if (str == "0")
 				{
@@ -2737,7 +2735,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						base.StartCoroutine(this.moveNext(GuanKaBehaviour.guanKaRecord[this.mBigSlelectPkID].smallID));
 					}
 				}
-			}, array[5]);
+			}, fields[5]);
 		}
 		else
 		{
@@ -2746,8 +2744,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				this.ShowQianWangDialog(BaseMonoBehaviour.getLevel());
 				this.IsUpLevel = false;
 			}
-			bool isWin = this.isWin;
-			if (isWin)
+			if (this.isWin)
 			{
 				this.moveNext();
 				this.mNowPkInfo.Difficulty = Mathf.Max(Utils.str2Int(this.mNowPkInfo.Difficulty), (int)this.mGkDifficulty + 1).ToString();
@@ -2770,20 +2767,20 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		{
 			TabControllerBehaviour.TabUI.SetActive(true);
 		}
-		TabControllerBehaviour component = TabControllerBehaviour.TabUI.GetComponent<TabControllerBehaviour>();
+		TabControllerBehaviour tabController = TabControllerBehaviour.TabUI.GetComponent<TabControllerBehaviour>();
 		switch (go.name)
 		{
 		case "icon_zhuangbeiqh":
 			BaseMonoBehaviour.toSceneView("FH_zhuangbei", false);
-			component.setLightonTabIEnumerator(0, true, 0.6f);
+			tabController.setLightonTabIEnumerator(0, true, 0.6f);
 			break;
 		case "icon_jineng":
 			BaseMonoBehaviour.toSceneView("DQ_ZhenRong_UI", false);
-			component.setLightonTabIEnumerator(1, true, 0.6f);
+			tabController.setLightonTabIEnumerator(1, true, 0.6f);
 			break;
 		case "icon_renwu":
 			BaseMonoBehaviour.toSceneView("Zyx_huoban", false);
-			component.setLightonTabIEnumerator(0, true, 0.6f);
+			tabController.setLightonTabIEnumerator(0, true, 0.6f);
 			break;
 		}
 		this.closeDlgDialog(null);
