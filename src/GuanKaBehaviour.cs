@@ -1819,7 +1819,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private IEnumerator BarGunDong(UIProgressBar bar, UIScrollView view)
 	{
-		UIPanel ui = view.gameObject.GetComponent<UIPanel>();
+		UIPanel panel = view.gameObject.GetComponent<UIPanel>();
 		// With two or fewer result rows the table fits, so there is no auto-scroll.
 		if (view.transform.FindChild("Table").childCount > 2)
 		{
@@ -1828,8 +1828,8 @@ public class GuanKaBehaviour : FightControlorBehaviour
 				yield return new WaitForSeconds(0.01f);
 				// Offset and position move in opposite directions by the same 5 px, which scrolls
 				// the content while the panel stays in place on screen.
-				ui.clipOffset = new Vector2(ui.clipOffset.x, ui.clipOffset.y - 5f);
-				ui.transform.localPosition = new Vector3(ui.transform.localPosition.x, ui.transform.localPosition.y + 5f, 0f);
+				panel.clipOffset = new Vector2(panel.clipOffset.x, panel.clipOffset.y - 5f);
+				panel.transform.localPosition = new Vector3(panel.transform.localPosition.x, panel.transform.localPosition.y + 5f, 0f);
 				view.UpdateScrollbars();
 				if (Input.GetMouseButtonDown(0))
 				{
@@ -2182,10 +2182,10 @@ public class GuanKaBehaviour : FightControlorBehaviour
 						// level requirement is checked when the player confirms.
 						if ((int)this.mGkDifficulty == 0)
 						{
-							GameObject dialog = this.showDialog("DQ_GuanKaJiXu_dialog", "Prefabs/", true);
-							UILabel contextLabel = dialog.transform.Find("Add/context").GetComponent<UILabel>();
+							GameObject jiXuDialog = this.showDialog("DQ_GuanKaJiXu_dialog", "Prefabs/", true);
+							UILabel contextLabel = jiXuDialog.transform.Find("Add/context").GetComponent<UILabel>();
 							contextLabel.text = string.Format(contextLabel.text, GuanKaBehaviour.bigBarrierData[this.mBigSlelectPkID].BigBarrierName);
-							this.GetEventListener(dialog.transform.Find("Add/btns/Button_sure").gameObject).onClick = delegate(GameObject go)
+							this.GetEventListener(jiXuDialog.transform.Find("Add/btns/Button_sure").gameObject).onClick = delegate(GameObject go)
 							{
 								if (BaseMonoBehaviour.getLevel() < nextbigInfo.NeedLevel)
 								{
@@ -2207,7 +2207,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 									this.closeDlgDialog(null);
 								}
 							};
-							this.GetEventListener(dialog.transform.Find("Add/btns/Button_cancel").gameObject).onClick = delegate(GameObject go)
+							this.GetEventListener(jiXuDialog.transform.Find("Add/btns/Button_cancel").gameObject).onClick = delegate(GameObject go)
 							{
 								this.closeDlgDialog(null);
 							};
@@ -2267,12 +2267,12 @@ public class GuanKaBehaviour : FightControlorBehaviour
 
 	private IEnumerator getGoodsDialog()
 	{
-		GameObject dialog = this.showDialog("CXL_Battle", "Prefabs/", true);
+		GameObject battleDialog = this.showDialog("CXL_Battle", "Prefabs/", true);
 		string[] getInfo = this.myPkInfo.GetInfo.Split(new char[]
 		{
 			';'
 		});
-		BattleBehaviour bb = dialog.GetComponentInChildren<BattleBehaviour>();
+		BattleBehaviour bb = battleDialog.GetComponentInChildren<BattleBehaviour>();
 		BattleData data = null;
 		// GetInfo fields: 0 win flag ("0" means loss), 2 silver, 3 exp, 4 items or "null", 5 timer
 		// value.
@@ -2379,18 +2379,18 @@ public class GuanKaBehaviour : FightControlorBehaviour
 		this.DisposeFightOverData(this.isWin);
 		this.GetEventListener(data._button).onClick = new UIEventListener.VoidDelegate(this.OnGoodsDialog);
 		yield return new WaitForSeconds(0.2f);
-		dialog.SetActive(true);
+		battleDialog.SetActive(true);
 		yield break;
 	}
 
 	private IEnumerator getGoodsDialogtdFuben()
 	{
-		GameObject dialog = this.showDialog("CXL_Battle", "Prefabs/", true);
+		GameObject battleDialog = this.showDialog("CXL_Battle", "Prefabs/", true);
 		string[] getInfo = this.myPkInfo.GetInfo.Split(new char[]
 		{
 			';'
 		});
-		BattleBehaviour bb = dialog.GetComponentInChildren<BattleBehaviour>();
+		BattleBehaviour bb = battleDialog.GetComponentInChildren<BattleBehaviour>();
 		AutoFindWidget _afw = AutoFindWidget.Get(NGUITools.AddChild(bb.gameObject, Resources.Load<GameObject>("Prefabs/CXL_Battle_tdFuBen")));
 		int addMoney = Utils.str2Int(getInfo[2]);
 		int addExp = Utils.str2Int(getInfo[3]);
@@ -2471,7 +2471,7 @@ public class GuanKaBehaviour : FightControlorBehaviour
 			this.DemandGetTuanDuiFuBenSmallData(this.mBigSlelectPkID, true);
 		};
 		yield return new WaitForSeconds(0.2f);
-		dialog.SetActive(true);
+		battleDialog.SetActive(true);
 		yield break;
 	}
 
