@@ -137,8 +137,7 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 		tf.Find("numSprite/Label").GetComponent<UILabel>().text = dhData.num;
 		this.setBuy(tf, dhData.isBuy.Equals("1"));
 		UISprite icon = tf.Find("icon").GetComponent<UISprite>();
-		object obj = null;
-		obj = Utils.GetOrAddCommonInfo(dhData.ID, dhData.num, false, null, null);
+		object obj = Utils.GetOrAddCommonInfo(dhData.ID, dhData.num, false, null, null);
 		UILabel component2 = tf.Find("name").GetComponent<UILabel>();
 		component2.gameObject.SetActive(true);
 		GameObject gameObject = tf.Find("suipian").gameObject;
@@ -295,8 +294,7 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 
 	public void setImage(UISprite sp, string ID, UILabel name = null, GameObject go = null)
 	{
-		object obj = null;
-		obj = Utils.GetOrAddCommonInfo(ID, "1", false, null, null);
+		object obj = Utils.GetOrAddCommonInfo(ID, "1", false, null, null);
 		if (obj is GoodsInfo)
 		{
 			GoodsInfo goodsInfo = obj as GoodsInfo;
