@@ -71,10 +71,10 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 			// positions.
 			this.selectData = this.mDhData[id];
 			this.selectItem = this.mGrid.transform.FindChild(id.ToString());
-			GameObject gameObject = base.showDialog("CXL_DHBuy", "Prefabs/", true);
-			DuiHuanBuyBehaviour component = gameObject.GetComponent<DuiHuanBuyBehaviour>();
-			component.Init(this, this.selectData);
-			component.mCall = new PublicFuntion.CallGetString(this.OnBuy);
+			GameObject buyDialog = base.showDialog("CXL_DHBuy", "Prefabs/", true);
+			DuiHuanBuyBehaviour buy = buyDialog.GetComponent<DuiHuanBuyBehaviour>();
+			buy.Init(this, this.selectData);
+			buy.mCall = new PublicFuntion.CallGetString(this.OnBuy);
 		}
 		else
 		{
@@ -85,9 +85,9 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 				// nowNumber.
 				if (this.nowJiFen >= this.nowNumber)
 				{
-					GameObject gameObject2 = base.showDialog("CXL_TiLiBuZu", "Prefabs/", true);
-					TiLiBuZuBehaviour component2 = gameObject2.GetComponent<TiLiBuZuBehaviour>();
-					component2.init(BuZuType.JingJiChangDuiHuan, delegate(string data)
+					GameObject tiLiBuZuDialog = base.showDialog("CXL_TiLiBuZu", "Prefabs/", true);
+					TiLiBuZuBehaviour tiLiBuZu = tiLiBuZuDialog.GetComponent<TiLiBuZuBehaviour>();
+					tiLiBuZu.init(BuZuType.JingJiChangDuiHuan, delegate(string data)
 					{
 						this.DemandUpdateShop();
 					}, this.nowNumber.ToString());
