@@ -129,120 +129,120 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 	private void addItem(Transform tf, int index)
 	{
 		DhData dhData = this.mDhData[index];
-		UILabel component = tf.Find("jiaGe/Label").GetComponent<UILabel>();
+		UILabel priceLabel = tf.Find("jiaGe/Label").GetComponent<UILabel>();
 		// The price shows white when affordable and red otherwise, e.g. price 300 with 250 points
 		// is red.
-		component.text = ((Utils.str2Int(dhData.price) <= this.nowJiFen) ? "[ffffff]" : "[ff0000]");
-		component.text += dhData.price;
+		priceLabel.text = ((Utils.str2Int(dhData.price) <= this.nowJiFen) ? "[ffffff]" : "[ff0000]");
+		priceLabel.text += dhData.price;
 		tf.Find("numSprite/Label").GetComponent<UILabel>().text = dhData.num;
 		this.setBuy(tf, dhData.isBuy.Equals("1"));
 		UISprite icon = tf.Find("icon").GetComponent<UISprite>();
-		object obj = Utils.GetOrAddCommonInfo(dhData.ID, dhData.num, false, null, null);
-		UILabel component2 = tf.Find("name").GetComponent<UILabel>();
-		component2.gameObject.SetActive(true);
-		GameObject gameObject = tf.Find("suipian").gameObject;
-		UISprite component3 = tf.Find("vip_kuang").GetComponent<UISprite>();
-		UISprite component4 = tf.Find("kuang").GetComponent<UISprite>();
-		gameObject.SetActive(false);
-		component3.gameObject.SetActive(false);
+		object info = Utils.GetOrAddCommonInfo(dhData.ID, dhData.num, false, null, null);
+		UILabel nameLabel = tf.Find("name").GetComponent<UILabel>();
+		nameLabel.gameObject.SetActive(true);
+		GameObject suiPian = tf.Find("suipian").gameObject;
+		UISprite vipKuang = tf.Find("vip_kuang").GetComponent<UISprite>();
+		UISprite kuang = tf.Find("kuang").GetComponent<UISprite>();
+		suiPian.SetActive(false);
+		vipKuang.gameObject.SetActive(false);
 		// Only forged items turn on the "dzt_bg" overlay, so it is hidden first for items reusing
 		// this slot.
-		Transform transform = tf.Find("icon/dzt_bg");
-		if (transform != null)
+		Transform dztBg = tf.Find("icon/dzt_bg");
+		if (dztBg != null)
 		{
-			transform.gameObject.SetActive(false);
+			dztBg.gameObject.SetActive(false);
 		}
-		if (obj is GoodsInfo)
+		if (info is GoodsInfo)
 		{
-			GoodsInfo goodsInfo = obj as GoodsInfo;
+			GoodsInfo goodsInfo = info as GoodsInfo;
 			base.SetImage(icon, base.Good_IconAtlas, goodsInfo.ImageID, false);
-			component2.text = goodsInfo.name;
-			this.setEquKuangSprite(component4, obj);
+			nameLabel.text = goodsInfo.name;
+			this.setEquKuangSprite(kuang, info);
 		}
-		else if (obj is EquInfo)
+		else if (info is EquInfo)
 		{
-			EquInfo equInfo = obj as EquInfo;
+			EquInfo equInfo = info as EquInfo;
 			base.SetImage(icon, base.Equ_IconAtlas, equInfo.EquID, false);
-			component2.text = equInfo.EquName;
-			this.setEquKuangSprite(component4, obj);
+			nameLabel.text = equInfo.EquName;
+			this.setEquKuangSprite(kuang, info);
 		}
-		else if (obj is SkillInfo)
+		else if (info is SkillInfo)
 		{
-			SkillInfo skillInfo = obj as SkillInfo;
+			SkillInfo skillInfo = info as SkillInfo;
 			base.SetImage(icon, base.Skill_IconAtlas, skillInfo.SkillID, false);
-			component2.text = skillInfo.SkillName;
-			this.setEquKuangSprite(component4, obj);
+			nameLabel.text = skillInfo.SkillName;
+			this.setEquKuangSprite(kuang, info);
 		}
-		else if (obj is Dizi)
+		else if (info is Dizi)
 		{
-			Dizi dizi = obj as Dizi;
+			Dizi dizi = info as Dizi;
 			base.SetImage(icon, base.Gen_IconAtlas, dizi.ImageID, false);
-			component2.text = dizi.GenName;
-			component3.gameObject.SetActive(true);
-			component4.gameObject.SetActive(false);
+			nameLabel.text = dizi.GenName;
+			vipKuang.gameObject.SetActive(true);
+			kuang.gameObject.SetActive(false);
 			if (this.getVip() > 0)
 			{
-				component3.spriteName = "vip_kuang_rank_" + dizi.GenRank;
+				vipKuang.spriteName = "vip_kuang_rank_" + dizi.GenRank;
 			}
 			else
 			{
-				component3.spriteName = "kuang_rank_" + dizi.GenRank;
+				vipKuang.spriteName = "kuang_rank_" + dizi.GenRank;
 			}
 		}
-		else if (obj is EquDuanZaoInfo)
+		else if (info is EquDuanZaoInfo)
 		{
-			EquDuanZaoInfo equDuanZaoInfo = obj as EquDuanZaoInfo;
+			EquDuanZaoInfo equDuanZaoInfo = info as EquDuanZaoInfo;
 			EquInfo equInfo2 = DBData.Equ_Base_Dics[equDuanZaoInfo.resultEquId];
 			base.SetImage(icon, base.Equ_IconAtlas, equInfo2.EquID, false);
-			gameObject.SetActive(false);
-			component3.gameObject.SetActive(false);
-			component2.text = equDuanZaoInfo.name;
-			this.setEquKuangSprite(component4, equInfo2);
-			if (transform != null)
+			suiPian.SetActive(false);
+			vipKuang.gameObject.SetActive(false);
+			nameLabel.text = equDuanZaoInfo.name;
+			this.setEquKuangSprite(kuang, equInfo2);
+			if (dztBg != null)
 			{
-				transform.gameObject.SetActive(true);
+				dztBg.gameObject.SetActive(true);
 			}
 			else
 			{
 				// On first use the overlay is cloned from the icon and named "dzt_bg" so later
 				// calls find it instead of adding another.
-				UISprite component5 = NGUITools.AddChild(icon.gameObject, icon.gameObject).GetComponent<UISprite>();
-				base.SetImage(component5, Resources.Load<UIAtlas>("S_Atlases/Atlas_DuanZao/Atlas_Duanzao"), "dzt_bg", false);
-				component5.width = (component5.height = 62);
-				component5.gameObject.name = "dzt_bg";
+				UISprite dztBgSprite = NGUITools.AddChild(icon.gameObject, icon.gameObject).GetComponent<UISprite>();
+				base.SetImage(dztBgSprite, Resources.Load<UIAtlas>("S_Atlases/Atlas_DuanZao/Atlas_Duanzao"), "dzt_bg", false);
+				dztBgSprite.width = (dztBgSprite.height = 62);
+				dztBgSprite.gameObject.name = "dzt_bg";
 				// Raising the icon depth by 3 is applied only when the overlay is created, so it
 				// is not stacked on each refresh.
 				icon.depth += 3;
 			}
 		}
-		else if (obj is HunPoInfo)
+		else if (info is HunPoInfo)
 		{
-			HunPoInfo hunPoInfo = obj as HunPoInfo;
+			HunPoInfo hunPoInfo = info as HunPoInfo;
 			Dizi dizi2 = DBData.Dizi_Base_Dics[hunPoInfo.SoulGenID];
 			base.SetImage(icon, base.Gen_IconAtlas, dizi2.ImageID, false);
-			component2.text = dizi2.GenName;
-			gameObject.SetActive(true);
-			component3.gameObject.SetActive(true);
-			component4.gameObject.SetActive(false);
+			nameLabel.text = dizi2.GenName;
+			suiPian.SetActive(true);
+			vipKuang.gameObject.SetActive(true);
+			kuang.gameObject.SetActive(false);
 			if (this.getVip() > 0)
 			{
-				component3.spriteName = "vip_kuang_rank_" + dizi2.GenRank;
+				vipKuang.spriteName = "vip_kuang_rank_" + dizi2.GenRank;
 			}
 			else
 			{
-				component3.spriteName = "kuang_rank_" + dizi2.GenRank;
+				vipKuang.spriteName = "kuang_rank_" + dizi2.GenRank;
 			}
 		}
-		else if (obj is QiangInfo)
+		else if (info is QiangInfo)
 		{
-			QiangInfo qiangInfo = obj as QiangInfo;
+			QiangInfo qiangInfo = info as QiangInfo;
 			if (qiangInfo.type == 0)
 			{
 				SkillInfo skillInfo2 = DBData.Skill_Base_Dics[qiangInfo.id];
-				component2.text = skillInfo2.SkillName + "\n碎片" + qiangInfo.index;
+				nameLabel.text = skillInfo2.SkillName + "\n碎片" + qiangInfo.index;
 				base.SetImage(icon, base.Skill_IconAtlas, skillInfo2.SkillID, false);
-				gameObject.SetActive(true);
-				this.setEquKuangSprite(component4, skillInfo2);
+				suiPian.SetActive(true);
+				this.setEquKuangSprite(kuang, skillInfo2);
 			}
 			else
 			{
@@ -251,14 +251,14 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 				// An empty index leaves only the fragment label with no number after it.
 				if (qiangInfo.index != string.Empty)
 				{
-					component2.text = equInfo3.EquName + "\n碎片" + qiangInfo.index;
+					nameLabel.text = equInfo3.EquName + "\n碎片" + qiangInfo.index;
 				}
 				else
 				{
-					component2.text = equInfo3.EquName + "\n碎片";
+					nameLabel.text = equInfo3.EquName + "\n碎片";
 				}
-				gameObject.SetActive(true);
-				this.setEquKuangSprite(component4, equInfo3);
+				suiPian.SetActive(true);
+				this.setEquKuangSprite(kuang, equInfo3);
 			}
 		}
 	}
