@@ -267,9 +267,9 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 	{
 		if (isbuy)
 		{
-			UISprite component = tf.FindChild("backGround").GetComponent<UISprite>();
-			component.spriteName = "xdh_1";
-			component.MakePixelPerfect();
+			UISprite backGround = tf.FindChild("backGround").GetComponent<UISprite>();
+			backGround.spriteName = "xdh_1";
+			backGround.MakePixelPerfect();
 			tf.gameObject.GetComponent<UIButtonScale>().enabled = false;
 			// Bought entries drop the click handler so they cannot be tapped again; the else
 			// branch assigns rather than adds, keeping one handler.
@@ -278,9 +278,9 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 		}
 		else
 		{
-			UISprite component2 = tf.FindChild("backGround").GetComponent<UISprite>();
-			component2.spriteName = "xdh_0";
-			component2.MakePixelPerfect();
+			UISprite backGround = tf.FindChild("backGround").GetComponent<UISprite>();
+			backGround.spriteName = "xdh_0";
+			backGround.MakePixelPerfect();
 			tf.gameObject.GetComponent<UIButtonScale>().enabled = true;
 			base.GetEventListener(tf.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnButtonClick);
 			tf.FindChild("shouQin").gameObject.SetActive(false);
