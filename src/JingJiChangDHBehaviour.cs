@@ -294,46 +294,46 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 
 	public void setImage(UISprite sp, string ID, UILabel name = null, GameObject go = null)
 	{
-		object obj = Utils.GetOrAddCommonInfo(ID, "1", false, null, null);
-		if (obj is GoodsInfo)
+		object info = Utils.GetOrAddCommonInfo(ID, "1", false, null, null);
+		if (info is GoodsInfo)
 		{
-			GoodsInfo goodsInfo = obj as GoodsInfo;
+			GoodsInfo goodsInfo = info as GoodsInfo;
 			base.SetImage(sp, base.Good_IconAtlas, goodsInfo.ImageID, false);
 			if (name != null)
 			{
 				name.text = goodsInfo.name;
 			}
 		}
-		else if (obj is EquInfo)
+		else if (info is EquInfo)
 		{
-			EquInfo equInfo = obj as EquInfo;
+			EquInfo equInfo = info as EquInfo;
 			base.SetImage(sp, base.Equ_IconAtlas, equInfo.EquID, false);
 			if (name != null)
 			{
 				name.text = equInfo.EquName;
 			}
 		}
-		else if (obj is SkillInfo)
+		else if (info is SkillInfo)
 		{
-			SkillInfo skillInfo = obj as SkillInfo;
+			SkillInfo skillInfo = info as SkillInfo;
 			base.SetImage(sp, base.Skill_IconAtlas, skillInfo.SkillID, false);
 			if (name != null)
 			{
 				name.text = skillInfo.SkillName;
 			}
 		}
-		else if (obj is Dizi)
+		else if (info is Dizi)
 		{
-			Dizi dizi = obj as Dizi;
+			Dizi dizi = info as Dizi;
 			base.SetImage(sp, base.Gen_IconAtlas, dizi.ImageID, false);
 			if (name != null)
 			{
 				name.text = dizi.GenName;
 			}
 		}
-		else if (obj is QiangInfo)
+		else if (info is QiangInfo)
 		{
-			QiangInfo qiangInfo = obj as QiangInfo;
+			QiangInfo qiangInfo = info as QiangInfo;
 			if (qiangInfo.type == 0)
 			{
 				SkillInfo skillInfo2 = DBData.Skill_Base_Dics[qiangInfo.id];
