@@ -416,11 +416,11 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 	private void DisposeBuyGoods(List<string> result)
 	{
 		// The reply reads "ID*num" with an optional third part passed through.
-		string[] array = result[0].Split(new char[]
+		string[] parts = result[0].Split(new char[]
 		{
 			'*'
 		});
-		Utils.GetOrAddCommonInfo(array[0], array[1], true, (array.Length <= 2) ? null : array[2], null);
+		Utils.GetOrAddCommonInfo(parts[0], parts[1], true, (parts.Length <= 2) ? null : parts[2], null);
 		this.setBuy(this.selectItem, true);
 		this.selectData.isBuy = "1";
 		// Points are deducted locally instead of reloaded, so every price color is recomputed
@@ -429,10 +429,10 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 		this.UpdateJiFen();
 		for (int i = 0; i < this.mDhData.Count; i++)
 		{
-			Transform transform = this.mGrid.transform.FindChild(i.ToString());
-			UILabel component = transform.Find("jiaGe/Label").GetComponent<UILabel>();
-			component.text = ((Utils.str2Int(this.mDhData[i].price) <= this.nowJiFen) ? "[ffffff]" : "[ff0000]");
-			component.text += this.mDhData[i].price;
+			Transform row = this.mGrid.transform.FindChild(i.ToString());
+			UILabel priceLabel = row.Find("jiaGe/Label").GetComponent<UILabel>();
+			priceLabel.text = ((Utils.str2Int(this.mDhData[i].price) <= this.nowJiFen) ? "[ffffff]" : "[ff0000]");
+			priceLabel.text += this.mDhData[i].price;
 		}
 		this.showToast("兑换成功！", null);
 	}
