@@ -194,8 +194,6 @@ public class JingJiChangDHBehaviour : BaseMonoBehaviour
 			EquDuanZaoInfo equDuanZaoInfo = info as EquDuanZaoInfo;
 			EquInfo equInfo2 = DBData.Equ_Base_Dics[equDuanZaoInfo.resultEquId];
 			base.SetImage(icon, base.Equ_IconAtlas, equInfo2.EquID, false);
-			suiPian.SetActive(false);
-			vipKuang.gameObject.SetActive(false);
 			nameLabel.text = equDuanZaoInfo.name;
 			this.setEquKuangSprite(kuang, equInfo2);
 			if (dztBg != null)
