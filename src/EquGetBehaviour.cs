@@ -99,16 +99,16 @@ public class EquGetBehaviour : BaseMonoBehaviour {
     /// 是否当前在开启的关卡里
     /// </summary>
     public static bool justGuankaOpen(GuanKaDuiYingInfo dyinfo) {
-        bool flag = false;
+        bool isOpen = false;
         int pugankajindu = ApplicationData.MenPaiInfo.putongGuankaJindu;
         if (!dyinfo.IsJingYing)
         {//普通
             // With zero progress nothing is open. Otherwise the player also needs the chapter's
             // level.
             if (pugankajindu == 0)//没玩关卡，全不开启
-                flag = false;
+                isOpen = false;
             else if (Utils.str2Int(dyinfo.smallBarrierInfo.SmallBarrierID) <= pugankajindu && BaseMonoBehaviour.getLevel() >= dyinfo.bigBarrierInfo.NeedLevel)
-                flag = true;
+                isOpen = true;
         }
         else {//精英
             // Elite stages stay closed until normal progress passes 6028.
@@ -122,7 +122,7 @@ public class EquGetBehaviour : BaseMonoBehaviour {
                     string firstid = templist[0].SmallBarrierID, lastid = templist[templist.Count - 1].SmallBarrierID;
                     if (dyinfo.smallBarrierInfo.SmallBarrierID == firstid && pugankajindu > Utils.str2Int(lastid))
                     {
-                        flag = true;
+                        isOpen = true;
                     }
                 }
                 else
@@ -130,26 +130,26 @@ public class EquGetBehaviour : BaseMonoBehaviour {
                     // Stored elite progress carries the 10000 offset, so it is removed before
                     // comparing with the plain small ID. For example, stored "16005" allows stages
                     // up to 6005.
-                    flag = Utils.str2Int(dyinfo.smallBarrierInfo.SmallBarrierID) <= (Utils.str2Int(ApplicationData.MenPaiInfo.JingYingJinDuDics[dyinfo.bigBarrierInfo.BigBarrierID]) - 10000);
+                    isOpen = Utils.str2Int(dyinfo.smallBarrierInfo.SmallBarrierID) <= (Utils.str2Int(ApplicationData.MenPaiInfo.JingYingJinDuDics[dyinfo.bigBarrierInfo.BigBarrierID]) - 10000);
                 }
             }
         }
-        return flag;
+        return isOpen;
     }
     /// <summary>
     /// 是否当前在开启的关卡里
     /// </summary>
     public static bool justGuankaOpen(string smallid,string bigid)
     {
-        bool flag = false;
+        bool isOpen = false;
         int pugankajindu = ApplicationData.MenPaiInfo.putongGuankaJindu;
         // Small IDs of 10000 or more are elite IDs in offset form.
         if (Utils.str2Int(smallid)< 10000)
         {//普通
             if (pugankajindu == 0)//没玩关卡，全不开启
-                flag = false;
+                isOpen = false;
             else if (Utils.str2Int(smallid) <= pugankajindu && BaseMonoBehaviour.getLevel() >= GuanKaBehaviour.BigBarrierData[bigid].NeedLevel)
-                flag = true;
+                isOpen = true;
         }
         else
         {//精英
@@ -164,18 +164,18 @@ public class EquGetBehaviour : BaseMonoBehaviour {
                     smallid = (Utils.str2Int(smallid) % 10000).ToString();
                     if (smallid == firstid && pugankajindu> Utils.str2Int(lastid))
                     {
-                        flag = true;
+                        isOpen = true;
                     }
                 }
                 else
                 {
                     // Here smallid still carries the 10000 offset, so it is compared with the
                     // stored elite progress directly.
-                    flag = Utils.str2Int(smallid) <= Utils.str2Int(ApplicationData.MenPaiInfo.JingYingJinDuDics[bigid]);
+                    isOpen = Utils.str2Int(smallid) <= Utils.str2Int(ApplicationData.MenPaiInfo.JingYingJinDuDics[bigid]);
                 }
             }
         }
-        return flag;
+        return isOpen;
     }
 
     void doThenlogic()
