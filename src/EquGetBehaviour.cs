@@ -181,43 +181,43 @@ public class EquGetBehaviour : BaseMonoBehaviour {
     void doThenlogic()
     {
         string eid = m_SelEqu.EquID;
-        bool flag = GuanKaDuiyingDics.ContainsKey(eid);
+        bool hasStages = GuanKaDuiyingDics.ContainsKey(eid);
         // The hint shows only when no stage drops this item.
-        tishilbl.SetActive(!flag);
-        mGrid.gameObject.SetActive(flag);
-        if (flag)
+        tishilbl.SetActive(!hasStages);
+        mGrid.gameObject.SetActive(hasStages);
+        if (hasStages)
         {
             gkdy_list = GuanKaDuiyingDics[eid];
             GuanKaDuiYingInfo gkdyinfo;
             int i = 0;
-            GameObject obj = null,ctrlobj;
+            GameObject row = null,placeBtn;
             for (int lenth = gkdy_list.Count; i < lenth; i++)
             {
                 // Existing grid children are reused. Missing rows are cloned from the row just
                 // filled, so the grid needs at least one child before the first call.
                 if (i < mGrid.transform.childCount)
                 {
-                    obj = mGrid.transform.GetChild(i).gameObject;
-                    obj.SetActive(true);
+                    row = mGrid.transform.GetChild(i).gameObject;
+                    row.SetActive(true);
                 }
                 else
                 {
-                    obj = NGUITools.AddChild(mGrid.gameObject, obj);
+                    row = NGUITools.AddChild(mGrid.gameObject, row);
                 }
-                obj.name = Utils.getFourStrByZero(i);
+                row.name = Utils.getFourStrByZero(i);
                 gkdyinfo = gkdy_list[i];
-                bool flag2 = justGuankaOpen(gkdyinfo);
-                GetEventListener(ctrlobj = obj.transform.Find("place_btn").gameObject).onClick = ButtonClick;
-                obj.transform.Find("place_chapter").GetComponent<UILabel>().text = gkdyinfo.bigBarrierInfo.BigBarrierName+"("+(gkdyinfo.IsJingYing?"精英":"普通")+")";
-                obj.transform.Find("place_gaiyao").GetComponent<UILabel>().text = gkdyinfo.smallBarrierInfo.SmallBarrierName+"("+(flag2?"已":"未")+"开启)";
-                ctrlobj.GetComponent<UISprite>().spriteName = flag2 ? "btn_item_bg" : "btn_item_bg_gray";
+                bool isOpen = justGuankaOpen(gkdyinfo);
+                GetEventListener(placeBtn = row.transform.Find("place_btn").gameObject).onClick = ButtonClick;
+                row.transform.Find("place_chapter").GetComponent<UILabel>().text = gkdyinfo.bigBarrierInfo.BigBarrierName+"("+(gkdyinfo.IsJingYing?"精英":"普通")+")";
+                row.transform.Find("place_gaiyao").GetComponent<UILabel>().text = gkdyinfo.smallBarrierInfo.SmallBarrierName+"("+(isOpen?"已":"未")+"开启)";
+                placeBtn.GetComponent<UISprite>().spriteName = isOpen ? "btn_item_bg" : "btn_item_bg_gray";
                 // A disabled collider keeps locked stages from being tapped.
-                ctrlobj.GetComponent<BoxCollider>().enabled = flag2;
-                UISprite dengjisprite = obj.transform.Find("place_kuang").GetComponent<UISprite>();
+                placeBtn.GetComponent<BoxCollider>().enabled = isOpen;
+                UISprite dengjisprite = row.transform.Find("place_kuang").GetComponent<UISprite>();
                 // IsBoss is used as an index into strGuanKaDengJi.
                 dengjisprite.spriteName = GuanKaBehaviour.strGuanKaDengJi[Utils.str2Int(gkdyinfo.smallBarrierInfo.IsBoss)];
                 dengjisprite.MakePixelPerfect();
-                obj.transform.FindChild("place_kuang/place_touxiang").GetComponent<UISprite>().spriteName = gkdyinfo.smallBarrierInfo.FirstFoeID;
+                row.transform.FindChild("place_kuang/place_touxiang").GetComponent<UISprite>().spriteName = gkdyinfo.smallBarrierInfo.FirstFoeID;
             }
             // Rows left over from a longer earlier list are hidden.
             for (; i < mGrid.transform.childCount; i++)
