@@ -455,18 +455,18 @@ public class PlundeBehaviour : FightControlorBehaviour
             case "hecheng":
                 #region
                 Ishecheng = true;
-                String s = Utils.getFourStrByZero(select_index);
+                String pageName = Utils.getFourStrByZero(select_index);
                 // Data row for the selected page: the four-digit name plus the two header rows.
-                int dic_info_index = Utils.str2Int(s) + 2;
+                int dic_info_index = Utils.str2Int(pageName) + 2;
                 // Without cached counts for this page, no request is sent, but hecobj is still
                 // set.
-                if (Store.ContainsKey(s))
+                if (Store.ContainsKey(pageName))
                 {
-                    string[] cc = Store[s];
-                    foreach (string str in cc)
+                    string[] counts = Store[pageName];
+                    foreach (string count in counts)
                     {
                         // Any fragment with a count of zero or less blocks the combine.
-                        if (int.Parse(str) <= 0)
+                        if (int.Parse(count) <= 0)
                         {
                             showToast("碎片不足!", 2f);
                             Ishecheng = false;
@@ -475,15 +475,15 @@ public class PlundeBehaviour : FightControlorBehaviour
                     }
                     if (Ishecheng)
                     {
-                        int k = 0;
-                        foreach (string str2 in cc)
+                        int ones = 0;
+                        foreach (string count in counts)
                         {
                             // When every count is exactly 1, combining uses up the whole set, so
                             // the entry has to be removed. HcAnimation then reloads the list.
-                            if (int.Parse(str2) == 1)
+                            if (int.Parse(count) == 1)
                             {
-                                k++;
-                                if (k == cc.Length)
+                                ones++;
+                                if (ones == counts.Length)
                                 {
                                     IsDelte_item = true;
                                 }
@@ -495,7 +495,7 @@ public class PlundeBehaviour : FightControlorBehaviour
                     }
                 }
                 // Reply handling places the animation copy under this page object.
-                hecobj = mGird.transform.FindChild(s).gameObject;
+                hecobj = mGird.transform.FindChild(pageName).gameObject;
                 #endregion
                 break;
             case "qdbtn":
@@ -517,14 +517,14 @@ public class PlundeBehaviour : FightControlorBehaviour
                 transform.Find("Panel/rest").gameObject.SetActive(true);
                 HC_Root.SetActive(true);
                 QD_Root.SetActive(false);
-                GameObject go = QD_Root.transform.Find("top view/Scroll View/roots/prefb").gameObject; 
+                GameObject prefb = QD_Root.transform.Find("top view/Scroll View/roots/prefb").gameObject; 
                 // The rival rows Pk_0..Pk_(n-1) are siblings of the template, so there is one
                 // fewer of them than there are children.
-                for (int i = 0; i < go.transform.parent.childCount - 1; i++)
+                for (int i = 0; i < prefb.transform.parent.childCount - 1; i++)
                 {
-                    Destroy(go.transform.parent.Find("Pk_" + i).gameObject);
+                    Destroy(prefb.transform.parent.Find("Pk_" + i).gameObject);
                 }
-                go.SetActive(false);
+                prefb.SetActive(false);
                 break;
             case "exchange":
                 // Clears the current rivals before asking for a new set for the same fragment.
