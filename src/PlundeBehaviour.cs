@@ -657,19 +657,19 @@ public class PlundeBehaviour : FightControlorBehaviour
 
         if (CzType)
         {
-            SkillInfo mat1 = DBData.Skill_Base_Dics[CzInfo[Utils.str2Int(ob.transform.parent.parent.name) + 2].Split(';')[0]];
-            SpInfo_Obj.transform.Find("matter/mat_info").GetComponent<UILabel>().text = mat1.SkillDirections;
-            SpInfo_Obj.transform.Find("prefb").GetComponent<UISprite>().spriteName = "kk_" + ExgKK(mat1.SkillRank);
+            SkillInfo skillInfo = DBData.Skill_Base_Dics[CzInfo[Utils.str2Int(ob.transform.parent.parent.name) + 2].Split(';')[0]];
+            SpInfo_Obj.transform.Find("matter/mat_info").GetComponent<UILabel>().text = skillInfo.SkillDirections;
+            SpInfo_Obj.transform.Find("prefb").GetComponent<UISprite>().spriteName = "kk_" + ExgKK(skillInfo.SkillRank);
             SpInfo_Obj.transform.Find("prefb/Sprite").GetComponent<UISprite>().atlas = skill_atlas;
-            SpInfo_Obj.transform.Find("prefb/Sprite").GetComponent<UISprite>().spriteName = mat1.SkillID;
+            SpInfo_Obj.transform.Find("prefb/Sprite").GetComponent<UISprite>().spriteName = skillInfo.SkillID;
         }
         else
         {
-            EquInfo mat2 = DBData.Equ_Base_Dics[CzInfo[Utils.str2Int(ob.transform.parent.parent.name) + 2].Split(';')[0]];
-            SpInfo_Obj.transform.Find("matter/mat_info").GetComponent<UILabel>().text = mat2.EquDirections;
+            EquInfo equInfo = DBData.Equ_Base_Dics[CzInfo[Utils.str2Int(ob.transform.parent.parent.name) + 2].Split(';')[0]];
+            SpInfo_Obj.transform.Find("matter/mat_info").GetComponent<UILabel>().text = equInfo.EquDirections;
             SpInfo_Obj.transform.Find("prefb").GetComponent<UISprite>().spriteName = "kk_3";
             SpInfo_Obj.transform.Find("prefb/Sprite").GetComponent<UISprite>().atlas = equ_atlas;
-            SpInfo_Obj.transform.Find("prefb/Sprite").GetComponent<UISprite>().spriteName = mat2.EquID;
+            SpInfo_Obj.transform.Find("prefb/Sprite").GetComponent<UISprite>().spriteName = equInfo.EquID;
         }
         
         SpInfo_Obj.transform.Find("SpNum").GetComponent<UILabel>().text = "当前拥有数量:" + ob.transform.Find("Num").GetComponent<UILabel>().text;
