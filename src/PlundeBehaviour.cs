@@ -827,15 +827,15 @@ public class PlundeBehaviour : FightControlorBehaviour
                 for (int i = 2; i < result.Count; i++)
                 {
 
-                    int a = 0;
-                    string[] temp = result[i].Split(';');
-                    for (int j = 1; j < temp.Length - 3; j++)
+                    int zeros = 0;
+                    string[] fields = result[i].Split(';');
+                    for (int j = 1; j < fields.Length - 3; j++)
                     {
-                        if (Utils.str2Int(temp[j]) == 0)
+                        if (Utils.str2Int(fields[j]) == 0)
                         {
-                            a++;
+                            zeros++;
                             // Marks the row once all of the counts have proved to be zero.
-                            if (a == temp.Length - 4)
+                            if (zeros == fields.Length - 4)
                             {
                                 UnityEngine.MonoBehaviour.print("删除元素==>" + result[i]);
                                 result[i] = "删除";
