@@ -915,44 +915,44 @@ public class PlundeBehaviour : FightControlorBehaviour
     private void AddRival(List<string> mat)
     {
         Dictionary<string, Dizi> dic = DiziHelper.get_Base_DiziDics();
-        GameObject go = QD_Root.transform.Find("top view/Scroll View/roots/prefb").gameObject;
-        for (int i = 0; i < go.transform.parent.childCount - 1; i++)
+        GameObject prefb = QD_Root.transform.Find("top view/Scroll View/roots/prefb").gameObject;
+        for (int i = 0; i < prefb.transform.parent.childCount - 1; i++)
         {
-            Destroy(go.transform.parent.Find("Pk_" + i).gameObject);
+            Destroy(prefb.transform.parent.Find("Pk_" + i).gameObject);
         }
-        go.SetActive(true);
+        prefb.SetActive(true);
         // Rows from index 2 on are rivals; MenpaiId[i] matches the row named Pk_i.
         MenpaiId = new string[mat.Count - 2];
         for (int i = 0; i < mat.Count - 2; i++)
         {
-            string[] temp = mat[i + 2].Split(';');
-            GameObject bc = (GameObject)Instantiate(go);
-            addChildToParent(go.transform.parent.gameObject, bc);
-            bc.name = "Pk_" + i;
-            GetEventListener(bc.transform.Find("btns").gameObject).onClick = Qd_OnClick;
-            bc.transform.Find("mat/Lv").GetComponent<UILabel>().text = "lv" + temp[2];
-            bc.transform.Find("mat/Lv/Name").GetComponent<UILabel>().text = temp[1];
+            string[] fields = mat[i + 2].Split(';');
+            GameObject rival = (GameObject)Instantiate(prefb);
+            addChildToParent(prefb.transform.parent.gameObject, rival);
+            rival.name = "Pk_" + i;
+            GetEventListener(rival.transform.Find("btns").gameObject).onClick = Qd_OnClick;
+            rival.transform.Find("mat/Lv").GetComponent<UILabel>().text = "lv" + fields[2];
+            rival.transform.Find("mat/Lv/Name").GetComponent<UILabel>().text = fields[1];
             // The last field lists the rival's fighter ids joined by "_"; at most three are shown
             // and unused icon slots are hidden.
-            string[] dizi = temp[temp.Length-1].Split('_');
+            string[] dizi = fields[fields.Length-1].Split('_');
             for (int j = 0; j < 3; j++)
             {
                 if (j < dizi.Length)
                 {
-                    bc.transform.Find("icon" + j).gameObject.SetActive(true);
-                    bc.transform.Find("icon" + j).GetComponent<UISprite>().spriteName = "kk_" + ExgKK(dic[dizi[j]].GenRank);
-                    bc.transform.Find("icon" + j + "/Sprite").GetComponent<UISprite>().spriteName = dic[dizi[j]].ImageID;
+                    rival.transform.Find("icon" + j).gameObject.SetActive(true);
+                    rival.transform.Find("icon" + j).GetComponent<UISprite>().spriteName = "kk_" + ExgKK(dic[dizi[j]].GenRank);
+                    rival.transform.Find("icon" + j + "/Sprite").GetComponent<UISprite>().spriteName = dic[dizi[j]].ImageID;
                 }
                 else
                 {
-                    bc.transform.Find("icon" + j).gameObject.SetActive(false);
+                    rival.transform.Find("icon" + j).gameObject.SetActive(false);
                 }
             }
-            // temp[0] has no ';' left after the earlier split, so this is just the first field.
-            MenpaiId[i] = temp[0].Split(';')[0];
+            // fields[0] has no ';' left after the earlier split, so this is just the first field.
+            MenpaiId[i] = fields[0].Split(';')[0];
         }
-        go.transform.parent.GetComponent<UIGrid>().repositionNow = true;
-        go.SetActive(false);
+        prefb.transform.parent.GetComponent<UIGrid>().repositionNow = true;
+        prefb.SetActive(false);
     }
     private void Qd_OnClick(GameObject ob)
     {
