@@ -204,12 +204,12 @@ public class PlundeBehaviour : FightControlorBehaviour
         bg_tf.Find("mid/Sprite").GetComponent<UISprite>().atlas = skill_atlas;
         bg_tf.Find("mid/Sprite").GetComponent<UISprite>().spriteName = skillmat.SkillID;
         // Counts are fields 1..N of the row; index 0 is the id, so the loop reads j + 1.
-        string[] num = new string[CzInfo[index].Split(';').Length - 4];
-        for (int j = 0; j < num.Length; j++)
+        string[] counts = new string[CzInfo[index].Split(';').Length - 4];
+        for (int j = 0; j < counts.Length; j++)
         {
-            num[j] = CzInfo[index].Split(';')[j + 1];
+            counts[j] = CzInfo[index].Split(';')[j + 1];
         }
-        SetNumber(item.transform.Find("suipian").transform, num);
+        SetNumber(item.transform.Find("suipian").transform, counts);
     }
     void addItemValue_FB(GameObject item, int i)
     {
@@ -226,12 +226,12 @@ public class PlundeBehaviour : FightControlorBehaviour
         bg_tf.Find("mid/Name").GetComponent<UILabel>().text = equmat.EquName;
         bg_tf.Find("mid/Sprite").GetComponent<UISprite>().atlas = equ_atlas;
         bg_tf.Find("mid/Sprite").GetComponent<UISprite>().spriteName = equmat.EquID;
-        string[] num = new string[CzInfo[index].Split(';').Length - 4];
-        for (int j = 0; j < num.Length; j++)
+        string[] counts = new string[CzInfo[index].Split(';').Length - 4];
+        for (int j = 0; j < counts.Length; j++)
         {
-            num[j] = CzInfo[index].Split(';')[j + 1];
+            counts[j] = CzInfo[index].Split(';')[j + 1];
         }
-        SetNumber(item.transform.Find("suipian").transform, num);
+        SetNumber(item.transform.Find("suipian").transform, counts);
     }
     private void OnChangeItem(GameObject go)
     {
@@ -409,24 +409,24 @@ public class PlundeBehaviour : FightControlorBehaviour
     /// 设置碎片num;
     /// </summary>
     /// <param name="tf"></param>
-    /// <param name="num"></param>
-    private void SetNumber(Transform tf, string[] num)
+    /// <param name="counts"></param>
+    private void SetNumber(Transform tf, string[] counts)
     {
         // Store keeps a copy of the counts for each four-digit item name; it is used by the
         // combine check and updated after the animation.
         if (Store.ContainsKey(tf.parent.gameObject.name))
         {
-            Store[tf.parent.gameObject.name] = num;
+            Store[tf.parent.gameObject.name] = counts;
         }
         else
         {
-            Store.Add(tf.parent.gameObject.name, num);
+            Store.Add(tf.parent.gameObject.name, counts);
         }
-        for (int j = 0; j < num.Length; j++)
+        for (int j = 0; j < counts.Length; j++)
         {
-            tf.Find("item_" + (j + 1) + "/Num").GetComponent<UILabel>().text = num[j];
+            tf.Find("item_" + (j + 1) + "/Num").GetComponent<UILabel>().text = counts[j];
             // A count of zero or less is drawn gray to mark a fragment the player lacks.
-            if (Utils.str2Int(num[j]) <= 0)
+            if (Utils.str2Int(counts[j]) <= 0)
             {
                 tf.FindChild("item_" + (j + 1)).GetComponent<UISprite>().color = Color.gray;
             }
@@ -597,20 +597,20 @@ public class PlundeBehaviour : FightControlorBehaviour
 
         if (Store.ContainsKey(Tween_pos.transform.parent.name))
         {
-            string[] num = Store[Tween_pos.transform.parent.name];
-            for (int i = 0; i < num.Length; i++)
+            string[] counts = Store[Tween_pos.transform.parent.name];
+            for (int i = 0; i < counts.Length; i++)
             {
                 // Takes one from each fragment count to show the spent set. The array is the one
                 // held in Store, so the cache changes in place.
-                num[i] = (Utils.str2Int(num[i]) - 1).ToString();
-                if (Utils.str2Int(num[i]) <= 0)
+                counts[i] = (Utils.str2Int(counts[i]) - 1).ToString();
+                if (Utils.str2Int(counts[i]) <= 0)
                 {
                     number++;
                 }
             }
             // Once every count reaches zero the item is gone, so the list is fetched again rather
             // than redrawn; HcAnimation fetches it instead when IsDelte_item is set.
-            if (number == num.Length)
+            if (number == counts.Length)
             {
                 if (!IsDelte_item)
                 {
@@ -620,7 +620,7 @@ public class PlundeBehaviour : FightControlorBehaviour
             }
             else
             {
-                SetNumber(Tween_pos.transform.parent.Find("suipian").transform, num);
+                SetNumber(Tween_pos.transform.parent.Find("suipian").transform, counts);
             }
         }
         Destroy(Tween_pos);
@@ -800,13 +800,13 @@ public class PlundeBehaviour : FightControlorBehaviour
         int delete = 0;
         foreach (KeyValuePair<string, string[]> kv in Store)
         {
-            string[] num = kv.Value;
-            foreach (string str in num)
+            string[] counts = kv.Value;
+            foreach (string count in counts)
             {
-                if (Convert.ToInt32(str) <= 0)
+                if (Convert.ToInt32(count) <= 0)
                 {
                     delete++;
-                    if (delete == num.Length)
+                    if (delete == counts.Length)
                     {
                         return true;
                     }
