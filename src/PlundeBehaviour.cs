@@ -1061,13 +1061,13 @@ public class PlundeBehaviour : FightControlorBehaviour
     }
     void ReadPosition()
     {
-        List<string> s = ReadTxtUtils.getTxtList("GameLuoduo");
-        foreach (string str in s)
+        List<string> lines = ReadTxtUtils.getTxtList("GameLuoduo");
+        foreach (string line in lines)
         {
             // Each line is "key,x,y"; e.g. "3-2,120,-40" puts slot 2 of 3 at (120, -40). A
             // repeated key throws on Add.
-            Vector3 vector = new Vector3(Utils.str2Int(str.Split(',')[1]), Utils.str2Int(str.Split(',')[2]), 0);
-            Position_Info.Add(str.Split(',')[0], vector);
+            Vector3 position = new Vector3(Utils.str2Int(line.Split(',')[1]), Utils.str2Int(line.Split(',')[2]), 0);
+            Position_Info.Add(line.Split(',')[0], position);
         }
     }
     /// <summary>
