@@ -1075,23 +1075,23 @@ public class PlundeBehaviour : FightControlorBehaviour
     /// </summary>
     int ExgKK(string growStage)
     {
-        int s = 0;
+        int frame = 0;
         switch (Utils.str2Int(growStage))
         {
             case 1:
-                s = 4;
+                frame = 4;
                 break;
             case 2:
-                s = 3;
+                frame = 3;
                 break;
             case 3:
-                s = 2;
+                frame = 2;
                 break;
             case 4:
-                s = 1;
+                frame = 1;
                 break;
         }
-        return s;
+        return frame;
     }
     private void OnDisable()
     {
