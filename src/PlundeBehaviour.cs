@@ -363,30 +363,30 @@ public class PlundeBehaviour : FightControlorBehaviour
         prefb.SetActive(true);
         for (int i = 1; i <= Number; i++)
         {
-            GameObject go = (GameObject)Instantiate(prefb);
+            GameObject fragment = (GameObject)Instantiate(prefb);
             if (CzType)
             {
-                go.GetComponent<UISprite>().atlas = skill_atlas;
-                go.GetComponent<UISprite>().spriteName = skillmat.SkillID;
+                fragment.GetComponent<UISprite>().atlas = skill_atlas;
+                fragment.GetComponent<UISprite>().spriteName = skillmat.SkillID;
             }
             else
             {
-                go.GetComponent<UISprite>().atlas = equ_atlas;
-                go.GetComponent<UISprite>().spriteName = equmat.EquID;
+                fragment.GetComponent<UISprite>().atlas = equ_atlas;
+                fragment.GetComponent<UISprite>().spriteName = equmat.EquID;
             }
-            addChildToParent(tf.gameObject, go);
-            GetEventListener(go.gameObject).onClick = SpInfo_Button;
-            go.name = "item_" + i;
+            addChildToParent(tf.gameObject, fragment);
+            GetEventListener(fragment.gameObject).onClick = SpInfo_Button;
+            fragment.name = "item_" + i;
             // Layout key is "total-slot"; e.g. slot 2 of 3 uses "3-2" from the GameLuoduo table. A
             // pair missing from the table throws.
-            go.transform.localPosition = Position_Info[Number + "-" + i];
-            if (go.transform.GetComponent<TweenPosition>() == null)
+            fragment.transform.localPosition = Position_Info[Number + "-" + i];
+            if (fragment.transform.GetComponent<TweenPosition>() == null)
             {
-               go.AddComponent<TweenPosition>();
+               fragment.AddComponent<TweenPosition>();
             }
             // The current layout position is the tween start; the throw animation in EndTween's
             // flow starts from here.
-            go.transform.GetComponent<TweenPosition>().from = go.transform.localPosition;
+            fragment.transform.GetComponent<TweenPosition>().from = fragment.transform.localPosition;
         }
         prefb.SetActive(false);
     }
@@ -397,12 +397,12 @@ public class PlundeBehaviour : FightControlorBehaviour
     GameObject[] FindGameObject(Transform tf)
     {
         // Leaves out the template child; item_n names are 1-based.
-        GameObject[] go = new GameObject[tf.childCount - 1];
+        GameObject[] fragments = new GameObject[tf.childCount - 1];
         for (int j = 0; j < tf.childCount - 1; j++)
         {
-            go[j] = tf.FindChild("item_" + (j + 1)).gameObject;
+            fragments[j] = tf.FindChild("item_" + (j + 1)).gameObject;
         }
-        return go;
+        return fragments;
     }
     private Dictionary<string, Vector3> Position_Info = new Dictionary<string, Vector3>();
     /// <summary>
@@ -880,10 +880,10 @@ public class PlundeBehaviour : FightControlorBehaviour
                         Destroy(Tween_pos.transform.Find("item_" + i + "/Sprite").gameObject);
                     }
                     StartCoroutine(HcAnimation(Tween_pos.transform.parent.gameObject));
-                    GameObject[] gos = FindGameObject(Tween_pos.transform);
-                    foreach (GameObject go in gos)
+                    GameObject[] fragments = FindGameObject(Tween_pos.transform);
+                    foreach (GameObject fragment in fragments)
                     {
-                        go.GetComponent<TweenPosition>().PlayForward();
+                        fragment.GetComponent<TweenPosition>().PlayForward();
                     }
                     ViewRoot.transform.Find("keepout").gameObject.SetActive(true);
                     // Only item_1's tween triggers EndTween, so the data update happens once per
