@@ -754,15 +754,15 @@ public class PlundeBehaviour : FightControlorBehaviour
     /// <summary>
     /// 按顺序执行合成动画
     /// </summary>
-    /// <param name="temp"></param>
+    /// <param name="page"></param>
     /// <returns></returns>
-    IEnumerator HcAnimation(GameObject temp)
+    IEnumerator HcAnimation(GameObject page)
     {
-        temp.transform.Find("bg_tween").gameObject.SetActive(true);
-        temp.transform.Find("bg_tween").transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        page.transform.Find("bg_tween").gameObject.SetActive(true);
+        page.transform.Find("bg_tween").transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         while (true)
         {
-            temp.transform.Find("bg").transform.Rotate(new Vector3(0, 0, 1), -52);
+            page.transform.Find("bg").transform.Rotate(new Vector3(0, 0, 1), -52);
             // Spins the background 52 degrees each 0.1 s tick for 7 ticks (0.7 s), then resets it.
             // Waittime is a field, so it has to go back to 0 each run.
             Waittime += 0.1f;
@@ -771,21 +771,21 @@ public class PlundeBehaviour : FightControlorBehaviour
                 Waittime = 0;
                 // All-zero components; this assignment resets the rotation shown on the
                 // background.
-                temp.transform.Find("bg").transform.rotation = new Quaternion(0, 0, 0, 0);
+                page.transform.Find("bg").transform.rotation = new Quaternion(0, 0, 0, 0);
                 break;
             }
             yield return new WaitForSeconds(0.1f);
         }
-        temp.transform.Find("mid").GetComponent<TweenPosition>().PlayForward();
-        temp.transform.Find("mid").GetComponent<TweenRotation>().PlayForward();
-        temp.transform.Find("mid").GetComponent<TweenScale>().PlayForward();
-        temp.transform.Find("bg_tween").GetComponent<TweenScale>().PlayForward();
+        page.transform.Find("mid").GetComponent<TweenPosition>().PlayForward();
+        page.transform.Find("mid").GetComponent<TweenRotation>().PlayForward();
+        page.transform.Find("mid").GetComponent<TweenScale>().PlayForward();
+        page.transform.Find("bg_tween").GetComponent<TweenScale>().PlayForward();
         // Waits for the 0.7 s tweens to play before switching them off.
         yield return new WaitForSeconds(.7f);
-        temp.transform.Find("mid").GetComponent<TweenPosition>().enabled = false;
-        temp.transform.Find("mid").GetComponent<TweenRotation>().enabled = false;
-        temp.transform.Find("mid").GetComponent<TweenScale>().enabled = false;
-        temp.transform.Find("bg_tween").gameObject.SetActive(false);
+        page.transform.Find("mid").GetComponent<TweenPosition>().enabled = false;
+        page.transform.Find("mid").GetComponent<TweenRotation>().enabled = false;
+        page.transform.Find("mid").GetComponent<TweenScale>().enabled = false;
+        page.transform.Find("bg_tween").gameObject.SetActive(false);
         while (Tween_pos != null) yield return null;
         yield return null;
         // When the last full set was used up, the list is refreshed here after the animation.
