@@ -1004,7 +1004,7 @@ public class BaseMonoBehaviour : MonoBehaviour
     protected void showgonggaoDialog(List<string> result,PublicFuntion.CallGetNull mCall=null )
     {
         GameObject dia = showDialog("LKL_gonggao");
-        GameObject dia1 = Resources.Load<GameObject>("Prefabs/LKL_gonggaoItem");
+        GameObject itemPrefab = Resources.Load<GameObject>("Prefabs/LKL_gonggaoItem");
         GameObject table = dia.transform.Find("LKL_gonggao/scrollview/Table").gameObject;
         foreach (string item in result)
         {
@@ -1017,41 +1017,41 @@ public class BaseMonoBehaviour : MonoBehaviour
             {
                 continue;
             }
-            GameObject dia2 = NGUITools.AddChild(table, dia1);
-            string str = string.Empty, str1 = string.Empty, str2 = string.Empty;
-            int b = 0;
+            GameObject row = NGUITools.AddChild(table, itemPrefab);
+            string content1 = string.Empty, content2 = string.Empty, content3 = string.Empty;
+            int part = 0;
             for (int i = 0; i < item.Length; i++)
             {
-                if (b == 0)
+                if (part == 0)
                 {
                     if (item[i] != ';')
                     {
-                        str += item[i];
+                        content1 += item[i];
                     }
                     else
                     {
-                        b = 1;
+                        part = 1;
                     }
                 }
-                else if (b == 1)
+                else if (part == 1)
                 {
                     if (item[i] != '|')
                     {
-                        str1 += item[i];
+                        content2 += item[i];
                     }
                     else
                     {
-                        b = 2;
+                        part = 2;
                     }
                 }
                 else 
                 {
-                    str2 += item[i];
+                    content3 += item[i];
                 }
             }
-            dia2.transform.Find("content1").GetComponent<UILabel>().text = "[51CEFF]" + str;
-            dia2.transform.Find("content2").GetComponent<UILabel>().text = "[00FFFC]" + str1;
-            dia2.transform.Find("content3").GetComponent<UILabel>().text = "[FFFFFF]" + str2;
+            row.transform.Find("content1").GetComponent<UILabel>().text = "[51CEFF]" + content1;
+            row.transform.Find("content2").GetComponent<UILabel>().text = "[00FFFC]" + content2;
+            row.transform.Find("content3").GetComponent<UILabel>().text = "[FFFFFF]" + content3;
             }
         }
         UITable t = table.GetComponent<UITable>();
