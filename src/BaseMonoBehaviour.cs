@@ -1082,16 +1082,16 @@ public class BaseMonoBehaviour : MonoBehaviour
     /// </summary>
     public bool doFilter(string filter_str)
     {
-        bool flag = false;
-        foreach (string str in ApplicationData.FilterList)
+        bool found = false;
+        foreach (string word in ApplicationData.FilterList)
         {
-            if (filter_str.Contains(str))
+            if (filter_str.Contains(word))
             {
-                flag = true;
+                found = true;
                 break;
             }
         }
-        return flag;
+        return found;
     }
 
     public void showInfoDialog(string id, string addContent = "")
