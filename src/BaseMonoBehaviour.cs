@@ -1205,20 +1205,20 @@ public class BaseMonoBehaviour : MonoBehaviour
     }
 
 
-    private int Get1to5(string str)
+    private int Get1to5(string rank)
     {
         // Maps a rank string to a frame number 5 minus its value, clamped to 1–5. For example, "0"
         // gives 5, "3" gives 2, and "7" gives 1 (clamped from -2).
-        int vvpp = 5 - Utils.str2Int(str);
-        if (vvpp < 1)
+        int frame = 5 - Utils.str2Int(rank);
+        if (frame < 1)
         {
-            vvpp = 1;
+            frame = 1;
         }
-        else if (vvpp > 5)
+        else if (frame > 5)
         {
-            vvpp = 5;
+            frame = 5;
         }
-        return vvpp;
+        return frame;
     }
 
     //设置装备品质
