@@ -1306,9 +1306,7 @@ public class BaseMonoBehaviour : MonoBehaviour
     {
         get
         {
-            bool flag = false;
-            flag = true;
-            return flag;
+            return true;
         }
     }
 }
