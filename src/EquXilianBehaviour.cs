@@ -123,8 +123,7 @@ public class EquXilianBehaviour : BaseMonoBehaviour
 			break;
 		case "xilian_xilian_btn":
 		{
-			bool flag = IsCanXiLian();
-			if (!flag)
+			if (!IsCanXiLian())
 			{
 				break;
 			}
