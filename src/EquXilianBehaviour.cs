@@ -349,10 +349,10 @@ public class EquXilianBehaviour : BaseMonoBehaviour
 		m_SelectEqu.XilianAttribute += (XilianAttribute_add = Utils.str2Int(result[2]));
 		jichu_now_add.text = old_equ.Attribute.ToString();
 		add1_now_add.text = old_equ.AddAttribute;
-		int num = Utils.str2Int(result[2]);
-		int num2 = Utils.str2Int(result[3]);
-		SetXilianChangeSpr(num, jichu_jiantou, jichu_change_right);
-		SetXilianChangeSpr(num2, add1_jiantou, add1_change_right);
+		int attributeChange = Utils.str2Int(result[2]);
+		int addAttributeChange = Utils.str2Int(result[3]);
+		SetXilianChangeSpr(attributeChange, jichu_jiantou, jichu_change_right);
+		SetXilianChangeSpr(addAttributeChange, add1_jiantou, add1_change_right);
 		// The stones, silver and gold are deducted locally to match the server, without fetching
 		// the balances again.
 		switch (m_XilianState)
