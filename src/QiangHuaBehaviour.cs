@@ -563,26 +563,26 @@ public class QiangHuaBehaviour : BaseMonoBehaviour
 			return;
 		}
 
-		int num = 0;
+		int index = 0;
 
 		string msg = "        本次升级消耗:\n";
 		string shengjiStr = string.Empty;
-		foreach (KeyValuePair<string, int> var in _dic_goods)
+		foreach (KeyValuePair<string, int> goods in _dic_goods)
 		{
 			msg += "        ";
-			if (num != _dic_goods.Count - 1)
+			if (index != _dic_goods.Count - 1)
 			{
-				msg += DBData.Goods_Dics[var.Key].name + "[ffff00]" + var.Value + "[-]个\n";
+				msg += DBData.Goods_Dics[goods.Key].name + "[ffff00]" + goods.Value + "[-]个\n";
 				// Fast upgrades send grouped counts as "id*count", comma-separated, and use
 				// request code 11 instead of 5.
-				shengjiStr += var.Key + "*" + var.Value + ",";
+				shengjiStr += goods.Key + "*" + goods.Value + ",";
 			}
 			else
 			{
-				msg += DBData.Goods_Dics[var.Key].name + "[ffff00]" + var.Value + "[-]个";
-				shengjiStr += var.Key + "*" + var.Value;
+				msg += DBData.Goods_Dics[goods.Key].name + "[ffff00]" + goods.Value + "[-]个";
+				shengjiStr += goods.Key + "*" + goods.Value;
 			}
-			++num;
+			++index;
 		}
 		TiLiBuZuBehaviour tilibuzu = showDialog("CXL_TiLiBuZu").GetComponent<TiLiBuZuBehaviour>();
 		tilibuzu.init(BuZuType.FastEatTiaoZi, (data) =>
