@@ -804,12 +804,12 @@ public class QiangHuaBehaviour : BaseMonoBehaviour
 		//----解包
 		object[] values = value as object[];
 		UILabel lbl = values[0] as UILabel;
-		int num1 = Utils.str2Int(values[1].ToString());
-		int num2 = Utils.str2Int(values[2].ToString());
+		int oldLv = Utils.str2Int(values[1].ToString());
+		int newLv = Utils.str2Int(values[2].ToString());
 		float durtion = Utils.str2Float(values[3].ToString());
 		//----
-		lbl.text = "LV." + num1.ToString();
-		bool flag = true;//改变标识
+		lbl.text = "LV." + oldLv.ToString();
+		bool showNewLv = true;//改变标识
 		TweenAlpha ta = TweenAlpha.Begin(lbl.gameObject, durtion, 1.0f);
 		ta.from = 0f;
 		ta.to = 1f;
@@ -817,29 +817,29 @@ public class QiangHuaBehaviour : BaseMonoBehaviour
 		ta.PlayForward();
 		changeFlag = true;
 		changelbl = lbl;
-		toLv = num2;
+		toLv = newLv;
 		while (changeFlag)
 		{
 			yield return new WaitForSeconds(2 * durtion);
-			if (flag)
+			if (showNewLv)
 			{
-				lbl.text = "LV." + num2.ToString();
+				lbl.text = "LV." + newLv.ToString();
 			}
 			else
 			{
-				lbl.text = "LV." + num1.ToString();
+				lbl.text = "LV." + oldLv.ToString();
 			}
-			flag = !flag;
+			showNewLv = !showNewLv;
 		}
 	}
 
-	void StartPlayLvChangeAnim(UILabel lbl, int num1, int num2, float durtion)
+	void StartPlayLvChangeAnim(UILabel lbl, int oldLv, int newLv, float durtion)
 	{
 		// changeFlag is cleared first so a running loop ends before the restarted one sets it
 		// again.
 		changeFlag = false;
 		StopCoroutine("_playLvChangeAnim");
-		StartCoroutine("_playLvChangeAnim", new object[] { lbl, num1, num2, durtion });
+		StartCoroutine("_playLvChangeAnim", new object[] { lbl, oldLv, newLv, durtion });
 	}
 
 	void StopPlayLvChangeAnim()
