@@ -120,64 +120,64 @@ public class TujianBehaviour :BaseMonoBehaviour
         // clearing draws nothing.
         if (Grid.transform.childCount == 0)
         {
-            UISprite tempBg = null;
-            UISprite temp = null;
+            UISprite bg = null;
+            UISprite wapen = null;
             GameObject Big = null;
             GameObject Small = null;
-            GameObject tempObj = null;
+            GameObject itemGrid = null;
             // Part 0 marks seen entries and part 1 marks owned ones. Owned is checked second, so
             // its frame wins when an id is in both.
-            string str2 = List[2].Split('|')[1];
-            string str1 = List[2].Split('|')[0];
+            string ownedIds = List[2].Split('|')[1];
+            string seenIds = List[2].Split('|')[0];
 
             // Six cells per page, rounded up: 13 entries give ceil(2.17) = 3 pages, the last
             // holding one cell.
-            float i = (equBaseInfo.Count) / 6.0f;
-            int temp1 = (int)Mathf.Ceil(i);
+            float pages = (equBaseInfo.Count) / 6.0f;
+            int pageCount = (int)Mathf.Ceil(pages);
 
 
-            for (int oo = 0; oo < temp1; oo++)
+            for (int oo = 0; oo < pageCount; oo++)
             {
                 Big = (GameObject)Instantiate(BigGrid);
-                tempObj = Big.transform.Find("Item_Grid").gameObject;
+                itemGrid = Big.transform.Find("Item_Grid").gameObject;
                 for (int o = 0; o < 6; o++)
                 {
                     int n = oo * 6 + o;
                     if (n < equBaseInfo.Count)
                     {
                         Small = (GameObject)Instantiate(SmallGrid);
-                        tempBg = Small.transform.Find("BG").GetComponent<UISprite>();
+                        bg = Small.transform.Find("BG").GetComponent<UISprite>();
 
-                        temp = Small.transform.Find("Wapen").GetComponent<UISprite>();
-                        tempBg.atlas = KuangAtlas;
-                        temp.atlas = KuangAtlas;
+                        wapen = Small.transform.Find("Wapen").GetComponent<UISprite>();
+                        bg.atlas = KuangAtlas;
+                        wapen.atlas = KuangAtlas;
                         // Default is a lock icon with frame 4. It stays locked when neither string
                         // holds the id.
-                        temp.spriteName = "suo";
-                        tempBg.spriteName = "equ_kuang_4";
+                        wapen.spriteName = "suo";
+                        bg.spriteName = "equ_kuang_4";
 
-                        if (str1.IndexOf(KeyList[n]) >= 0)
+                        if (seenIds.IndexOf(KeyList[n]) >= 0)
                         {
                             //点亮显示已点亮图片
-                            if (str1.IndexOf(KeyList[n]) >= 0)
+                            if (seenIds.IndexOf(KeyList[n]) >= 0)
                             {
-                                tempBg.spriteName = "equ_kuang_3";
+                                bg.spriteName = "equ_kuang_3";
                             }
-                            temp.atlas = EquAtlas;
-                            temp.spriteName = KeyList[n];
+                            wapen.atlas = EquAtlas;
+                            wapen.spriteName = KeyList[n];
                         }
-                        if (str2.IndexOf(KeyList[n]) >= 0)
+                        if (ownedIds.IndexOf(KeyList[n]) >= 0)
                         {
-                            if (str2.IndexOf(KeyList[n]) >= 0)
+                            if (ownedIds.IndexOf(KeyList[n]) >= 0)
                             {
-                                tempBg.spriteName = "equ_kuang_1";
+                                bg.spriteName = "equ_kuang_1";
                             }
-                            temp.atlas = EquAtlas;
-                            temp.spriteName = KeyList[n];
+                            wapen.atlas = EquAtlas;
+                            wapen.spriteName = KeyList[n];
                         }
                         Small.transform.Find("Name").GetComponent<UILabel>().text = equBaseInfo[KeyList[n]].EquName;
-                        tempObj.transform.GetComponent<UIGrid>().Reposition();
-                        addChildToParent(tempObj, Small);
+                        itemGrid.transform.GetComponent<UIGrid>().Reposition();
+                        addChildToParent(itemGrid, Small);
                     }
                     
                 }
@@ -211,56 +211,56 @@ public class TujianBehaviour :BaseMonoBehaviour
         }
         if (Grid.transform.childCount == 0)
         {
-            UISprite tempBg = null;
-            UISprite temp = null;
+            UISprite bg = null;
+            UISprite wapen = null;
             GameObject Big = null;
             GameObject Small = null;
-            GameObject tempObj = null;
-            string str2 = List[2].Split('|')[1];
-            string str1 = List[2].Split('|')[0];
-            float i = GENBaseInfo.Count / 6.0f;
-            int temp1 = (int)Mathf.Ceil(i);
-            for (int oo = 0; oo < temp1; oo++)
+            GameObject itemGrid = null;
+            string ownedIds = List[2].Split('|')[1];
+            string seenIds = List[2].Split('|')[0];
+            float pages = GENBaseInfo.Count / 6.0f;
+            int pageCount = (int)Mathf.Ceil(pages);
+            for (int oo = 0; oo < pageCount; oo++)
             {
                 Big = (GameObject)Instantiate(BigGrid);
-                tempObj = Big.transform.Find("Item_Grid").gameObject;
+                itemGrid = Big.transform.Find("Item_Grid").gameObject;
                 for (int o = 0; o < 6; o++)
                 {
                     int n = oo * 6 + o;
                     if (n < GENBaseInfo.Count)
                     {
                         Small = (GameObject)Instantiate(SmallGrid);
-                        tempBg = Small.transform.Find("BG").GetComponent<UISprite>();
+                        bg = Small.transform.Find("BG").GetComponent<UISprite>();
 
-                        temp = Small.transform.Find("Wapen").GetComponent<UISprite>();
-                        tempBg.atlas = KuangAtlas;
-                        temp.atlas = KuangAtlas;
-                        temp.spriteName = "suo";
-                        tempBg.spriteName = "equ_kuang_4";
+                        wapen = Small.transform.Find("Wapen").GetComponent<UISprite>();
+                        bg.atlas = KuangAtlas;
+                        wapen.atlas = KuangAtlas;
+                        wapen.spriteName = "suo";
+                        bg.spriteName = "equ_kuang_4";
 
-                        if (str1.IndexOf(KeyList[n].Split('|')[0]) >= 0)
+                        if (seenIds.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                         {
                             //点亮显示已点亮图片
-                            if (str1.IndexOf(KeyList[n].Split('|')[0]) >= 0)
+                            if (seenIds.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                             {
-                                tempBg.spriteName = "equ_kuang_3";
+                                bg.spriteName = "equ_kuang_3";
                             }
-                            temp.atlas = GenAtlas;
-                            temp.spriteName = KeyList[n].Split('|')[0];
+                            wapen.atlas = GenAtlas;
+                            wapen.spriteName = KeyList[n].Split('|')[0];
                         }
-                        if (str2.IndexOf(KeyList[n].Split('|')[0]) >= 0)
+                        if (ownedIds.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                         {
-                            if (str2.IndexOf(KeyList[n].Split('|')[0]) >= 0)
+                            if (ownedIds.IndexOf(KeyList[n].Split('|')[0]) >= 0)
                             {
-                                tempBg.spriteName = "equ_kuang_1";
+                                bg.spriteName = "equ_kuang_1";
                             }
-                            temp.atlas = GenAtlas;
-                            temp.spriteName = KeyList[n].Split('|')[0];
+                            wapen.atlas = GenAtlas;
+                            wapen.spriteName = KeyList[n].Split('|')[0];
                         }
                         Small.transform.Find("Name").GetComponent<UILabel>().text = KeyList[n].Split('|')[1];
-                        tempObj.transform.GetComponent<UIGrid>().Reposition();
+                        itemGrid.transform.GetComponent<UIGrid>().Reposition();
 
-                        addChildToParent(tempObj, Small);
+                        addChildToParent(itemGrid, Small);
                     }
                 }
                 addChildToParent(Grid, Big);
@@ -290,56 +290,56 @@ public class TujianBehaviour :BaseMonoBehaviour
         }
         if (Grid.transform.childCount == 0)
         {
-            UISprite tempBg = null;
-            UISprite temp = null;
+            UISprite bg = null;
+            UISprite wapen = null;
             GameObject Big = null;
             GameObject Small = null;
-            GameObject tempObj = null;
-            string str1 = List[2].Split('|')[0];
-            string str2 = List[2].Split('|')[1];
+            GameObject itemGrid = null;
+            string seenIds = List[2].Split('|')[0];
+            string ownedIds = List[2].Split('|')[1];
 
-            float i = SkillBaseInfo.Count / 6.0f;
-            int temp1 = (int)Mathf.Ceil(i);
-            for (int oo = 0; oo < temp1; oo++)
+            float pages = SkillBaseInfo.Count / 6.0f;
+            int pageCount = (int)Mathf.Ceil(pages);
+            for (int oo = 0; oo < pageCount; oo++)
             {
                 Big = (GameObject)Instantiate(BigGrid);
-                tempObj = Big.transform.Find("Item_Grid").gameObject;
+                itemGrid = Big.transform.Find("Item_Grid").gameObject;
                 for (int o = 0; o < 6; o++)
                 {
                     int n = oo * 6 + o;
                     if (n < SkillBaseInfo.Count)
                     {
                         Small = (GameObject)Instantiate(SmallGrid);
-                        tempBg = Small.transform.Find("BG").GetComponent<UISprite>();
+                        bg = Small.transform.Find("BG").GetComponent<UISprite>();
 
-                        temp = Small.transform.Find("Wapen").GetComponent<UISprite>();
-                        tempBg.atlas = KuangAtlas;
-                        temp.atlas = KuangAtlas;
-                        temp.spriteName = "suo";
-                        tempBg.spriteName = "equ_kuang_4";
+                        wapen = Small.transform.Find("Wapen").GetComponent<UISprite>();
+                        bg.atlas = KuangAtlas;
+                        wapen.atlas = KuangAtlas;
+                        wapen.spriteName = "suo";
+                        bg.spriteName = "equ_kuang_4";
 
-                        if (str1.IndexOf(KeyList[n]) >= 0)
+                        if (seenIds.IndexOf(KeyList[n]) >= 0)
                         {
                             //点亮显示已点亮图片
-                            if (str1.IndexOf(KeyList[n]) >= 0)
+                            if (seenIds.IndexOf(KeyList[n]) >= 0)
                             {
-                                tempBg.spriteName = "equ_kuang_3";
+                                bg.spriteName = "equ_kuang_3";
                             }
-                            temp.atlas = SkillAtlas;
-                            temp.spriteName = KeyList[n];
+                            wapen.atlas = SkillAtlas;
+                            wapen.spriteName = KeyList[n];
                         }
-                        if (str2.IndexOf(KeyList[n]) >= 0)
+                        if (ownedIds.IndexOf(KeyList[n]) >= 0)
                         {
-                            if (str2.IndexOf(KeyList[n]) >= 0)
+                            if (ownedIds.IndexOf(KeyList[n]) >= 0)
                             {
-                                tempBg.spriteName = "equ_kuang_1";
+                                bg.spriteName = "equ_kuang_1";
                             }
-                            temp.atlas = SkillAtlas;
-                            temp.spriteName = KeyList[n];
+                            wapen.atlas = SkillAtlas;
+                            wapen.spriteName = KeyList[n];
                         }
                         Small.transform.Find("Name").GetComponent<UILabel>().text = SkillBaseInfo[KeyList[n]].SkillName;
-                        tempObj.transform.GetComponent<UIGrid>().Reposition();
-                        addChildToParent(tempObj, Small);
+                        itemGrid.transform.GetComponent<UIGrid>().Reposition();
+                        addChildToParent(itemGrid, Small);
                       
                     }
                 }
