@@ -87,14 +87,14 @@ public class Utils
 	}
 
     //将时间格式化为2位
-    public static String addZero(int str1)
+    public static String addZero(int value)
     {
-        return string.Format("{0:D2}", str1);
+        return string.Format("{0:D2}", value);
     }
     //将时间格式化为2位
-    public static String addZero(String str1)
+    public static String addZero(String value)
     {
-        return string.Format("{0:D2}", str2Int(str1));
+        return string.Format("{0:D2}", str2Int(value));
     }
 
     public static int ConvertRiqiToXingQi(long miao)
