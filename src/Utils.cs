@@ -100,8 +100,8 @@ public class Utils
     public static int ConvertRiqiToXingQi(long miao)
     {
         System.DateTime dt = new System.DateTime(miao * 10000 * 1000);
-        int a = (int)dt.DayOfWeek; //本周的第几天
-        return a;
+        int dayOfWeek = (int)dt.DayOfWeek; //本周的第几天
+        return dayOfWeek;
 	}
 
 	//服务器时间提前5小时后的星期几
