@@ -337,12 +337,12 @@ public class Utils
 
     public static string getTwoPointNum(string num)
     {
-        double num2 = Convert.ToDouble(num); 
-        if(num2 <1){
-            num2 *=100;
-            return (int)num2+"%";
+        double value = Convert.ToDouble(num); 
+        if(value <1){
+            value *=100;
+            return (int)value+"%";
         }
-        return (int)num2+string.Empty;
+        return (int)value+string.Empty;
     }
     
     public static string getYuanStr(string str) {
