@@ -465,19 +465,19 @@ public class Utils
 
 
 	public static string calDiziLock( string dizi_level) {
-		string[] array = {"8","18","28","38"};
+		string[] unlockLevels = {"8","18","28","38"};
         string r = string.Empty;
 		string first = "别心急,等到";
 		int level_num = str2Int(dizi_level);
 
 		if (level_num >= 1 && level_num < 8) {
-			r = array[0];
+			r = unlockLevels[0];
 		} else if (level_num >= 8 && level_num < 18) {
-			r = array[1];
+			r = unlockLevels[1];
 		} else if (level_num >= 18 && level_num < 28) {
-			r = array[2];
+			r = unlockLevels[2];
 		} else if (level_num >= 28 && level_num < 38) {
-			r = array[3];
+			r = unlockLevels[3];
 		} else if (level_num >= 38) {
 			return "需要解锁";
 		}
