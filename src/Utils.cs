@@ -533,13 +533,13 @@ public class Utils
 	}
 
 	public static int calUpdateMinggeExp( int level, String grade) {
-		int num = 0;
+		int minggeValue = 0;
 		if (level == 0) {
-			num = getMinggeValue(grade+string.Empty);
-			return num;
+			minggeValue = getMinggeValue(grade+string.Empty);
+			return minggeValue;
 		}
-        num = getMinggeValue(grade + string.Empty);
-		return (int)Math.Pow(2, level - 1) * getMinggeExp(grade) + num;
+        minggeValue = getMinggeValue(grade + string.Empty);
+		return (int)Math.Pow(2, level - 1) * getMinggeExp(grade) + minggeValue;
 	}
 
 	public static string getWgType(string skillType) {
