@@ -549,7 +549,7 @@ public class Utils
     public static String getSkillAttStr(SkillInfo info)
     {
         double att = str2double(info.Attribute);
-        String a = null;
+        String attStr = null;
         int sl = str2Int(info.SkillLevel);
           
         if (att < 0)
@@ -562,15 +562,15 @@ public class Utils
         }
         if (att < 1 && att > 0)
         {
-            a = ((att +info.GrowUp * (sl -1))*100).ToString("0.0")+ "%";
+            attStr = ((att +info.GrowUp * (sl -1))*100).ToString("0.0")+ "%";
         }else if (info.GrowUp< 1)
         {
-            a = (att + info.GrowUp * (sl - 1)).ToString("0.00") + "点";
+            attStr = (att + info.GrowUp * (sl - 1)).ToString("0.00") + "点";
         }else
         {
-            a = (int)Math.Floor(att +info.GrowUp * (sl - 1)+0.5)+ "点";
+            attStr = (int)Math.Floor(att +info.GrowUp * (sl - 1)+0.5)+ "点";
         }
-        return a;
+        return attStr;
 
     }
 
