@@ -583,38 +583,38 @@ public class Utils
 
 
 	public static string getgrowStageStr( string growStage) {
-		string str = "炼气前期";
+		string stageName = "炼气前期";
 		string str2 = (str2Int(growStage)-1)/3 +1+string.Empty;
         switch (growStage) {
         case "1":
-                str = "炼气";
+                stageName = "炼气";
 			break;
         case "2":
-                str = "筑基";
+                stageName = "筑基";
 			break;
         case "3":
-			   str = "金丹";
+			   stageName = "金丹";
 			break;
         case "4":
-                str = "元婴";
+                stageName = "元婴";
 			break;
         case "5":
-                str = "化神";
+                stageName = "化神";
 			break;
         case "6":
-                str = "炼虚";
+                stageName = "炼虚";
 			break;
         case "7":
-                str = "合体";
+                stageName = "合体";
 			break;
         case "8":
-                str = "大乘";
+                stageName = "大乘";
 			break;
         case "9":
-                str = "大神";
+                stageName = "大神";
 			break;
 		}
-		return str + "期";
+		return stageName + "期";
 	}
 
     public static int addMenpaiExp(int addExp, bool isUpdateLevel = false)
