@@ -1021,23 +1021,23 @@ public class Utils
 
     public static string getSkillAttribute(SkillInfo info)
     {
-        string str = string.Empty;
+        string attribute = string.Empty;
         switch (info.BuffType)
         {
             case "1":
-                str = info.ATT;
+                attribute = info.ATT;
                 break;
             case "2":
-                str = info.DEF;
+                attribute = info.DEF;
                 break;
             case "3":
-                str = info.MAG;
+                attribute = info.MAG;
                 break;
             case "4":
-                str = info.STR;
+                attribute = info.STR;
                 break;
         }
-        return str;
+        return attribute;
     }
 
     
