@@ -862,24 +862,24 @@ public class Utils
             id_num = Math.Abs(id_num);
             if (1000 <= id_num && id_num < 2000)
             {
-                HunPoInfo info2 = new HunPoInfo();
-                info2.SoulGenID = string.Concat(id_num, string.Empty);
-                info2.SoulCount = num;
-                r = info2;
+                HunPoInfo hunPoInfo = new HunPoInfo();
+                hunPoInfo.SoulGenID = string.Concat(id_num, string.Empty);
+                hunPoInfo.SoulCount = num;
+                r = hunPoInfo;
                 if (flag)
                 {
-                    DiziHelper.UpDateHunPoByChangeNum(info2.SoulGenID, str2Int(num), true);
+                    DiziHelper.UpDateHunPoByChangeNum(hunPoInfo.SoulGenID, str2Int(num), true);
                 }
             }
             else if (1999 < id_num && id_num < 3000)
             {
-                QiangInfo info3 = new QiangInfo();
-                info3.id = string.Concat(id_num, string.Empty);
-                info3.type = 1;
-                r = info3;
+                QiangInfo qiangInfo = new QiangInfo();
+                qiangInfo.id = string.Concat(id_num, string.Empty);
+                qiangInfo.type = 1;
+                r = qiangInfo;
                 if (flag)
                 {
-                    EquHelper.UpDateEquSuiPianByChangeNum(info3.id, str2Int(num), true);
+                    EquHelper.UpDateEquSuiPianByChangeNum(qiangInfo.id, str2Int(num), true);
                     TabControllerBehaviour.zr_tishi.SetActive(ZhenRongBehaviour.JustZhengRongTishi(null));
                 }
             }
@@ -890,42 +890,42 @@ public class Utils
             r = getOrAddDizi(id, only_GenCodeID, only_ID, flag);
 
         }else if ( 1999 < id_num && id_num < 3000 ) {
-			EquInfo oei = EquHelper.getBaseEquByEquId(id);
-            oei.ID = only_ID;
-            oei.GenName = string.Empty;
-			oei.GenID = string.Empty;
-            oei.GenCodeID = string.Empty;
-			oei.AddAttribute = oei.Base_AddAttribute;
-			oei.Attribute = oei.Base_Attribute;
-			oei.EquLevel = "1";
-			oei.EquPrice = GetEquInfoPrice(str2Int(oei.GEquLevel), str2Int(oei.EquLevel))+string.Empty;
-            r = oei;
+			EquInfo equInfo = EquHelper.getBaseEquByEquId(id);
+            equInfo.ID = only_ID;
+            equInfo.GenName = string.Empty;
+			equInfo.GenID = string.Empty;
+            equInfo.GenCodeID = string.Empty;
+			equInfo.AddAttribute = equInfo.Base_AddAttribute;
+			equInfo.Attribute = equInfo.Base_Attribute;
+			equInfo.EquLevel = "1";
+			equInfo.EquPrice = GetEquInfoPrice(str2Int(equInfo.GEquLevel), str2Int(equInfo.EquLevel))+string.Empty;
+            r = equInfo;
             if (flag)
             {
-                EquHelper.addEqu(oei);
+                EquHelper.addEqu(equInfo);
                 TabControllerBehaviour.zr_tishi.SetActive(ZhenRongBehaviour.JustZhengRongTishi(null));
             }
 
         }else if ( 2999 < id_num && id_num < 4000 ) {
-			SkillInfo info5 = SkillHelper.getBaseSkillBySkillId(id);
-            info5.GenID = string.Empty;
-            info5.GenName = string.Empty;
-            info5.ID = only_ID;//物生编码ID
-			info5.GenCodeID = string.Empty;
-            info5.SkillLevel = "1";
-            info5.Place = "0";
-			info5.Attribute = getSkillAttribute(info5);
-			info5.exp = "0";
-            r = info5;
+			SkillInfo skillInfo = SkillHelper.getBaseSkillBySkillId(id);
+            skillInfo.GenID = string.Empty;
+            skillInfo.GenName = string.Empty;
+            skillInfo.ID = only_ID;//物生编码ID
+			skillInfo.GenCodeID = string.Empty;
+            skillInfo.SkillLevel = "1";
+            skillInfo.Place = "0";
+			skillInfo.Attribute = getSkillAttribute(skillInfo);
+			skillInfo.exp = "0";
+            r = skillInfo;
             if(flag)
             {
-                SkillHelper.addSkill(info5);    
+                SkillHelper.addSkill(skillInfo);    
             }
 
         }else if ( 3999 < id_num && id_num < 5000 ) {
-			GoodsInfo oi = GoodsHelper.getBaseGoodsInfoByGoodsId(id);
-			oi.GoodsNum = num;
-            r = oi;
+			GoodsInfo goodsInfo = GoodsHelper.getBaseGoodsInfoByGoodsId(id);
+			goodsInfo.GoodsNum = num;
+            r = goodsInfo;
 
             if(flag){
                  switch(id_num){
@@ -942,54 +942,54 @@ public class Utils
                  }
 		}
         }else if ( 25000 < id_num && id_num < 40000) {
-            QiangInfo info = new QiangInfo();
-            info.id = id.Substring(0,id.Length-1);
-            info.index = id.Substring(id.Length-1);
-            info.type = str2Int(info.id) > 1999 && str2Int(info.id) < 3000 ? 1 : 0;
-            r = info; 
+            QiangInfo qiangInfo = new QiangInfo();
+            qiangInfo.id = id.Substring(0,id.Length-1);
+            qiangInfo.index = id.Substring(id.Length-1);
+            qiangInfo.type = str2Int(qiangInfo.id) > 1999 && str2Int(qiangInfo.id) < 3000 ? 1 : 0;
+            r = qiangInfo; 
         }
 		else if ( 20000 < id_num && id_num < 25000 ) {
-			EquDuanZaoInfo isi = null;
+			EquDuanZaoInfo duanZaoInfo = null;
             if (DBData.DuanZao_Dics.ContainsKey(id))
             {
-                isi = DBData.DuanZao_Dics[id];
+                duanZaoInfo = DBData.DuanZao_Dics[id];
             }else{
-				isi = DBData.DuanZao_Dics[ string.Concat( 22030 , string.Empty)];
-				isi.name = "数据错误！";
+				duanZaoInfo = DBData.DuanZao_Dics[ string.Concat( 22030 , string.Empty)];
+				duanZaoInfo.name = "数据错误！";
 			}
             if (flag)
             {
                 EquHelper.UpDateEquDZTByChangeNum(id, num, true);
                 TabControllerBehaviour.zr_tishi.SetActive(ZhenRongBehaviour.JustZhengRongTishi(null));
             }
-			isi.num = str2Int(num);
-            r = isi;
+			duanZaoInfo.num = str2Int(num);
+            r = duanZaoInfo;
         }
         else if (id_num == 0)
         {
-            GoodsInfo oi = new GoodsInfo();
-            oi.Rank = "2";
+            GoodsInfo goodsInfo = new GoodsInfo();
+            goodsInfo.Rank = "2";
             if (id.Equals("jld"))
             {
-                oi.name = "宗派奖励点";
-                oi.ImageID = "jld";
+                goodsInfo.name = "宗派奖励点";
+                goodsInfo.ImageID = "jld";
             }
             else if (id.Equals("gxd"))
             {
-                oi.name = "宗派贡献点";
-                oi.ImageID = "gxd";
+                goodsInfo.name = "宗派贡献点";
+                goodsInfo.ImageID = "gxd";
             }
            else if (id.Equals("tili"))
             {
-                oi.name = "体力";
-                oi.ImageID = "tili";
+                goodsInfo.name = "体力";
+                goodsInfo.ImageID = "tili";
             }
               else if (id.Equals("jjcjf"))
             {
-                oi.name = "竞技场积分";
-                oi.ImageID = "jjcjf";
+                goodsInfo.name = "竞技场积分";
+                goodsInfo.ImageID = "jjcjf";
             }
-            r = oi;
+            r = goodsInfo;
         }
         return r;
     }
