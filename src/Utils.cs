@@ -851,9 +851,9 @@ public class Utils
     /// </summary>
     /// <param name="id">英雄id，装备id</param>
     /// <param name="num">默认数量</param>
-    /// <param name="flag">true代表添加物品，false不会添加物品到平台</param>
+    /// <param name="isAdd">true代表添加物品，false不会添加物品到平台</param>
     /// <returns></returns>
-    public static object GetOrAddCommonInfo(string id, string num, bool flag = false,string only_ID = null,string only_GenCodeID = null )
+    public static object GetOrAddCommonInfo(string id, string num, bool isAdd = false,string only_ID = null,string only_GenCodeID = null )
     {
         object r = null;
         int id_num = str2Int(id.Replace("gen", ApplicationData.MenPaiInfo.roleGenId).Trim());
@@ -866,7 +866,7 @@ public class Utils
                 hunPoInfo.SoulGenID = string.Concat(id_num, string.Empty);
                 hunPoInfo.SoulCount = num;
                 r = hunPoInfo;
-                if (flag)
+                if (isAdd)
                 {
                     DiziHelper.UpDateHunPoByChangeNum(hunPoInfo.SoulGenID, str2Int(num), true);
                 }
@@ -877,7 +877,7 @@ public class Utils
                 qiangInfo.id = string.Concat(id_num, string.Empty);
                 qiangInfo.type = 1;
                 r = qiangInfo;
-                if (flag)
+                if (isAdd)
                 {
                     EquHelper.UpDateEquSuiPianByChangeNum(qiangInfo.id, str2Int(num), true);
                     TabControllerBehaviour.zr_tishi.SetActive(ZhenRongBehaviour.JustZhengRongTishi(null));
@@ -887,7 +887,7 @@ public class Utils
         }
 		else if ( 1000 <= id_num && id_num < 2000 ) {
             Dizi dizi = DiziHelper.getBaseDiziByGenId(id);
-            r = getOrAddDizi(id, only_GenCodeID, only_ID, flag);
+            r = getOrAddDizi(id, only_GenCodeID, only_ID, isAdd);
 
         }else if ( 1999 < id_num && id_num < 3000 ) {
 			EquInfo equInfo = EquHelper.getBaseEquByEquId(id);
@@ -900,7 +900,7 @@ public class Utils
 			equInfo.EquLevel = "1";
 			equInfo.EquPrice = GetEquInfoPrice(str2Int(equInfo.GEquLevel), str2Int(equInfo.EquLevel))+string.Empty;
             r = equInfo;
-            if (flag)
+            if (isAdd)
             {
                 EquHelper.addEqu(equInfo);
                 TabControllerBehaviour.zr_tishi.SetActive(ZhenRongBehaviour.JustZhengRongTishi(null));
@@ -917,7 +917,7 @@ public class Utils
 			skillInfo.Attribute = getSkillAttribute(skillInfo);
 			skillInfo.exp = "0";
             r = skillInfo;
-            if(flag)
+            if(isAdd)
             {
                 SkillHelper.addSkill(skillInfo);    
             }
@@ -927,13 +927,13 @@ public class Utils
 			goodsInfo.GoodsNum = num;
             r = goodsInfo;
 
-            if(flag){
+            if(isAdd){
                  switch(id_num){
                     case 4037:
-                    TabControllerBehaviour.TabUI.GetComponent<TabControllerBehaviour>().setGold(str2Int(num), flag);
+                    TabControllerBehaviour.TabUI.GetComponent<TabControllerBehaviour>().setGold(str2Int(num), isAdd);
 					break;
 				    case 4036:
-                    TabControllerBehaviour.TabUI.GetComponent<TabControllerBehaviour>().setYinliang(str2Int(num), flag);
+                    TabControllerBehaviour.TabUI.GetComponent<TabControllerBehaviour>().setYinliang(str2Int(num), isAdd);
 					break;
 				    default:
                     GoodsHelper.UpDateGoodsByChangeNum(id, num, true);
@@ -957,7 +957,7 @@ public class Utils
 				duanZaoInfo = DBData.DuanZao_Dics[ string.Concat( 22030 , string.Empty)];
 				duanZaoInfo.name = "数据错误！";
 			}
-            if (flag)
+            if (isAdd)
             {
                 EquHelper.UpDateEquDZTByChangeNum(id, num, true);
                 TabControllerBehaviour.zr_tishi.SetActive(ZhenRongBehaviour.JustZhengRongTishi(null));
@@ -994,7 +994,7 @@ public class Utils
         return r;
     }
 
-    public static Dizi getOrAddDizi(string id, string only_ID,string only_GenCodeID, bool flag) {
+    public static Dizi getOrAddDizi(string id, string only_ID,string only_GenCodeID, bool isAdd) {
         only_GenCodeID = only_ID != null && only_ID.Contains("G") ? only_ID : only_GenCodeID != null && only_GenCodeID.Contains("G") ? only_GenCodeID : null;
         Dizi dizi = DiziHelper.getBaseDiziByGenId(id);
         dizi.ID = only_GenCodeID;
@@ -1013,7 +1013,7 @@ public class Utils
         dizi.IMAG = dizi.BIMAG;
         dizi.IFDEF = dizi.BIFDEF;
         dizi.growStage = "1";
-        if (flag) {
+        if (isAdd) {
             DiziHelper.addDizi(dizi);
         }
         return dizi;
