@@ -1048,18 +1048,18 @@ public class Utils
             return;
         }
         int Xishu = isUp ? -1 : 1;
-        list.Sort((string str1, string str2) =>
+        list.Sort((string left, string right) =>
         {
-            int flag=0;
-            if (str2Int(str1) > str2Int(str2))
+            int order=0;
+            if (str2Int(left) > str2Int(right))
             {
-                flag =  Xishu * -1;
+                order =  Xishu * -1;
             }
-            else if (str2Int(str1) < str2Int(str2))
+            else if (str2Int(left) < str2Int(right))
             {
-                flag = Xishu * 1;
+                order = Xishu * 1;
             }
-            return flag;
+            return order;
         });
     }
 
