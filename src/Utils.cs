@@ -1599,7 +1599,7 @@ public class Utils
     public static void SortList<T>(List<T> list)
     {
         Type type = typeof(T);
-        int flag = 0;
+        int order = 0;
         if (type == typeof(Dizi))
         {
             List<Dizi> diziList = list as List<Dizi>;
@@ -1608,49 +1608,49 @@ public class Utils
 
                 if (IsZhuJiao(d1.GenId))
                 {
-                    flag = -1;
+                    order = -1;
                 }
                 else if (IsZhuJiao(d2.GenId))
                 {
-                    flag = 1;
+                    order = 1;
                 }
                 else if (str2Int(d1.GenOrderNum) > 0 && str2Int(d2.GenOrderNum) == 0)
                 {
-                    flag = -1;
+                    order = -1;
                 }
                 else if (str2Int(d1.GenOrderNum) == 0 && str2Int(d2.GenOrderNum) > 0)
                 {
-                    flag = 1;
+                    order = 1;
                 }
                 else
                 {
-                    flag = d1.GenOrderNum.CompareTo(d2.GenOrderNum);
-                    if (flag == 0)
+                    order = d1.GenOrderNum.CompareTo(d2.GenOrderNum);
+                    if (order == 0)
                     {
-                        flag = d1.GenRank.CompareTo(d2.GenRank);
-                        if (flag == 0)
+                        order = d1.GenRank.CompareTo(d2.GenRank);
+                        if (order == 0)
                         {
                             if (str2Int(d1.GenLevel) > str2Int(d2.GenLevel))
                             {
-                                flag = -1;
+                                order = -1;
                             }
                             else if (str2Int(d1.GenLevel) < str2Int(d2.GenLevel))
                             {
-                                flag = 1;
+                                order = 1;
                             }
                             else if (str2Int(d1.growStage) > str2Int(d2.growStage))
                             {
-                                flag = -1;
+                                order = -1;
                             }
                             else if (str2Int(d1.growStage) < str2Int(d2.growStage))
                             {
-                                flag = 1;
+                                order = 1;
                             }
                         }
 
                     }
                 }
-                return flag;
+                return order;
             });
         }
         else if (type == typeof(EquInfo))
@@ -1661,36 +1661,36 @@ public class Utils
 
                 if (str2Int(equ1.GenID) > 0 && str2Int(equ2.GenID) == 0)
                 {
-                    flag = -1;
+                    order = -1;
                 }
                 else if (str2Int(equ1.GenID) == 0 && str2Int(equ2.GenID) > 0)
                 {
-                    flag = 1;
+                    order = 1;
                 }
                 else
                 {
-                    flag = equ1.EquType.CompareTo(equ2.EquType);
-                    if (flag == 0)
+                    order = equ1.EquType.CompareTo(equ2.EquType);
+                    if (order == 0)
                     {
                         if (str2Int(equ1.GEquLevel) > str2Int(equ2.GEquLevel))
                         {
-                            flag = -1;
+                            order = -1;
                         }
                         else if (str2Int(equ1.GEquLevel) < str2Int(equ2.GEquLevel))
                         {
-                            flag = 1;
+                            order = 1;
                         }
                         else if (str2Int(equ1.EquLevel) > str2Int(equ2.EquLevel))
                         {
-                            flag = -1;
+                            order = -1;
                         }
                         else if (str2Int(equ1.EquLevel) < str2Int(equ2.EquLevel))
                         {
-                            flag = 1;
+                            order = 1;
                         }
                     }
                 }
-                return flag;
+                return order;
             });
         }
         else if (type == typeof(EquSuipianInfo))
@@ -1708,28 +1708,28 @@ public class Utils
                 }
                 else
                 {
-                    flag = a.EquType.CompareTo(b.EquType);
-                    if (flag == 0)
+                    order = a.EquType.CompareTo(b.EquType);
+                    if (order == 0)
                     {
                         if (str2Int(a.glevel) > str2Int(b.glevel))
                         {
-                            flag = -1;
+                            order = -1;
                         }
                         else if (str2Int(a.glevel) < str2Int(b.glevel))
                         {
-                            flag = 1;
+                            order = 1;
                         }
                         else if (a.num > b.num)
                         {
-                            flag = -1;
+                            order = -1;
                         }
                         else if (a.num < b.num)
                         {
-                            flag = 1;
+                            order = 1;
                         }
                     }
                 }
-                return flag;
+                return order;
             });
         }
         else if (type == typeof(HunPoInfo))
@@ -1741,59 +1741,59 @@ public class Utils
                 {//可以拼合
                     if (IsContainsDizi(h2.SoulGenID) || !IsCanPinHe(h2))
                     {
-                        flag = -1;
-                        return flag;
+                        order = -1;
+                        return order;
                     }
                 }
                 if (!IsContainsDizi(h2.SoulGenID) && IsCanPinHe(h2))
                 {//可以拼合
                     if (IsContainsDizi(h1.SoulGenID) || !IsCanPinHe(h1))
                     {
-                        flag = 1;
-                        return flag;
+                        order = 1;
+                        return order;
                     }
                 }
                 if (IsContainsDizi(h1.SoulGenID) && IsCanWuDao(h1))
                 {//已有英雄可以进阶
                     if (!IsContainsDizi(h2.SoulGenID) || !IsCanWuDao(h2))
                     {
-                        flag = -1;
-                        return flag;
+                        order = -1;
+                        return order;
                     }
                 }
                 if (IsContainsDizi(h2.SoulGenID) && IsCanWuDao(h2))
                 {//已有英雄可以进阶
                     if (!IsContainsDizi(h1.SoulGenID) || !IsCanWuDao(h1))
                     {
-                        flag = 1;
-                        return flag;
+                        order = 1;
+                        return order;
                     }
                 }
 
                 if (IsContainsDizi(h1.SoulGenID) && !IsContainsDizi(h2.SoulGenID))
                 {//已有英雄权重高
-                    flag = -1;
+                    order = -1;
                 }
                 else if (IsContainsDizi(h2.SoulGenID) && !IsContainsDizi(h1.SoulGenID))
                 {//已有英雄权重高
-                    flag = 1;
+                    order = 1;
                 }
                 else
                 {
-                    flag = h1.SoulGenRank.CompareTo(h2.SoulGenRank);
-                    if (flag == 0)
+                    order = h1.SoulGenRank.CompareTo(h2.SoulGenRank);
+                    if (order == 0)
                     {
                         if (str2Int(h1.SoulCount) > str2Int(h2.SoulCount))
                         {
-                            flag = -1;
+                            order = -1;
                         }
                         else if (str2Int(h1.SoulCount) < str2Int(h2.SoulCount))
                         {
-                            flag = 1;
+                            order = 1;
                         }
                     }
                 }
-                return flag;
+                return order;
             });
         }
         
