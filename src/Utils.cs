@@ -1366,10 +1366,10 @@ public class Utils
 	
 	public static string getSkillOpenTishiStr( int place) {
 		place--;
-		string str ="";
-		string[] arrs = { "0","20","40","50"};
-		str = "英雄等级升至" + arrs[place] + "级或以上可开启此技能";
-		return str;
+		string tishi ="";
+		string[] openLevels = { "0","20","40","50"};
+		tishi = "英雄等级升至" + openLevels[place] + "级或以上可开启此技能";
+		return tishi;
 	}
 	
 	public static int getCanOpenCZLibaoCount( int level) {
