@@ -1802,29 +1802,29 @@ public class Utils
     //根据等级获取 拼合等级数量
     public static int getHunPoNumByRank(string _genRank)
     {
-        int num = 0;
+        int count = 0;
         switch (str2Int(_genRank))
         {
             case 0:
-                num = 330;
+                count = 330;
                 break;
             case 1:
-                num = 180;
+                count = 180;
                 break;
             case 2:
-                num = 80;
+                count = 80;
                 break;
             case 3:
-                num = 30;
+                count = 30;
                 break;
             case 4:
-                num = 10;
+                count = 10;
                 break;
             default:
                 break;
 
         }
-        return num;
+        return count;
     }
 
     //获取英雄已经吸收的魂魄
