@@ -1891,28 +1891,28 @@ public class Utils
 
     public static string GetNumOfGood(string id)
     {
-        int num = 0;
-        object obj =GetOrAddCommonInfo(id, "1");
-        if (obj is GoodsInfo)
+        int count = 0;
+        object info =GetOrAddCommonInfo(id, "1");
+        if (info is GoodsInfo)
         {
-            num = GoodsHelper.GetGoodNumByID(id);//物品
+            count = GoodsHelper.GetGoodNumByID(id);//物品
         }
-        else if (obj is SuiPianInfo)
+        else if (info is SuiPianInfo)
         { //装备碎片
-            SuiPianInfo spt = obj as SuiPianInfo;
-            num = EquHelper.GetEquSuiPianNumByID(spt.EquID);
+            SuiPianInfo spt = info as SuiPianInfo;
+            count = EquHelper.GetEquSuiPianNumByID(spt.EquID);
         }
-        else if (obj is HunPoInfo)
+        else if (info is HunPoInfo)
         {
-            HunPoInfo hunpo = obj as HunPoInfo;
-            num = DiziHelper.getHunPoNum(hunpo.SoulGenID);
+            HunPoInfo hunpo = info as HunPoInfo;
+            count = DiziHelper.getHunPoNum(hunpo.SoulGenID);
         }
-        else if (obj is EquDuanZaoInfo)
+        else if (info is EquDuanZaoInfo)
         {
-            EquDuanZaoInfo dz = obj as EquDuanZaoInfo;
-            num = EquHelper.GetEquDZTNumByID(dz.ID);
+            EquDuanZaoInfo dz = info as EquDuanZaoInfo;
+            count = EquHelper.GetEquDZTNumByID(dz.ID);
         }
-        return num.ToString();
+        return count.ToString();
     }
     
 
