@@ -308,10 +308,10 @@ public class Utils
         List<String> first_pingyin = ApplicationData.ArraysDics["first_name"];
         List<String> middle_pingyin = ApplicationData.ArraysDics["middle_name"];
         List<String> last_pingyin = ApplicationData.ArraysDics["last_name"];
-        int index1 = UnityEngine.Random.Range(0, first_pingyin.Count);
-        int index2 = UnityEngine.Random.Range(0, middle_pingyin.Count);
-        int index3 = UnityEngine.Random.Range(0, last_pingyin.Count);
-        return first_pingyin[index1] + middle_pingyin[index2] + last_pingyin[index3];
+        int firstIndex = UnityEngine.Random.Range(0, first_pingyin.Count);
+        int middleIndex = UnityEngine.Random.Range(0, middle_pingyin.Count);
+        int lastIndex = UnityEngine.Random.Range(0, last_pingyin.Count);
+        return first_pingyin[firstIndex] + middle_pingyin[middleIndex] + last_pingyin[lastIndex];
 	}
 
 
