@@ -2027,13 +2027,13 @@ public class Utils
         {
             return num;
         }
-        int w = intnum / 10000;
-        int w2 = (intnum % 10000 / 1000);
-        if (w2 == 0)
+        int tenThousands = intnum / 10000;
+        int thousands = (intnum % 10000 / 1000);
+        if (thousands == 0)
         {
-            return w + "W";
+            return tenThousands + "W";
         }
-        return w + "." + w2 + "W";
+        return tenThousands + "." + thousands + "W";
 	}
 	
 }
