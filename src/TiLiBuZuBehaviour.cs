@@ -326,9 +326,9 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                         closeDlgDialog(null);
                         // A silver shortage closes this dialog and opens a fresh money-tree dialog
                         // with the same callback.
-                        GameObject go1 = showDialog("CXL_TiLiBuZu", "Prefabs/", true);
-                        TiLiBuZuBehaviour tilibz = go1.GetComponent<TiLiBuZuBehaviour>();
-                        tilibz.init(BuZuType.YaoQian, mCall);
+                        GameObject yaoQianDialog = showDialog("CXL_TiLiBuZu", "Prefabs/", true);
+                        TiLiBuZuBehaviour yaoQian = yaoQianDialog.GetComponent<TiLiBuZuBehaviour>();
+                        yaoQian.init(BuZuType.YaoQian, mCall);
                         break;
                     case BuZuType.ZhanTie:
                         DemandUseGoods();
@@ -392,17 +392,17 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                             return;
                         }
                         int cost = getFiveZhaoCaiYuanbao(haveBuyCount);
-                        GameObject go2 = showDialog("CXL_TiLiBuZu", "Prefabs/", true);
+                        GameObject yaoQianFiveDialog = showDialog("CXL_TiLiBuZu", "Prefabs/", true);
                         // Depth 45 keeps the five-draw prompt above this dialog. The results
                         // dialog opened later uses 46.
-                        go2.GetComponent<UIPanel>().depth = 45;
-                        TiLiBuZuBehaviour tilibz2 = go2.GetComponent<TiLiBuZuBehaviour>();
+                        yaoQianFiveDialog.GetComponent<UIPanel>().depth = 45;
+                        TiLiBuZuBehaviour yaoQianFive = yaoQianFiveDialog.GetComponent<TiLiBuZuBehaviour>();
                         // This passes a reference to the list, not a copy. The result handler of
                         // the five-draw dialog reads its prices by index from this list.
-                        tilibz2.fiveCostGoldlist = fiveCostGoldlist;
+                        yaoQianFive.fiveCostGoldlist = fiveCostGoldlist;
                         // Runs after the five-draw dialog succeeds. It moves this dialog's count
                         // forward by 5 and shows the price and reward for the next single draw.
-                        tilibz2.init(BuZuType.YAOQIANFIVE, new PublicFuntion.CallGetString((str) => 
+                        yaoQianFive.init(BuZuType.YAOQIANFIVE, new PublicFuntion.CallGetString((str) => 
                         {
                             haveBuyCount += 5;
                             int[] mammon = MammonInfo(haveBuyCount + 1);
