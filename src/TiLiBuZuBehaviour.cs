@@ -635,10 +635,10 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                                 sb.Append("\n");
                             }
                         }
-                        GameObject go1 = showDialog("CXL_TiLiBuZu", "Prefabs/", true);
-                        go1.GetComponent<UIPanel>().depth = 46;
-                        TiLiBuZuBehaviour tilibz = go1.GetComponent<TiLiBuZuBehaviour>();
-                        tilibz.init(BuZuType.YAOQIANFIVESHOW, mCall, sb.ToString());
+                        GameObject yaoQianFiveShowDialog = showDialog("CXL_TiLiBuZu", "Prefabs/", true);
+                        yaoQianFiveShowDialog.GetComponent<UIPanel>().depth = 46;
+                        TiLiBuZuBehaviour yaoQianFiveShow = yaoQianFiveShowDialog.GetComponent<TiLiBuZuBehaviour>();
+                        yaoQianFiveShow.init(BuZuType.YAOQIANFIVESHOW, mCall, sb.ToString());
                         break;
                 }
                 break;
@@ -725,8 +725,8 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                 break;
             case 7:
                 closeDlgDialog(null);
-                GameObject go2 = showDialog("DQ_GoodsList_dialog", "Prefabs/", true);
-                GoodListBehaviour glb = go2.GetComponent<GoodListBehaviour>();
+                GameObject goodsListDialog = showDialog("DQ_GoodsList_dialog", "Prefabs/", true);
+                GoodListBehaviour glb = goodsListDialog.GetComponent<GoodListBehaviour>();
                 glb.IsVipLiBao = false;
                 glb.IsLiBao = false;
                 glb.showGoodDialog(result[0], true);
