@@ -107,11 +107,11 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                 mData.text.transform.localPosition = new Vector3(5, 115, 0);
                 mData.leftbt.transform.localPosition = new Vector3(-110, -175, 0);
                 mData.rightbt.transform.localPosition = new Vector3(110, -175, 0);
-                string str = "只有宗主和长老可以重置副本\n该副本目前完成度:[ffff00]{0}[-]\n重置需要花费宗派贡献点[ffff00]{1}[-]\n宗派现有贡献点[ffff00]{2}[-]\n\n重置后该章节所有关卡将恢复至初始状态,是否确认重置?";
+                string format = "只有宗主和长老可以重置副本\n该副本目前完成度:[ffff00]{0}[-]\n重置需要花费宗派贡献点[ffff00]{1}[-]\n宗派现有贡献点[ffff00]{2}[-]\n\n重置后该章节所有关卡将恢复至初始状态,是否确认重置?";
                 mTrans.FindChild("backGround").GetComponent<UISprite>().height = 465;
                 // userData has the form "completion_cost_available", split on underscores.
                 // ZongPaiGuanKaOpen below expects "cost_available".
-                mData.text.text = string.Format(str, userData.Split('_')[0], userData.Split('_')[1], userData.Split('_')[2]);
+                mData.text.text = string.Format(format, userData.Split('_')[0], userData.Split('_')[1], userData.Split('_')[2]);
                 break;
             case BuZuType.ZongPaiGuanKaOpen:
                 noIcon();
@@ -119,8 +119,8 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                 mData.text.spacingY = 2;
                 mData.text.effectColor = Color.black;
                 mData.text.effectStyle = UILabel.Effect.Outline;
-                str = "只有宗主和长老可以开启副本\n开启需要花费宗派贡献点[ffff00]{0}[-]\n宗派现有贡献点[ffff00]{1}[-]\n是否确认开启?";
-                mData.text.text = string.Format(str, userData.Split('_')[0], userData.Split('_')[1]);
+                format = "只有宗主和长老可以开启副本\n开启需要花费宗派贡献点[ffff00]{0}[-]\n宗派现有贡献点[ffff00]{1}[-]\n是否确认开启?";
+                mData.text.text = string.Format(format, userData.Split('_')[0], userData.Split('_')[1]);
                 break;
             case BuZuType.Tili:
                 ID = "4016";
