@@ -618,18 +618,18 @@ public class TiLiBuZuBehaviour : BaseMonoBehaviour
                         StringBuilder sb = new StringBuilder();
                         for (int i = 0; i < result.Count; i++)
                         {
-                            string[] arrs = result[i].Split(',');
+                            string[] draw = result[i].Split(',');
                             // A multiplier above 1 means a critical draw, and the text marks it in
                             // red.
-                            if (Utils.str2Int(arrs[0]) > 1)
+                            if (Utils.str2Int(draw[0]) > 1)
                             {
-                                sb.Append("花费[ffff00]" + fiveCostGoldlist[i] + "[-]灵石 获得" + arrs[1] + "元宝 [ff0000]暴击" + arrs[0] + "倍[-]");
+                                sb.Append("花费[ffff00]" + fiveCostGoldlist[i] + "[-]灵石 获得" + draw[1] + "元宝 [ff0000]暴击" + draw[0] + "倍[-]");
                             }
                             else
                             {
-                                sb.Append("花费[ffff00]" + fiveCostGoldlist[i] + "[-]灵石 获得" + arrs[1] + "元宝");
+                                sb.Append("花费[ffff00]" + fiveCostGoldlist[i] + "[-]灵石 获得" + draw[1] + "元宝");
                             }
-                            setYinliang(Utils.str2Int(arrs[1]), true);
+                            setYinliang(Utils.str2Int(draw[1]), true);
                             if (i != result.Count - 1)
                             {
                                 sb.Append("\n");
