@@ -301,15 +301,7 @@ public class Yueka_UI : BaseMonoBehaviour {
 		if (result[5].Equals("0"))
 		{
 			Is_Buy = false;
-           
-			for (int j = 0; j < items.Length; j++)
-            {   
-                items[j].transform.Find("btn_lq").GetComponent<UISprite>().spriteName = "button_on2";
-                items[j].transform.Find("btn_lq/Sprite").GetComponent<UISprite>().spriteName = "goumai";
-                items[j].transform.Find("btn_lq").GetComponent<BoxCollider>().enabled = true;
-           
-            }
-           
+			ResetBuyButtons();
 		}
         else
         {
