@@ -158,14 +158,7 @@ public class ChongZhiBehaviour : BaseMonoBehaviour
         {
             for (int i = 0; i < moneyaerrs.Length; i++)
             {
-                Transform item = mGrid.transform.Find("item_" + i);
-                bool tehui = TeHuiList.Contains(moneyaerrs[i]) && getIsTehui(moneyaerrs[i]);
-                item.Find("kuang/yuan").GetComponent<UISprite>().spriteName = tehui ? "qian_2" : "qian_1";
-                item.Find("xianzhi").gameObject.SetActive(tehui);
-                if (i > 0)
-                {
-                    item.Find("zengsong_lbl").GetComponent<UILabel>().text = "赠送" + getZengSongMoney(moneyaerrs[i] * 10, tehui);
-                }
+                setTeHuiState(mGrid.transform.Find("item_" + i), i);
             }
         }
         yield return 0;
@@ -254,31 +247,7 @@ public class ChongZhiBehaviour : BaseMonoBehaviour
             addChildToParent(mGrid.gameObject, Prefab_item = Instantiate(Prefab_item) as GameObject);
             Prefab_item.name = "item_" + i;
 
-
-            // A package shows the limited-offer style only if it is in TeHuiList and its matching
-            // TeHuiState entry is true.
-            if (TeHuiList.Contains(moneyaerrs[i]) && getIsTehui(moneyaerrs[i]))
-            {
-
-                Prefab_item.transform.Find("kuang/yuan").GetComponent<UISprite>().spriteName = "qian_2";
-                Prefab_item.transform.Find("xianzhi").gameObject.SetActive(true);
-                // The bonus is looked up by currency amount (yuan times 10), not by yuan.
-                Prefab_item.transform.Find("zengsong_lbl").GetComponent<UILabel>().text = "赠送" + getZengSongMoney(moneyaerrs[i] * 10, true);
-
-            }
-            else
-            {
-                Prefab_item.transform.Find("kuang/yuan").GetComponent<UISprite>().spriteName = "qian_1";
-                Prefab_item.transform.Find("xianzhi").gameObject.SetActive(false);
-                Prefab_item.transform.Find("zengsong_lbl").GetComponent<UILabel>().text = "赠送" + getZengSongMoney(moneyaerrs[i] * 10);
-            }
-
-            // The first package (6 yuan) has no bonus, so its label is cleared.
-            if (i == 0)
-            {
-                Prefab_item.transform.Find("zengsong_lbl").GetComponent<UILabel>().text = string.Empty;
-            }
-
+            setTeHuiState(Prefab_item.transform, i);
 
             Prefab_item.transform.Find("yuanbao_shu").GetComponent<UILabel>().text = moneyaerrs[i] + "元";
             Prefab_item.transform.Find("yuan_bg/Label").GetComponent<UILabel>().text = (moneyaerrs[i] * 10) + "灵石";
@@ -294,6 +263,17 @@ public class ChongZhiBehaviour : BaseMonoBehaviour
 
     }
 
+
+    // A package shows the limited-offer style only if it is in TeHuiList and its matching
+    // TeHuiState entry is true. The bonus is looked up by currency amount (yuan times 10), not by
+    // yuan; the first package (6 yuan) has no bonus, so its label is cleared.
+    private void setTeHuiState(Transform item, int i)
+    {
+        bool tehui = TeHuiList.Contains(moneyaerrs[i]) && getIsTehui(moneyaerrs[i]);
+        item.Find("kuang/yuan").GetComponent<UISprite>().spriteName = tehui ? "qian_2" : "qian_1";
+        item.Find("xianzhi").gameObject.SetActive(tehui);
+        item.Find("zengsong_lbl").GetComponent<UILabel>().text = i == 0 ? string.Empty : "赠送" + getZengSongMoney(moneyaerrs[i] * 10, tehui);
+    }
 
     private void ButtonOnclick(GameObject go)
     {
