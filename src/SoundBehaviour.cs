@@ -152,9 +152,9 @@ public class SoundBehaviour : MonoBehaviour
         {
             if (!ApplicationData.IsOpenYinYue) return;
             if (IsNeedSave) PauseBackgroundMusic();
-            Background.time = startTime;
             Background.loop = Loop;
             Background.clip = getAudioClip(id);
+            Background.time = startTime;
             Background.volume = vol;
             Background.Play();
         }

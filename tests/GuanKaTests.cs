@@ -156,6 +156,15 @@ public class GuanKaTests
             Assert.Equal("挑战次数: 3/无限", Campaign.Text(dlg, "Auto/saodang_left/ciChu"));
             Assert.Equal("小经验丹", Campaign.Text(dlg, "Auto/bg_diaoluo/Panel/Grid/0000/name_lbl"));
             Campaign.NoErrorIn("GuanKaBehaviour");
+
+            // The home music goes on from where the campaign's own music cut in.
+            Campaign.Tab(game, 0);
+            SoundBehaviour.Background.time = 30f;
+            Campaign.Tab(game, 2);
+            Assert.Equal("关卡地图", SoundBehaviour.Background.clip.name);
+            Campaign.Tab(game, 0);
+            Assert.Equal("主UI背景音效", SoundBehaviour.Background.clip.name);
+            Assert.Equal(30f, SoundBehaviour.Background.time);
         }
     }
 

@@ -32,7 +32,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
+        AudioClip m_Clip;
+        /// <summary>A new clip starts at its beginning, as in Unity: setting it puts time back to 0.</summary>
+        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; time = 0f; } }
         public bool loop;
         public float volume = 1f, pitch = 1f, time;
         public void Play() { }
