@@ -227,7 +227,8 @@ public class ActPlay : MonoBehaviour {
 							nextKfs=0;
 							nextMeta=frameMetaS[nextKfs];
 							nextMetaTime=0f;
-							lastPos=Vector3.zero;
+							// lastPos keeps the last offset, so the next loop's first frame moves the object back
+							// to where the track started.
 							// The time past the loop end is carried into the next loop instead of
 							// being dropped.
 							timerA=timerA-totalFrames/fps;
@@ -264,7 +265,6 @@ public class ActPlay : MonoBehaviour {
 						nextKfs=0;
 						nextMeta=frameMetaS[nextKfs];
 						nextMetaTime=0f;
-						lastPos=Vector3.zero;
 						timerA=timerA-totalFrames/fps;
 						state=1;
 						return;
@@ -301,7 +301,6 @@ public class ActPlay : MonoBehaviour {
 						nextKfs=0;
 						nextMeta=frameMetaS[nextKfs];
 						nextMetaTime=0f;
-						lastPos=Vector3.zero;
 						timerA=timerA-totalFrames/fps;
 						state=1;
 						return;

@@ -67,9 +67,9 @@ public class AniRoot : BaseMonoBehaviour {
 		if(posTo.x < 10000){
 			// With movement, the loop count is how many whole plays fit in moveTime and moveTime
 			// is cut to that, so arrival matches the end of a play; e.g. 20 frames at 40 fps and
-			// moveTime 1.2 gives 2 loops and 1.0 seconds. A moveTime shorter than one play gives 0
-			// loops.
-			this.loopTimes = (int)(moveTime/(movData.dr/jsonfps));
+			// moveTime 1.2 gives 2 loops and 1.0 seconds. A moveTime shorter than one play still
+			// gives 1 loop, and the move then lasts that play.
+			this.loopTimes = Mathf.Max(1, (int)(moveTime/(movData.dr/jsonfps)));
 			moveTime = this.loopTimes * movData.dr/jsonfps;
 			
 			onMove = true;

@@ -211,6 +211,25 @@ public class EffectTests
             Assert.Equal(new[] { 6, 6 }, hurts);
             Assert.True(fx.activeSelf);
             Assert.Equal(new[] { 0, 1, 2 }, hits);
+
+            // A track that starts and ends 10 off plays each loop from the same place.
+            ReplaceActData shifted = new ReplaceActData();
+            shifted.repDic[0] = shifted.repDic[11] = new Vector2(10, 0);
+            GameObject walker = new GameObject("walker");
+            new Action(walker, "0", NoMove, shifted, null, null, 60f, 3).Play();
+            EngineLoop.Run(0.7f);
+            Assert.Equal(0f, walker.transform.localPosition.x, 3);
+
+            // A move shorter than one play plays it once, arriving at its end, and then stops.
+            List<int> moveHits = new List<int>();
+            GameObject mover = AniManager.CreateAniObj("effice_3.ExportJson", new GameObject("fight"), Vector3.zero, Vector3.one,
+                null, (index, left, root) => moveHits.Add(index));
+            mover.GetComponent<AniRoot>().Play("0", new Vector3(50, 0, 0), 60f, 0.1f);
+            EngineLoop.Run(0.1f);
+            Assert.InRange(mover.transform.position.x, 1f, 49f);
+            EngineLoop.Run(0.9f);
+            Assert.Equal(new[] { 0 }, moveHits);
+            Assert.Equal(new Vector3(50, 0, 0), mover.transform.position);
         }
     }
 }
