@@ -80,6 +80,8 @@ public class SkillSJBehaviour : BaseMonoBehaviour
         setJinengDian(menPaiInfo.jiNengDianCount);
         StartCoroutine(startDaoJishi());
 
+        // A later OnEnable builds the list again, so the rows of the last one go first.
+        PublicFuntion.trimChild(mGrid.transform);
         for (int i = 0; i < skill_arrs.Length; i++)
         {
             GameObject newItem = NGUITools.AddChild(mGrid.gameObject, item);//创建
@@ -470,6 +472,8 @@ public class SkillSJBehaviour : BaseMonoBehaviour
         while (djs_flag)
         {
             RefreshDJSView(miaocha);
+            // Ends at 0, so the next upgrade's 299 starts a new countdown.
+            if (miaocha == 0) yield break;
             miaocha--;
             yield return new WaitForSeconds(1);
         }
