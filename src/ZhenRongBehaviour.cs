@@ -372,8 +372,9 @@ public class ZhenRongBehaviour : BaseMonoBehaviour
             // 保证该弟子不变
             if (Gen != null)
             {
-                // FindIndex returns -1 if the hero is no longer in the list.
+                // FindIndex returns -1 if the hero is no longer in the list; the old index is kept then.
                 select_index = list_dizi.FindIndex(info => info.ID.Equals(Gen.ID));
+                if (select_index < 0) select_index = oldsel_index;
                 if (oldsel_index != select_index)
                 {
                     isFromHuoban = true;
