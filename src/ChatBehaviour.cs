@@ -204,7 +204,8 @@ public class ChatBehaviour : BaseMonoBehaviour
             if (!string.IsNullOrEmpty(ConnectResult))
             {
                 flag = false;
-                if (thread == null)
+                // Only a connected socket gets the receive loop.
+                if (thread == null && ConnectResult == "okConnect")
                 {
                     thread = new Thread(new ThreadStart(Received));
                     thread.Start();
@@ -301,22 +302,25 @@ public class ChatBehaviour : BaseMonoBehaviour
                     string value = "[51CEFF]" + NGUIText.EscapeSymbols(arry[2]) + ":[-][ffffff]" + NGUIText.EscapeSymbols(arry[3]) + "[-]";
                     // Channel "-1" is the world channel; any other id is filed under the guild
                     // channel.
-                    if (arry[0].Equals("-1"))
+                    lock (chatlist)
                     {
-                        shijie_list.Add(value);
-                    }
-                    else
-                    {
-                        zongpai_list.Add(value);
-                    }
-                    chatlist.Clear();
-                    if (sel_tab_Index == 0)
-                    {
-                        chatlist.AddRange(shijie_list);
-                    }
-                    else
-                    {
-                        chatlist.AddRange(zongpai_list);
+                        if (arry[0].Equals("-1"))
+                        {
+                            shijie_list.Add(value);
+                        }
+                        else
+                        {
+                            zongpai_list.Add(value);
+                        }
+                        chatlist.Clear();
+                        if (sel_tab_Index == 0)
+                        {
+                            chatlist.AddRange(shijie_list);
+                        }
+                        else
+                        {
+                            chatlist.AddRange(zongpai_list);
+                        }
                     }
                     // Hands the refreshed chatlist to Update, because UI objects must not be
                     // touched from the socket thread.
@@ -332,9 +336,9 @@ public class ChatBehaviour : BaseMonoBehaviour
             {
                 LogUtils.Log("接收失败！");
             }
-            // Re-arms after failures too, so a dropped connection will keep posting receives,
-            // until OnDestroy clears t_flag.
-            if (t_flag) Received();
+            // Re-arms only after data came: a failed receive, or the 0 bytes of a closed
+            // connection, ends the loop instead of failing again at once; OnDestroy's t_flag ends it too.
+            if (t_flag && e.SocketError == SocketError.Success && e.BytesTransferred > 0) Received();
         };
         args.Completed += received;
         if (!sock.ReceiveAsync(args)) ThreadPool.QueueUserWorkItem(delegate { received(sock, args); });
@@ -396,19 +400,23 @@ public class ChatBehaviour : BaseMonoBehaviour
     private AutoFindWidget m_afw;
     private void setLiaoTianViewValue()
     {
-        chatlist.Clear();
-        if (sel_tab_Index == 1)
+        // The socket thread fills these lists too, so they are read and changed under one lock.
+        lock (chatlist)
         {
-            chatlist.AddRange(zongpai_list);
-        }
-        else if (sel_tab_Index == 0)
-        {
-            chatlist.AddRange(shijie_list);
-        }
-        OutPut.text = string.Empty;
-        foreach (string value in chatlist)
-        {
-            OutPut.text += value + "\n";
+            chatlist.Clear();
+            if (sel_tab_Index == 1)
+            {
+                chatlist.AddRange(zongpai_list);
+            }
+            else if (sel_tab_Index == 0)
+            {
+                chatlist.AddRange(shijie_list);
+            }
+            OutPut.text = string.Empty;
+            foreach (string value in chatlist)
+            {
+                OutPut.text += value + "\n";
+            }
         }
         // Stores the panel's visible height. Update scrolls only once the text grows taller than
         // this.
@@ -424,6 +432,7 @@ public class ChatBehaviour : BaseMonoBehaviour
             labashu_Label.text = ApplicationData.MenPaiInfo.labashu.ToString();
             istween = false;
             OutPut.text = string.Empty;
+            lock (chatlist)
             foreach (string value in chatlist)
             {
                 OutPut.text += value + "\n";

@@ -62,6 +62,36 @@ public class ChatTests
         }
     }
 
+    /// <summary>Thread-pool work done in a fifth of a second: a receive loop that fails and re-arms at once does thousands.</summary>
+    static long PoolWork()
+    {
+        long before = ThreadPool.CompletedWorkItemCount;
+        Thread.Sleep(200);
+        return ThreadPool.CompletedWorkItemCount - before;
+    }
+
+    [Fact]
+    public void ARefusedOrDroppedConnectionLeavesNoReceiveLoopRunning()
+    {
+        using (GameHarness game = Daily.Open(History))
+        {
+            TcpListener free = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            ApplicationData.AreaID = (((System.Net.IPEndPoint)free.LocalEndpoint).Port - 5901).ToString();
+            free.Stop();
+            Constant.ltip = "127.0.0.1";
+            ApplicationData.MenPaiInfo.zongPaiID = "0";
+            game.Tap("Public_UI/DQ_Shouye_UI/liaotian", 0.1f);
+            Assert.InRange(PoolWork(), 0, 100);
+            EngineLoop.Reset();
+        }
+        using (Run chat = new Run("0", 2))
+        {
+            chat.Server.Stop();
+            Assert.InRange(PoolWork(), 0, 100);
+        }
+    }
+
     [Fact]
     public void RefusedTextsAndTheSectTab()
     {
