@@ -17,17 +17,19 @@ public class ChatTests
     {
         public readonly GameHarness Game;
         public readonly ChatServer Server = new ChatServer();
-        public Run(string sect, int horns)
+        /// <summary>Without listen, the server's port is let go before the screen opens, so the connect is refused.</summary>
+        public Run(string sect, int horns, bool listen = true)
         {
             Game = Daily.Open(History);
             Server.Start("127.0.0.1", 0);
+            if (!listen) Server.Stop();
             ApplicationData.AreaID = (Server.EndPoint.Port - 5901).ToString();
             ApplicationData.MacAddress = "k7";
             Constant.ltip = "127.0.0.1";
             ApplicationData.MenPaiInfo.zongPaiID = sect;
             ApplicationData.MenPaiInfo.labashu = horns;
             Game.Tap("Public_UI/DQ_Shouye_UI/liaotian", 0.1f);
-            Until(() => Server.Received.Any(r => r.StartsWith("handshake")));
+            if (listen) Until(() => Server.Received.Any(r => r.StartsWith("handshake")));
         }
         /// <summary>Runs frames until done, giving the sockets real time; then lets what answers come.</summary>
         public void Until(Func<bool> done)
@@ -73,17 +75,9 @@ public class ChatTests
     [Fact]
     public void ARefusedOrDroppedConnectionLeavesNoReceiveLoopRunning()
     {
-        using (GameHarness game = Daily.Open(History))
+        using (new Run("0", 2, false))
         {
-            TcpListener free = new TcpListener(System.Net.IPAddress.Loopback, 0);
-            free.Start();
-            ApplicationData.AreaID = (((System.Net.IPEndPoint)free.LocalEndpoint).Port - 5901).ToString();
-            free.Stop();
-            Constant.ltip = "127.0.0.1";
-            ApplicationData.MenPaiInfo.zongPaiID = "0";
-            game.Tap("Public_UI/DQ_Shouye_UI/liaotian", 0.1f);
             Assert.InRange(PoolWork(), 0, 100);
-            EngineLoop.Reset();
         }
         using (Run chat = new Run("0", 2))
         {
